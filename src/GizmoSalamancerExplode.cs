@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class GizmoSalamancerExplode : Gizmo
+{
+	private Beast _beast;
+	private Animator _animator;
+
+	public GizmoSalamancerExplode()
+	{
+
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+
+		// Captured once in Awake, so a reused instance keeps the creature that was active when it
+		// was created.
+		_beast = GameManager.instance.activeBeastClass;
+		_animator = GetComponent<Animator>();
+	}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+
+		_animator.SetTrigger("Fire");
+	}
+
+	protected override void InteractWithEnemyOnEnter(Enemy enemy)
+	{
+		// Re-read on every hit, so upgrade changes apply at once.
+		var damage = _beast.GetTotalMutationValue(Mutation.BehaviorType.HealthLossExplodeDamage);
+
+		enemy.TakeDamage(damage, _beast.knockback, 0f, true, true, true, true, false, 
+			AudioManager.instance.GetRandomEnemyHitClip(), AudioManager.instance.genericEnemyCritClip);
+	}
+
+	protected override void InteractWithEnemyWeaponOnEnter(EnemyWeapon enemyWeapon)
+	{
+		var damage = _beast.GetTotalMutationValue(Mutation.BehaviorType.HealthLossExplodeDamage);
+
+		enemyWeapon.GetHit(damage);
+	}
+}
