@@ -99,7 +99,7 @@ public class AdsManager : MonoBehaviour
 		if (completeAction != null) {
 			completeAction();
 		} else {
-			NotificationUIManager.instance.ShowSimpleNotification(NotificationUIManager.LayoutStyle.Style_PlinkChat, new Layout_PlinkSad_Params("Ad Complete!", "Ad complete but nothing happened. This is probably a bug!"));
+			NotificationUIManager.instance.ShowSimpleNotification(NotificationUIManager.LayoutStyle.Style_PlinkSad, new Layout_PlinkSad_Params("Ad Complete!", "Ad complete but nothing happened. This is probably a bug!"));
 		}
 	}
 

@@ -298,7 +298,7 @@ public abstract class Beast : MonoBehaviour
                         DoOneHpActions();
                     }
 
-                    AudioManager.instance.PlaySound(takeDamageClip, 1, 1, 0.9f);
+                    AudioManager.instance.PlaySound(takeDamageClip, 1, 1, 0.9f, 1.1f);
 
                     DoDamageMutationActions();
 

@@ -18,7 +18,7 @@ public class BeastWeaponCarnax : BeastWeapon
 		if (!enemy.isTutorialEnemy && enemy.health <= 0.0f)
 		{ 
 			ParticleManager.ParticleType type = beast.isLeftAttack ? ParticleManager.ParticleType.CarnaxBeamDeathLeft : ParticleManager.ParticleType.CarnaxBeamDeathRight;
-			ParticleManager.instance.CreateParticle(type, localPosition);
+			ParticleManager.instance.CreateParticle(type, localPosition, enemy.transform.localRotation.eulerAngles.z, MapManager.MapLoader.High);
 		}
 	}
 }

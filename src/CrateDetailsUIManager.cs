@@ -169,7 +169,7 @@ public class CrateDetailsUIManager : MonoBehaviour
         btnStartUnlocking.gameObject.SetActive(false);
 
         //Text
-        int price = CrateManager.instance.GetPremiumCratePrice(crateTier);
+        float price = (float)CrateManager.instance.GetPremiumCratePrice(crateTier);
         textPriceBuyCrate.text = "$" + EpicUtils.AddCommas(price);
 
         // This is a new crate of the tier rather than one the player owns. ConfirmBuyCrateForMoney

@@ -99,7 +99,7 @@ public class EnemyBomber : Enemy
 
 						// Each bomb is given its lane spawner first, then set Bomb_Distance from
 						// the beast. Later bombs go to the following lanes in order.
-						MapManager.instance.PlaceEnemyAtSpawner(currentBomb, currentSpawner);
+						MapManager.instance.PlaceEnemyAtSpawner(currentBomb, currentSpawner, false);
 						currentBomb.GetComponent<Enemy>().attackDelay = duration;
 						currentBomb.PlaceAtDistanceFromBeast(Bomb_Distance, Vector2.zero);
 

@@ -160,6 +160,7 @@ public static class EpicConstants
         Hard = 10,
         Insane = 20,
         Survival = 30,
+        EightStar = 40,
     }
 
     public enum ObjectTag

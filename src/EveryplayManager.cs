@@ -1,4 +1,4 @@
-using EpicUtils;
+using static EpicUtils;
 using System.Collections;
 using UnityEngine;
 

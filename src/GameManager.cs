@@ -296,7 +296,7 @@ public class GameManager : MonoBehaviour
     public System.Collections.IEnumerator GetServerTimeRoutine(System.Action<System.DateTime> callback)
     {
         DisablerGlobalUIManager.instance.Open();
-        WWW www = new WWW("http://biobeastsapp.prisalia.com/api/GetServerTime");
+        WWW www = new WWW(WebService.Get_Server_Time_Url);
         float startTime = Time.realtimeSinceStartup;
         // Waits up to 10 real seconds, which timeScale does not affect.
         while (!www.isDone && Time.realtimeSinceStartup - startTime < 10)

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using EpicUtils;
+using static EpicUtils;
 
 public class GizmoMine : Gizmo
 {

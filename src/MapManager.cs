@@ -340,7 +340,7 @@ public class MapManager : MonoBehaviour
 		ParentObjectToLoader(obj, loader, GameManager.instance.activeBeastObject.transform.localPosition, Quaternion.identity, true);
 	}
 
-	public void ParentObjectToLoader(GameObject obj, MapLoader loader, Vector3 localPosition, Quaternion localRotation, bool useLoaderZ, bool worldPositionStays = false)
+	public void ParentObjectToLoader(GameObject obj, MapLoader loader, Vector3 localPosition, Quaternion localRotation, bool useLoaderZ = true, bool worldPositionStays = false)
 	{
 		GameObject loaderByMapLayer = GetLoaderByMapLayer(loader);
 		if (loaderByMapLayer == null)

@@ -208,7 +208,7 @@ public class MutationDetailsUIManager : MonoBehaviour
                 break;
         }
         
-        string colorHex = Mutation.GetRarityColor(mutation.rarity);
+        string colorHex = ColorUtility.ToHtmlStringRGB(Mutation.GetRarityColor(mutation.rarity));
         string inlineMutationSprite = EpicUtils.AddTextColor(GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.HelixWhite_MutationDetails, true), colorHex);
         // A free level needs enough collected copies, an unlocked mutation and room to grow; a
         // locked mutation never gets the free path here.

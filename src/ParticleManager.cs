@@ -38,7 +38,9 @@ public class ParticleManager : MonoBehaviour {
         CooldownUp = 32,
         IceHit = 33,
         GoldHit = 34,
-        BeastRevive = 35
+        BeastRevive = 35,
+        CarnaxBeamDeathLeft = 36,
+        CarnaxBeamDeathRight = 37
     };
 
     private Dictionary<ParticleType, GameObject> _loadedParticles;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Facebook.Unity;
 using GooglePlayGames.BasicApi;
-using UnityEngine.Networking;
 
 public class PlatformServicesManager : MonoBehaviour {
     private const int Authenticate_Timeout_Seconds = 8;

@@ -90,14 +90,14 @@ public class SaveBlob {
         notificationsOn = true;
         areHighlightsOn = false;
 
-		// Four current crate slots and five queued next-crate slots, all Unassigned. The crate
+		// Four current crate slots and five queued next-crate slots, all Empty. The crate
 		// mutation and count lists start empty, so their lengths do not match the tier lists.
 		for (int i = 0; i < 4; i++) {
-			crateTiers.Add((int)CrateLootType.Unassigned);
+			crateTiers.Add((int)Crate.Tier.Empty);
 		}
 
 		for (int i = 0; i < 5; i++) {
-			nextCrateTiers.Add((int)CrateLootType.Unassigned);
+			nextCrateTiers.Add((int)Crate.Tier.Empty);
 		}
 
 		beastUnlocks = DefaultBeastUnlocks();

@@ -1,4 +1,3 @@
-using ES2Types;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using Facebook.MiniJSON;
 using Facebook.Unity;
-using Prisalia.StoreManagers;
 using TMPro;
 
 public class SettingsUIManager : MonoBehaviour 
@@ -96,7 +95,7 @@ public class SettingsUIManager : MonoBehaviour
 
     void Start()
     {
-        textVersion.text = "Version " + GameManager.Version_String + " Build " + GameManager.Build_Number;
+        textVersion.text = "Version " + GameManager.Version_String + " Build " + GameManager.Build_Version;
         textFacebookInfo.text = Facebook_Info_Text;
 		textLoggedInAs.text = string.Empty;
 		textFacebookName.text = string.Empty;
@@ -353,7 +352,7 @@ public class SettingsUIManager : MonoBehaviour
     {
         string retVal = string.Empty;
 
-        retVal += "Game Version: " + GameManager.Version_String + " Build " + GameManager.Build_Number + "\n\n";
+        retVal += "Game Version: " + GameManager.Version_String + " Build " + GameManager.Build_Version + "\n\n";
 
         retVal += "Device: " + SystemInfo.deviceModel + "\n";
 

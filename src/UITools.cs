@@ -26,7 +26,7 @@ public static class UITools {
 		return Screen.height * GetPercentOfParentHeight(rect);
 	}
 
-	public static void Shift (GameObject uiObj, float xAdj, float yAdj) {
+	public static void Shift (GameObject uiObj, float xAdj, float yAdj = 0f) {
 		// Throws if uiObj has no RectTransform.
 		Shift(uiObj.GetComponent<RectTransform>(), xAdj, yAdj);
 	}

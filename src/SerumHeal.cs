@@ -1,0 +1,24 @@
+public class SerumHeal : Serum
+{
+    private const int Heal_Amount = 1;
+
+    public SerumHeal()
+    {
+        serumId = SerumId.Heal;
+        name = "Health Serum";
+        description = "Restores " + Heal_Amount + " Health.";
+        price = 250;
+    }
+
+    protected override string GetCustomUnavailableReason()
+    {
+        Beast beast = GameManager.instance.activeBeastClass;
+        return beast.health >= beast.maxHealth ? "Health is already full." : null;
+    }
+
+    public override void CustomUse()
+    {
+        GameManager.instance.activeBeastClass.health += Heal_Amount;
+        ParticleManager.instance.CreateParticleOnBeast(ParticleManager.ParticleType.Hearts, MapManager.MapLoader.High);
+    }
+}

@@ -1,0 +1,172 @@
+// Stand-in for Facebook.Unity.FB: Init, log in/out as FB_USER_ID/FB_USER_NAME (defaults 1001, Player) with a fresh access token, and "/me" answering that user as JSON; posts nothing anywhere.
+using System;
+using System.Collections.Generic;
+using Facebook.MiniJSON;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public static class FB
+    {
+        private const int Token_Lifetime_Days = 60;
+
+        private static int _activations;
+
+        public static bool IsInitialized { get; private set; }
+
+        public static bool IsLoggedIn
+        {
+            get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
+        }
+
+        public static void Init(InitDelegate onInitComplete)
+        {
+            IsInitialized = true;
+            Debug.Log("FB: initialized");
+            if (onInitComplete != null)
+            {
+                onInitComplete();
+            }
+        }
+
+        public static void ActivateApp()
+        {
+            if (!IsInitialized)
+            {
+                Debug.LogWarning("FB: ActivateApp before Init");
+                return;
+            }
+            _activations++;
+            Debug.Log("FB: app activated (" + _activations + ")");
+        }
+
+        /// <summary>Logs in at once as the configured user with a new token valid for 60 days.</summary>
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+        {
+            Result result;
+            if (!IsInitialized)
+            {
+                result = new Result("FB.Init has not been called", null);
+            }
+            else
+            {
+                AccessToken token = new AccessToken(Guid.NewGuid().ToString("N"), UserId(), DateTime.UtcNow.AddDays(Token_Lifetime_Days));
+                AccessToken.CurrentAccessToken = token;
+
+                List<object> granted = new List<object> { "public_profile" };
+                if (permissions != null)
+                {
+                    foreach (string permission in permissions)
+                    {
+                        if (!granted.Contains(permission))
+                        {
+                            granted.Add(permission);
+                        }
+                    }
+                }
+
+                result = new Result(null, Json.Serialize(new Dictionary<string, object>
+                {
+                    { "user_id", token.UserId },
+                    { "access_token", token.TokenString },
+                    { "granted_permissions", granted }
+                }));
+                Debug.Log("FB: logged in as " + UserName() + " (" + token.UserId + ")");
+            }
+
+            if (callback != null)
+            {
+                callback(result);
+            }
+        }
+
+        public static void LogOut()
+        {
+            if (AccessToken.CurrentAccessToken != null)
+            {
+                Debug.Log("FB: logged out");
+            }
+            AccessToken.CurrentAccessToken = null;
+        }
+
+        /// <summary>
+        /// Answers GET "/me" (optionally "?fields=a,b") with the logged-in user's fields among id,
+        /// name, first_name and last_name (id and name when none are asked for). Anything else, or
+        /// a call while logged out, answers an error.
+        /// </summary>
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
+        {
+            Result result;
+            string path = query ?? string.Empty;
+            string fieldList = null;
+            int queryStart = path.IndexOf('?');
+            if (queryStart >= 0)
+            {
+                foreach (string pair in path.Substring(queryStart + 1).Split('&'))
+                {
+                    if (pair.StartsWith("fields=", StringComparison.Ordinal))
+                    {
+                        fieldList = Uri.UnescapeDataString(pair.Substring("fields=".Length));
+                    }
+                }
+                path = path.Substring(0, queryStart);
+            }
+
+            if (!IsLoggedIn)
+            {
+                result = new Result("An active access token must be used to query information about the current user.", null);
+            }
+            else if (method != HttpMethod.GET || path.Trim('/') != "me")
+            {
+                result = new Result("Unsupported request: " + method + " " + query, null);
+            }
+            else
+            {
+                result = new Result(null, Json.Serialize(DescribeUser(fieldList ?? "id,name")));
+            }
+
+            if (callback != null)
+            {
+                callback(result);
+            }
+        }
+
+        private static Dictionary<string, object> DescribeUser(string fieldList)
+        {
+            string name = UserName();
+            int space = name.IndexOf(' ');
+            Dictionary<string, object> fields = new Dictionary<string, object>();
+            foreach (string field in fieldList.Split(','))
+            {
+                switch (field.Trim())
+                {
+                    case "id":
+                        fields["id"] = AccessToken.CurrentAccessToken.UserId;
+                        break;
+                    case "name":
+                        fields["name"] = name;
+                        break;
+                    case "first_name":
+                        fields["first_name"] = space < 0 ? name : name.Substring(0, space);
+                        break;
+                    case "last_name":
+                        fields["last_name"] = space < 0 ? string.Empty : name.Substring(space + 1);
+                        break;
+                }
+            }
+            return fields;
+        }
+
+        private static string UserId()
+        {
+            string id = Environment.GetEnvironmentVariable("FB_USER_ID");
+            return string.IsNullOrEmpty(id) ? "1001" : id;
+        }
+
+        private static string UserName()
+        {
+            string name = Environment.GetEnvironmentVariable("FB_USER_NAME");
+            return string.IsNullOrEmpty(name) ? "Player" : name;
+        }
+    }
+}

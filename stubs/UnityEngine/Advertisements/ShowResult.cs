@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Advertisements.ShowResult: how an ad show ended.
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult
+    {
+        Failed,
+        Skipped,
+        Finished
+    }
+}
