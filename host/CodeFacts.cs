@@ -6,9 +6,10 @@ using System.Reflection.Emit;
 using UnityEngine;
 
 /// <summary>
-/// Reads the game's compiled code to learn what a scene file would hold: which components a
-/// script fetches from its own object (GetComponent on this), from an object in one of its fields,
-/// or from what it instantiates out of a prefab field; and which fields are prefabs.
+/// Reads the game's compiled code to learn what its scene and prefab files would hold: which
+/// components a script fetches from its own object, from the object in one of its fields (also
+/// through a method parameter, a getter, or a copy instantiated from a prefab field), and which
+/// fields are prefabs (instantiated or pooled) rather than scene objects.
 /// </summary>
 public class CodeFacts
 {
@@ -20,10 +21,17 @@ public class CodeFacts
 
     /// <summary>Component types each script fetches from its own object.</summary>
     public readonly Dictionary<Type, HashSet<Type>> selfNeeds = new Dictionary<Type, HashSet<Type>>();
+    /// <summary>Component types a script fetches several of from its own object (GetComponents).</summary>
+    public readonly HashSet<Type> selfNeedsMany = new HashSet<Type>();
     /// <summary>Component types fetched from the object a field holds (or from copies of it, for prefab fields).</summary>
     public readonly Dictionary<FieldInfo, HashSet<Type>> fieldNeeds = new Dictionary<FieldInfo, HashSet<Type>>();
     /// <summary>Fields whose object is instantiated or pooled: prefabs, not scene children.</summary>
     public readonly HashSet<FieldInfo> prefabFields = new HashSet<FieldInfo>();
+
+    readonly Dictionary<KeyValuePair<MethodBase, int>, HashSet<Type>> _paramNeeds = new Dictionary<KeyValuePair<MethodBase, int>, HashSet<Type>>();
+    readonly Dictionary<MethodBase, HashSet<FieldInfo>> _returnedFields = new Dictionary<MethodBase, HashSet<FieldInfo>>();
+    /// <summary>Fields that hold copies instantiated from other (prefab) fields.</summary>
+    readonly Dictionary<FieldInfo, HashSet<FieldInfo>> _copiedFrom = new Dictionary<FieldInfo, HashSet<FieldInfo>>();
 
     struct Instr
     {
@@ -33,25 +41,43 @@ public class CodeFacts
 
     public CodeFacts(Assembly game)
     {
+        var bodies = new List<KeyValuePair<MethodBase, List<Instr>>>();
         foreach (Type type in game.GetTypes())
         {
-            Type owner = type;
-            while (owner.DeclaringType != null && owner.Name.StartsWith("<")) owner = owner.DeclaringType;
             foreach (MethodBase m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                 .Cast<MethodBase>().Concat(type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)))
             {
                 List<Instr> code;
                 try { code = Read(m); } catch (Exception) { continue; }
-                if (code != null) Scan(owner, code);
+                if (code != null) bodies.Add(new KeyValuePair<MethodBase, List<Instr>>(m, code));
             }
+        }
+        foreach (var body in bodies) FindReturnedFields(body.Key, body.Value);
+        foreach (var body in bodies) Scan(body.Key, body.Value);
+        foreach (var body in bodies) PassFieldsToParams(body.Value);
+        foreach (var copy in _copiedFrom)
+        {
+            HashSet<Type> needs;
+            if (!fieldNeeds.TryGetValue(copy.Key, out needs)) continue;
+            foreach (FieldInfo source in copy.Value)
+                foreach (Type need in needs) Add(fieldNeeds, source, need);
         }
     }
 
-    static void Add<TKey>(Dictionary<TKey, HashSet<Type>> map, TKey key, Type value)
+    static void Add<TKey, TValue>(Dictionary<TKey, HashSet<TValue>> map, TKey key, TValue value)
     {
-        HashSet<Type> set;
-        if (!map.TryGetValue(key, out set)) map[key] = set = new HashSet<Type>();
+        HashSet<TValue> set;
+        if (!map.TryGetValue(key, out set)) map[key] = set = new HashSet<TValue>();
         set.Add(value);
+    }
+
+    static bool IsObjectType(Type t) { return typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t); }
+
+    static Type OwnerOf(MethodBase m)
+    {
+        Type owner = m.DeclaringType;
+        while (owner.DeclaringType != null && owner.Name.StartsWith("<")) owner = owner.DeclaringType;
+        return owner;
     }
 
     static bool IsThis(Instr i)
@@ -64,7 +90,17 @@ public class CodeFacts
     static FieldInfo AsField(Instr i)
     {
         FieldInfo f = i.operand as FieldInfo;
-        return (i.op == OpCodes.Ldfld || i.op == OpCodes.Ldsfld) && f != null && !f.Name.StartsWith("<") ? f : null;
+        return i.op == OpCodes.Ldfld && f != null && !f.Name.StartsWith("<") ? f : null;
+    }
+
+    /// <summary>The fields an instruction's value may come from: a field load, or a call of a getter that returns fields.</summary>
+    HashSet<FieldInfo> Sources(Instr i)
+    {
+        FieldInfo f = AsField(i);
+        if (f != null) return new HashSet<FieldInfo> { f };
+        MethodBase m = i.operand as MethodBase;
+        HashSet<FieldInfo> returned;
+        return m != null && _returnedFields.TryGetValue(m, out returned) ? returned : null;
     }
 
     static int LocalIndex(Instr i, bool store)
@@ -76,54 +112,106 @@ public class CodeFacts
         return -1;
     }
 
-    /// <summary>The field whose object sits under the call at index k: a field load, optionally through .gameObject/.transform or a list's indexer.</summary>
-    static FieldInfo ReceiverField(List<Instr> code, int k, out bool isThis)
+    /// <summary>The parameter index an argument load reads (0 is the first declared parameter), or -1.</summary>
+    static int ArgIndex(Instr i, MethodBase m)
     {
-        isThis = false;
-        int j = k - 1;
-        MethodBase prev = j >= 0 ? code[j].operand as MethodBase : null;
-        if (prev != null && (prev.Name == "get_gameObject" || prev.Name == "get_transform")) j--;
-        if (j < 0) return null;
-        if (IsThis(code[j])) { isThis = true; return null; }
-        FieldInfo f = AsField(code[j]);
-        if (f != null) return f;
-        MethodBase getItem = code[j].operand as MethodBase;
-        if ((getItem != null && getItem.Name == "get_Item" || code[j].op == OpCodes.Ldelem_Ref) && j >= 2) return AsField(code[j - 2]);
-        return null;
+        int shift = m.IsStatic ? 0 : 1;
+        int raw = i.op == OpCodes.Ldarg_0 ? 0 : i.op == OpCodes.Ldarg_1 ? 1 : i.op == OpCodes.Ldarg_2 ? 2 : i.op == OpCodes.Ldarg_3 ? 3
+            : (i.op == OpCodes.Ldarg_S || i.op == OpCodes.Ldarg) ? Convert.ToInt32(i.operand) : -1;
+        return raw - shift < 0 || raw - shift >= m.GetParameters().Length ? -1 : raw - shift;
     }
 
-    void Scan(Type owner, List<Instr> code)
+    /// <summary>A getter returning a GameObject or component gives the fields of that type it loads.</summary>
+    void FindReturnedFields(MethodBase m, List<Instr> code)
     {
-        var localFromField = new Dictionary<int, FieldInfo>();
+        MethodInfo mi = m as MethodInfo;
+        if (mi == null || !IsObjectType(mi.ReturnType)) return;
+        foreach (Instr i in code)
+        {
+            FieldInfo f = AsField(i);
+            if (f != null && mi.ReturnType.IsAssignableFrom(f.FieldType) && f.DeclaringType == m.DeclaringType) Add(_returnedFields, m, f);
+        }
+    }
+
+    void Scan(MethodBase method, List<Instr> code)
+    {
+        Type owner = OwnerOf(method);
+        var localSources = new Dictionary<int, HashSet<FieldInfo>>();
+        for (int k = 0; k < code.Count; k++)
+        {
+            if (LocalIndex(code[k], true) >= 0 && k > 0 && Sources(code[k - 1]) != null) localSources[LocalIndex(code[k], true)] = Sources(code[k - 1]);
+            MethodBase called = code[k].operand as MethodBase;
+            if (called == null) continue;
+            if (SpawnNames.Contains(called.Name)) { ScanSpawn(code, k, localSources); continue; }
+            if (!FetchNames.Contains(called.Name) || !called.IsGenericMethod) continue;
+            Type wanted = ((MethodInfo)called).GetGenericArguments()[0];
+            int j = k - 1;
+            MethodBase prev = j >= 0 ? code[j].operand as MethodBase : null;
+            if (prev != null && (prev.Name == "get_gameObject" || prev.Name == "get_transform")) j--;
+            if (j < 0) continue;
+            if (IsThis(code[j]))
+            {
+                if (called.Name != "GetComponent" && called.Name != "GetComponents") continue;
+                Add(selfNeeds, owner, wanted);
+                if (called.Name == "GetComponents") selfNeedsMany.Add(wanted);
+                continue;
+            }
+            HashSet<FieldInfo> sources = Sources(code[j]);
+            MethodBase getItem = code[j].operand as MethodBase;
+            if (sources == null && (getItem != null && getItem.Name == "get_Item" || code[j].op == OpCodes.Ldelem_Ref) && j >= 2) sources = Sources(code[j - 2]);
+            if (sources == null && LocalIndex(code[j], false) >= 0) localSources.TryGetValue(LocalIndex(code[j], false), out sources);
+            if (sources != null)
+            {
+                foreach (FieldInfo f in sources) Add(fieldNeeds, f, wanted);
+                continue;
+            }
+            int arg = ArgIndex(code[j], method);
+            if (arg >= 0) Add(_paramNeeds, new KeyValuePair<MethodBase, int>(method, arg), wanted);
+        }
+    }
+
+    /// <summary>The prefab is the call's first object argument: a field (or getter) load shortly before it; the copy goes to a local or a field.</summary>
+    void ScanSpawn(List<Instr> code, int k, Dictionary<int, HashSet<FieldInfo>> localSources)
+    {
+        for (int j = k - 1; j >= Math.Max(0, k - 6); j--)
+        {
+            HashSet<FieldInfo> sources = Sources(code[j]);
+            if (sources == null && LocalIndex(code[j], false) >= 0) localSources.TryGetValue(LocalIndex(code[j], false), out sources);
+            if (sources == null || !sources.All(f => IsObjectType(f.FieldType))) continue;
+            prefabFields.UnionWith(sources);
+            int next = k + 1;
+            while (next < code.Count && (code[next].op == OpCodes.Isinst || code[next].op == OpCodes.Castclass)) next++;
+            if (next >= code.Count) return;
+            if (LocalIndex(code[next], true) >= 0) localSources[LocalIndex(code[next], true)] = sources;
+            FieldInfo target = code[next].operand as FieldInfo;
+            if (code[next].op == OpCodes.Stfld && target != null)
+                foreach (FieldInfo f in sources) Add(_copiedFrom, target, f);
+            return;
+        }
+    }
+
+    /// <summary>A field handed to a method that fetches from that parameter needs what the method fetches.</summary>
+    void PassFieldsToParams(List<Instr> code)
+    {
         for (int k = 0; k < code.Count; k++)
         {
             MethodBase called = code[k].operand as MethodBase;
             if (called == null) continue;
-            if (SpawnNames.Contains(called.Name))
+            ParameterInfo[] ps = called.GetParameters();
+            for (int p = 0; p < ps.Length; p++)
             {
-                // The prefab is the first argument: a field load right before the call, or before the call's other simple arguments.
-                for (int j = k - 1; j >= Math.Max(0, k - 6); j--)
-                {
-                    FieldInfo f = AsField(code[j]);
-                    if (f == null) continue;
-                    if (typeof(GameObject).IsAssignableFrom(f.FieldType) || typeof(Component).IsAssignableFrom(f.FieldType)) prefabFields.Add(f);
-                    int next = k + 1;
-                    if (next < code.Count && (code[next].op == OpCodes.Isinst || code[next].op == OpCodes.Castclass)) next++;
-                    if (next < code.Count && LocalIndex(code[next], true) >= 0) localFromField[LocalIndex(code[next], true)] = f;
-                    break;
-                }
-                continue;
+                HashSet<Type> needs;
+                if (!_paramNeeds.TryGetValue(new KeyValuePair<MethodBase, int>(called, p), out needs)) continue;
+                // The argument's field: the only load of a field of the parameter's type among the call's argument instructions.
+                List<FieldInfo> candidates = code.Skip(Math.Max(0, k - 2 * ps.Length - 2)).Take(Math.Min(k, 2 * ps.Length + 2))
+                    .Select(AsField).Where(f => f != null && ps[p].ParameterType.IsAssignableFrom(f.FieldType)).ToList();
+                if (candidates.Count != 1) continue;
+                foreach (Type need in needs) Add(fieldNeeds, candidates[0], need);
             }
-            if (!FetchNames.Contains(called.Name) || !called.IsGenericMethod) continue;
-            Type wanted = ((MethodInfo)called).GetGenericArguments()[0];
-            bool isThis;
-            FieldInfo field = ReceiverField(code, k, out isThis);
-            if (isThis && called.Name == "GetComponent") Add(selfNeeds, owner, wanted);
-            else if (field != null) Add(fieldNeeds, field, wanted);
-            else if (k > 0 && LocalIndex(code[k - 1], false) >= 0 && localFromField.TryGetValue(LocalIndex(code[k - 1], false), out field)) Add(fieldNeeds, field, wanted);
         }
     }
 
+    /// <summary>The method's instructions, nops left out.</summary>
     static List<Instr> Read(MethodBase m)
     {
         MethodBody body = m.GetMethodBody();
@@ -155,7 +243,7 @@ public class CodeFacts
                     operand = Resolve(() => m.Module.ResolveMethod(BitConverter.ToInt32(il, pos), typeArgs, methodArgs)); pos += 4; break;
                 default: pos += 4; break;
             }
-            result.Add(new Instr { op = op, operand = operand });
+            if (op != OpCodes.Nop) result.Add(new Instr { op = op, operand = operand });
         }
         return result;
     }

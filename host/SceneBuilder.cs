@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Builds the game's scenes and Resources prefabs as scene and prefab files would hold them: one
@@ -18,6 +19,8 @@ public class SceneBuilder : IResourceProvider
     const int Max_Depth = 6;
     const int Default_Asset_List_Count = 8;
     const float Collider_Radius = 0.5f;
+    /// <summary>Copies of a component a script fetches several of from its own object (AudioManager needs four sources).</summary>
+    const int Many_Components = 4;
 
     readonly Assembly _game;
     readonly CodeFacts _facts;
@@ -90,8 +93,13 @@ public class SceneBuilder : IResourceProvider
         for (Type t = c.GetType(); t != null && t.Assembly == _game; t = t.BaseType)
         {
             HashSet<Type> needs;
-            if (_facts.selfNeeds.TryGetValue(t, out needs))
-                foreach (Type need in needs) Ensure(c.gameObject, need, depth);
+            if (!_facts.selfNeeds.TryGetValue(t, out needs)) continue;
+            foreach (Type need in needs)
+            {
+                Ensure(c.gameObject, need, depth);
+                while (_facts.selfNeedsMany.Contains(need) && c.GetComponents<Component>().Count(x => need.IsInstanceOfType(x)) < Many_Components)
+                    c.gameObject.AddComponent(need);
+            }
         }
         foreach (FieldInfo f in SerializedFields(c.GetType()))
         {
@@ -117,6 +125,8 @@ public class SceneBuilder : IResourceProvider
         Type concrete = Concrete(need);
         if (concrete == null || _singletons.ContainsKey(concrete)) return null;
         Component added = go.AddComponent(concrete);
+        if (added is Image) ((Image)added).sprite = new Sprite(go.name);
+        if (added is SpriteRenderer) ((SpriteRenderer)added).sprite = new Sprite(go.name);
         Fill(added, depth + 1);
         return added;
     }

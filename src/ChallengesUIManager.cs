@@ -170,7 +170,7 @@ public class ChallengesUIManager : MonoBehaviour {
         Crate.Tier prize = ChallengeManager.instance.currentPrize;
         string rankUpText = "Rank Up! " + GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.BioBit_RankUp) + "+" + EpicUtils.AddCommas(ChallengeManager.BioBits_Per_Rank_Up);
         if (prize != Crate.Tier.None) {
-            rankUpText += " and a " + prize + " Crate";
+            rankUpText += " + " + prize + " Crate";
         }
         textRankUp.gameObject.SetActive(true);
         textRankUp.text = rankUpText;

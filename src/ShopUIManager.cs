@@ -83,8 +83,6 @@ public class ShopUIManager : MonoBehaviour {
 
         btnClose.onClick += ClickClose;
         btnRestorePurchases.onClick += ClickRestorePurchases;
-        // Only Apple's stores restore purchases; PurchaseManager restores nothing elsewhere.
-        btnRestorePurchases.gameObject.SetActive(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer);
 
         btnCategorySpecials.onClick += btn => ScrollTo(ScrollHeader.Specials);
         btnCategoryCrates.onClick += btn => ScrollTo(ScrollHeader.Crates);
@@ -115,6 +113,9 @@ public class ShopUIManager : MonoBehaviour {
     }
 
     private void Start() {
+        // Only Apple's stores restore purchases; PurchaseManager restores nothing elsewhere.
+        btnRestorePurchases.gameObject.SetActive(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer);
+
         // Closed in Start, after every button's Awake has run, so their states can be set later.
         Close();
     }

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>A list field indexed by an enum: one entry per enum value, in enum order, each carrying the entry class named by the value.</summary>
+public class ListShape
+{
+    public string[] names;
+    public Type entryType;
+}
+
+/// <summary>How the prefabs under a Resources folder are made: the game class the name picks (a subclass of baseType), tag, collider and components every such prefab carries.</summary>
+public class PrefabRule
+{
+    public string prefix;
+    public string prefixName;
+    public Type baseType;
+    public string tag;
+    public bool collider;
+    public bool ui;
+    public Type[] extras = new Type[0];
+}
+
+/// <summary>
+/// The few facts of the missing scene and prefab files that the code cannot tell: which enum
+/// indexes a list, how a Resources folder's prefabs are made, and the per-prefab settings a
+/// designer would have picked in the inspector.
+/// </summary>
+public static class SceneData
+{
+    static readonly Assembly Game = typeof(GameManager).Assembly;
+
+    static readonly Dictionary<string, Type[]> EnumLists = new Dictionary<string, Type[]>
+    {
+        { "NotificationUIManager.layoutList", new[] { typeof(NotificationUIManager.LayoutStyle), typeof(Layout) } },
+        { "ConfirmUIManager.confirmLayoutList", new[] { typeof(ConfirmUIManager.ConfirmLayoutStyle), typeof(ConfirmLayout) } },
+        { "ChallengesUIManager.challengeIcons", new[] { typeof(Challenge.Category) } },
+        { "WeaponManager.enemyWeaponSounds", new[] { typeof(WeaponManager.EnemyWeaponType) } },
+        { "StatusEffectBar.iconSlots", new[] { typeof(Enemy.StatusEffect) } },
+    };
+
+    public static ListShape ListShapeFor(FieldInfo f)
+    {
+        Type[] shape;
+        if (!EnumLists.TryGetValue(f.DeclaringType.Name + "." + f.Name, out shape)) return null;
+        string[] names = Enum.GetValues(shape[0]).Cast<object>().Where(v => Convert.ToInt32(v) >= 0)
+            .OrderBy(v => Convert.ToInt32(v)).Select(v => v.ToString()).ToArray();
+        return new ListShape { names = names, entryType = shape.Length > 1 ? shape[1] : null };
+    }
+
+    public static readonly PrefabRule[] PrefabRules =
+    {
+        new PrefabRule { prefix = "Beasts/Battle/Beast", prefixName = "Beast", baseType = typeof(Beast), tag = "Beast", collider = true, extras = new[] { typeof(Animator) } },
+        new PrefabRule { prefix = "Beasts/Preview/BeastPreview", prefixName = "BeastPreview", extras = new[] { typeof(SpriteRenderer) } },
+        new PrefabRule { prefix = "Buttons/Avatars/BtnAvatar", prefixName = "BtnAvatar", baseType = typeof(EpicButtonAvatar), ui = true },
+        new PrefabRule { prefix = "Enemies/Enemy", prefixName = "Enemy", baseType = typeof(Enemy), tag = "Enemy", collider = true, extras = new[] { typeof(Animator) } },
+        new PrefabRule { prefix = "Gizmos/Gizmo", prefixName = "Gizmo", baseType = typeof(Gizmo), collider = true, extras = new[] { typeof(Animator) } },
+        new PrefabRule { prefix = "Particles/Particle", prefixName = "Particle", extras = new[] { typeof(ParticleSystem), typeof(ParticleScaler), typeof(SpriteRenderer) } },
+        new PrefabRule { prefix = "Maps/Map", prefixName = "Map", extras = new[] { typeof(MapHelper) } },
+        new PrefabRule { prefix = "MutationIcons/MutationIcon", prefixName = "MutationIcon", extras = new[] { typeof(_MutationIcon) } },
+        new PrefabRule { prefix = "StatusEffects/Icons/StatusEffectIcon", prefixName = "StatusEffectIcon", extras = new[] { typeof(StatusEffectIcon) } },
+        new PrefabRule { prefix = "Weapons/Beast/BeastWeapon", prefixName = "BeastWeapon", baseType = typeof(BeastWeapon), tag = "BeastWeapon", collider = true, extras = new[] { typeof(Animator) } },
+        new PrefabRule { prefix = "Weapons/Enemy/EnemyWeapon", prefixName = "EnemyWeapon", baseType = typeof(EnemyWeapon), tag = "EnemyWeapon", collider = true, extras = new[] { typeof(Animator) } },
+    };
+
+    /// <summary>Base sprite names a beast's renderers carry; a skin folder holds one of each.</summary>
+    public static readonly string[] SkinSpriteNames = { "Body" };
+
+    /// <summary>Inspector settings of a Resources prefab's main component, by the name the path gives.</summary>
+    public static void Configure(Component c, string key)
+    {
+        Enemy enemy = c as Enemy;
+        if (enemy != null)
+        {
+            enemy.enemyType = (EnemyManager.EnemyType)Enum.Parse(typeof(EnemyManager.EnemyType), key);
+            enemy.weaponType = EnemyWeapons.TryGetValue(key, out WeaponManager.EnemyWeaponType w) ? w : WeaponManager.EnemyWeaponType.Melee;
+            enemy.healthBarType = key == "FinalBoss" ? EnemyManager.HealthBarType.Boss : EnemyManager.HealthBarType.Small;
+        }
+        Beast beast = c as Beast;
+        if (beast != null)
+        {
+            beast.weaponType = BeastWeapons.TryGetValue(key, out WeaponManager.BeastWeaponType bw) ? bw : WeaponManager.BeastWeaponType.Invisible;
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(c.transform, false);
+            body.AddComponent<SpriteRenderer>().sprite = new Sprite("Body");
+        }
+        EnemyWeapon weapon = c as EnemyWeapon;
+        if (weapon != null && key == "ReflectMissile") weapon.reflectOnWeaponCollide = true;
+    }
+
+    static readonly Dictionary<string, WeaponManager.EnemyWeaponType> EnemyWeapons = new Dictionary<string, WeaponManager.EnemyWeaponType>
+    {
+        { "Monkakazi", WeaponManager.EnemyWeaponType.Explosion },
+        { "Bomb", WeaponManager.EnemyWeaponType.Explosion },
+        { "BomberWeapon", WeaponManager.EnemyWeaponType.Explosion },
+        { "Projectile", WeaponManager.EnemyWeaponType.Projectile },
+        { "DropInProjectile", WeaponManager.EnemyWeaponType.Projectile },
+        { "Manta", WeaponManager.EnemyWeaponType.Projectile },
+        { "Spawn", WeaponManager.EnemyWeaponType.Projectile },
+        { "RobotFist", WeaponManager.EnemyWeaponType.EnergyBlast },
+        { "MissileShuttle", WeaponManager.EnemyWeaponType.StraightMissile },
+        { "FinalBoss", WeaponManager.EnemyWeaponType.StraightMissile },
+        { "Decoy", WeaponManager.EnemyWeaponType.Decoy },
+    };
+
+    static readonly Dictionary<string, WeaponManager.BeastWeaponType> BeastWeapons = new Dictionary<string, WeaponManager.BeastWeaponType>
+    {
+        { "Salamancer", WeaponManager.BeastWeaponType.Fireball },
+        { "CarnaxJr", WeaponManager.BeastWeaponType.Carnax },
+    };
+}
