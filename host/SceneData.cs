@@ -65,12 +65,32 @@ public static class SceneData
         new PrefabRule { prefix = "Weapons/Enemy/EnemyWeapon", prefixName = "EnemyWeapon", baseType = typeof(EnemyWeapon), tag = "EnemyWeapon", collider = true, extras = new[] { typeof(Animator) } },
     };
 
+    /// <summary>
+    /// Reach of the beast's hit: its weapon appears this far in front of it (the front is local -y,
+    /// as the game's facing code has it) and hits within Weapon_Radius, so enemies at their attack
+    /// range and scientists waiting further out are in reach, a piece at the beast's centre is not.
+    /// </summary>
+    const float Weapon_Distance = 3f;
+    const float Weapon_Radius = 2f;
+    const float Gizmo_Radius = 3f;
+    /// <summary>Where the breakout cell's pieces sit around the beast, by the quadrant their name ends with.</summary>
+    const float Cell_Piece_Offset = 1.5f;
+
     /// <summary>Base sprite names a beast's renderers carry; a skin folder holds one of each.</summary>
     public static readonly string[] SkinSpriteNames = { "Body" };
 
     /// <summary>Inspector settings of a Resources prefab's main component, by the name the path gives.</summary>
     public static void Configure(Component c, string key)
     {
+        CircleCollider2D hitBox = c.GetComponent<CircleCollider2D>();
+        if (hitBox != null && c is BeastWeapon) hitBox.radius = Weapon_Radius;
+        if (hitBox != null && c is Gizmo) hitBox.radius = Gizmo_Radius;
+        if (hitBox != null && key.StartsWith("Tutorial"))
+        {
+            float x = key.EndsWith("L") ? -Cell_Piece_Offset : key.EndsWith("R") ? Cell_Piece_Offset : 0f;
+            float y = key.EndsWith("UL") || key.EndsWith("UR") ? Cell_Piece_Offset : key.EndsWith("LL") || key.EndsWith("LR") ? -Cell_Piece_Offset : 0f;
+            hitBox.offset = new Vector2(x, y);
+        }
         Enemy enemy = c as Enemy;
         if (enemy != null)
         {
@@ -82,10 +102,13 @@ public static class SceneData
         if (beast != null)
         {
             beast.weaponType = BeastWeapons.TryGetValue(key, out WeaponManager.BeastWeaponType bw) ? bw : WeaponManager.BeastWeaponType.Invisible;
+            if (beast.weaponLoader != null) beast.weaponLoader.transform.localPosition = new Vector3(0f, -Weapon_Distance, 0f);
             GameObject body = new GameObject("Body");
             body.transform.SetParent(c.transform, false);
             body.AddComponent<SpriteRenderer>().sprite = new Sprite("Body");
         }
+        EpicButtonAvatar avatar = c as EpicButtonAvatar;
+        if (avatar != null) avatar.beastType = BeastDataManager.instance.allBeastData.Values.First(d => d.avatarLink == key).beastType;
         EnemyWeapon weapon = c as EnemyWeapon;
         if (weapon != null && key == "ReflectMissile") weapon.reflectOnWeaponCollide = true;
     }

@@ -33,6 +33,8 @@ namespace UnityEngine
         internal static bool inFixedStep;
 
         public static IResourceProvider resources;
+        /// <summary>Raised at the end of every frame, for the host to watch the screen.</summary>
+        public static event Action onFrameEnd;
         public static bool quitRequested;
         /// <summary>Every Debug.Log line (type, message), for the host and tests.</summary>
         public static event Action<LogType, string> onLog;
@@ -240,6 +242,7 @@ namespace UnityEngine
                 DestroyNow(entry.Key);
             }
             Input.EndFrame();
+            if (onFrameEnd != null) onFrameEnd();
         }
 
         /// <summary>Runs frames until the given simulated real-time seconds have passed.</summary>
