@@ -32,6 +32,7 @@ public static class Program
             if (!Execute(line, screen)) break;
             screen.PrintChanges();
         }
+        Engine.Shutdown();
         return 0;
     }
 

@@ -50,6 +50,52 @@ public static class SceneData
         return new ListShape { names = names, entryType = shape.Length > 1 ? shape[1] : null };
     }
 
+    /// <summary>Components the copies of a prefab field carry that the code fetches only from a method's result (CrateManager.CreateCrate's crate model), by field name prefix.</summary>
+    static readonly Dictionary<string, Type[]> FieldPrefabParts = new Dictionary<string, Type[]>
+    {
+        { "CrateManager.prefabCrate", new[] { typeof(RectTransform), typeof(CrateUI) } },
+    };
+
+    public static Type[] FieldPrefabPartsFor(FieldInfo f)
+    {
+        string key = f.DeclaringType.Name + "." + f.Name;
+        return FieldPrefabParts.Where(p => key.StartsWith(p.Key)).SelectMany(p => p.Value).ToArray();
+    }
+
+    /// <summary>Fields that hold a component of their owner's own object (a crate card that is itself the button), as Class.field.</summary>
+    static readonly HashSet<string> OwnObjectFields = new HashSet<string> { "CrateTeleporterUI.btnCrate" };
+
+    public static bool IsOwnObjectField(FieldInfo f) { return OwnObjectFields.Contains(f.DeclaringType.Name + "." + f.Name); }
+
+    /// <summary>Fields whose object sits under another field's object of the same owner (the lock panel holds the unlock button and price, the slot panel the equip slots), as Class.field: parent field.</summary>
+    static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
+    {
+        { "BeastsUIManager.btnBattleMutation", "panelMutations" },
+        { "BeastsUIManager.btnBeastMutation", "panelMutations" },
+        { "BeastsUIManager.btnSkinMutation", "panelMutations" },
+        { "BeastsUIManager.btnUnlock", "panelLocked" },
+        { "BeastsUIManager.textUnlockPrice", "panelLocked" },
+    };
+
+    public static string ParentFieldFor(FieldInfo f) { string p; return FieldParents.TryGetValue(f.DeclaringType.Name + "." + f.Name, out p) ? p : null; }
+
+    /// <summary>Fields that hold a component on another field's object (a slot's icon on the slot button), as Class.field: that field.</summary>
+    static readonly Dictionary<string, string> SharedObjectFields = new Dictionary<string, string>
+    {
+        { "BeastsUIManager.iconBattleEquipped", "btnBattleMutation" },
+        { "BeastsUIManager.iconBeastEquipped", "btnBeastMutation" },
+        { "BeastsUIManager.iconSkinEquipped", "btnSkinMutation" },
+    };
+
+    public static string SharedObjectFieldFor(FieldInfo f) { string o; return SharedObjectFields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out o) ? o : null; }
+
+    /// <summary>Inspector settings of a scene object, by the field that holds it: each play button's difficulty is the one its name gives (btnHard: Hard).</summary>
+    public static void ConfigureField(FieldInfo f, object value)
+    {
+        EpicButtonDifficulty difficulty = value as EpicButtonDifficulty;
+        if (difficulty != null) difficulty.difficulty = (EpicConstants.Difficulty)Enum.Parse(typeof(EpicConstants.Difficulty), f.Name.Substring("btn".Length));
+    }
+
     public static readonly PrefabRule[] PrefabRules =
     {
         new PrefabRule { prefix = "Beasts/Battle/Beast", prefixName = "Beast", baseType = typeof(Beast), tag = "Beast", collider = true, extras = new[] { typeof(Animator) } },

@@ -18,8 +18,36 @@ public class ScreenWatch
     Dictionary<string, int> _units = new Dictionary<string, int>();
     Dictionary<Component, string> _health = new Dictionary<Component, string>();
     readonly List<string> _changes = new List<string>();
+    readonly Dictionary<GameObject, Kind> _kinds = new Dictionary<GameObject, Kind>();
 
-    public ScreenWatch() { Engine.onFrameEnd += Sample; }
+    /// <summary>What an object shows, worked out once per object.</summary>
+    class Kind
+    {
+        public bool screen, unit, button;
+        public TMP_Text[] texts;
+        public Enemy enemy;
+        public Beast beast;
+        public bool any { get { return screen || unit || button || texts.Length > 0; } }
+    }
+
+    /// <summary>The screen is looked at every few frames (20 times a simulated second), which no popup outlasts unseen.</summary>
+    const int Frames_Per_Sample = 3;
+    int _frame;
+
+    public ScreenWatch()
+    {
+        Engine.onFrameEnd += () => { if (++_frame % Frames_Per_Sample == 0) Sample(); };
+    }
+
+    Kind KindOf(GameObject g)
+    {
+        Kind kind;
+        if (_kinds.TryGetValue(g, out kind)) return kind;
+        kind = new Kind { screen = IsScreen(g), unit = IsUnit(g), button = g.GetComponent<IPointerClickHandler>() != null,
+            texts = g.GetComponents<TMP_Text>(), enemy = g.GetComponent<Enemy>(), beast = g.GetComponent<Beast>() };
+        _kinds[g] = kind;
+        return kind;
+    }
 
     static string PathOf(Transform t)
     {
@@ -65,8 +93,20 @@ public class ScreenWatch
 
     void Sample()
     {
-        List<GameObject> live = Engine.LiveObjects().ToList();
-        var screens = live.Where(IsScreen).GroupBy(g => g.name).ToDictionary(g => g.Key, g => g.Any(o => o.activeInHierarchy));
+        var screenObjects = new List<KeyValuePair<GameObject, bool>>();
+        var active = new List<KeyValuePair<GameObject, Kind>>();
+        foreach (GameObject g in Engine.LiveObjects())
+        {
+            Kind kind = KindOf(g);
+            if (!kind.any) continue;
+            bool isActive = g.activeInHierarchy;
+            if (kind.screen) screenObjects.Add(new KeyValuePair<GameObject, bool>(g, isActive));
+            if (isActive) active.Add(new KeyValuePair<GameObject, Kind>(g, kind));
+        }
+        if (_frame % (Frames_Per_Sample * 100) == 0)
+            foreach (GameObject gone in _kinds.Keys.Where(g => g == null).ToList()) _kinds.Remove(gone);
+
+        var screens = screenObjects.GroupBy(p => p.Key.name).ToDictionary(p => p.Key, p => p.Any(o => o.Value));
         foreach (var s in screens)
         {
             bool was;
@@ -74,8 +114,10 @@ public class ScreenWatch
                 _changes.Add((s.Value ? "[open] " : "[closed] ") + s.Key);
         }
         _screens = screens;
+
         var texts = new Dictionary<string, string>();
-        foreach (TMP_Text t in ShownTexts()) texts[PathOf(t.transform)] = t.text;
+        foreach (TMP_Text t in active.SelectMany(p => p.Value.texts).Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            texts[PathOf(t.transform)] = t.text;
         foreach (var t in texts)
         {
             string old;
@@ -85,11 +127,13 @@ public class ScreenWatch
             _changes.Add("[text] " + t.Key + ": " + t.Value);
         }
         _texts = texts;
-        var buttons = new HashSet<string>(live.Where(g => g.activeInHierarchy && g.GetComponent<IPointerClickHandler>() != null).Select(g => g.name));
+
+        var buttons = new HashSet<string>(active.Where(p => p.Value.button).Select(p => p.Key.name));
         List<string> appeared = buttons.Where(b => !_buttons.Contains(b)).OrderBy(b => b).ToList();
         if (appeared.Count > 0) _changes.Add("[buttons] " + string.Join(" ", appeared));
         _buttons = buttons;
-        var units = live.Where(g => g.activeInHierarchy && IsUnit(g)).GroupBy(g => g.name.Replace("(Clone)", "")).ToDictionary(g => g.Key, g => g.Count());
+
+        var units = active.Where(p => p.Value.unit).GroupBy(p => p.Key.name.Replace("(Clone)", "")).ToDictionary(g => g.Key, g => g.Count());
         foreach (string name in units.Keys.Union(_units.Keys).OrderBy(n => n))
         {
             int now, before;
@@ -99,13 +143,12 @@ public class ScreenWatch
             if (now < before) _changes.Add("[-] " + name + (now > 0 ? " (" + now + " left)" : ""));
         }
         _units = units;
+
         var health = new Dictionary<Component, string>();
-        foreach (GameObject g in live.Where(g => g.activeInHierarchy))
+        foreach (var p in active)
         {
-            Enemy enemy = g.GetComponent<Enemy>();
-            Beast beast = g.GetComponent<Beast>();
-            if (enemy != null) health[enemy] = Mathf.CeilToInt(enemy.health) + "/" + Mathf.CeilToInt(enemy.maxHealth);
-            if (beast != null) health[beast] = beast.health + "/" + beast.maxHealth;
+            if (p.Value.enemy != null) health[p.Value.enemy] = Mathf.CeilToInt(p.Value.enemy.health) + "/" + Mathf.CeilToInt(p.Value.enemy.maxHealth);
+            if (p.Value.beast != null) health[p.Value.beast] = p.Value.beast.health + "/" + p.Value.beast.maxHealth;
         }
         foreach (var h in health)
         {

@@ -32,6 +32,9 @@ public class TitleUIManager : MonoBehaviour {
     public IEnumerator GameLoadProgressRoutine() {
         loadingBar.SetPercent(Scene_Load_Percent);
 
+        // Play Games must be the Social platform before the leaderboard buttons can sign in.
+        PlatformServicesManager.instance.Initialize();
+
         // Example: half the previews loaded and the save still loading shows 0.33 + 0.17 = 0.5.
         while (!_isSaveLoaded || BeastManager.instance.previewLoadProgress < 1f) {
             float percent = Scene_Load_Percent + Preview_Load_Percent * Mathf.Clamp01(BeastManager.instance.previewLoadProgress);

@@ -49,6 +49,7 @@ namespace UnityEngine
                 if (_enabled == value) return;
                 _enabled = value;
                 if (gameObjectRef == null || !gameObjectRef.live || destroyed || !gameObjectRef.activeInHierarchy) return;
+                Engine.startPending = true;
                 if (value) Engine.Send(this, "OnEnable");
                 else Engine.Send(this, "OnDisable");
             }

@@ -24,11 +24,17 @@ namespace UnityEngine
 
         static readonly List<GameObject> liveObjects = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
+        /// <summary>The awake behaviours that have each broadcast message, so a frame only visits those.</summary>
+        static readonly Dictionary<string, List<Behaviour>> receivers = new Dictionary<string, List<Behaviour>>();
+        static readonly string[] BroadcastMessages = { "FixedUpdate", "Update", "LateUpdate", "OnApplicationFocus", "OnApplicationPause", "OnApplicationQuit" };
+        static readonly List<Behaviour> notStarted = new List<Behaviour>();
+        internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        internal static bool startPending;
         static readonly List<CoroutineState> coroutines = new List<CoroutineState>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Object> loadedResources = new Dictionary<string, Object>();
-        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methodCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         static float fixedAccumulator;
         internal static bool inFixedStep;
 
@@ -87,9 +93,10 @@ namespace UnityEngine
             {
                 if (b.awoken) continue;
                 b.awoken = true;
-                behaviours.Add(b);
+                Register(b);
                 Send(b, "Awake");
             }
+            startPending = true;
             foreach (Behaviour b in list)
                 if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "OnEnable");
         }
@@ -138,7 +145,7 @@ namespace UnityEngine
                 }
                 go.transform.DetachFromParent();
                 liveObjects.RemoveAll(g => g.destroyed);
-                behaviours.RemoveAll(b => b.destroyed);
+                Unregister(b => b.destroyed);
                 return;
             }
             Component comp = (Component)obj;
@@ -151,14 +158,37 @@ namespace UnityEngine
             }
             comp.destroyed = true;
             comp.gameObject.RemoveComponent(comp);
-            behaviours.Remove(beh);
+            Unregister(b => b == beh);
+        }
+
+        static void Register(Behaviour b)
+        {
+            behaviours.Add(b);
+            notStarted.Add(b);
+            if (b is Collider2D) colliders.Add((Collider2D)b);
+            if (!(b is MonoBehaviour)) return;
+            foreach (string message in BroadcastMessages)
+            {
+                if (FindMethod(b.GetType(), message) == null) continue;
+                List<Behaviour> list;
+                if (!receivers.TryGetValue(message, out list)) receivers[message] = list = new List<Behaviour>();
+                list.Add(b);
+            }
+        }
+
+        static void Unregister(Predicate<Behaviour> gone)
+        {
+            behaviours.RemoveAll(gone);
+            notStarted.RemoveAll(gone);
+            colliders.RemoveAll(c => gone(c));
+            foreach (List<Behaviour> list in receivers.Values) list.RemoveAll(gone);
         }
 
         // ---- messages --------------------------------------------------------------------
 
         static MethodInfo FindMethod(Type type, string name)
         {
-            var key = new KeyValuePair<Type, string>(type, name);
+            var key = (type, name);
             MethodInfo m;
             if (methodCache.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour); t = t.BaseType)
@@ -204,7 +234,9 @@ namespace UnityEngine
 
         static void Broadcast(string message, params object[] args)
         {
-            foreach (Behaviour b in behaviours.ToList())
+            List<Behaviour> list;
+            if (!receivers.TryGetValue(message, out list)) return;
+            foreach (Behaviour b in list.ToArray())
                 if (!b.destroyed && b.isActiveAndEnabled) Send(b, message, args);
         }
 
@@ -226,10 +258,15 @@ namespace UnityEngine
                 inFixedStep = false;
                 RunCoroutines(CoroutineState.Phase.Fixed);
             }
-            foreach (Behaviour b in behaviours.ToList())
+            // Start waits for a behaviour's first active and enabled frame; only enabling can bring one.
+            Behaviour[] waiting = startPending ? notStarted.ToArray() : new Behaviour[0];
+            startPending = false;
+            foreach (Behaviour b in waiting)
             {
-                if (b.started || b.destroyed || !b.isActiveAndEnabled) continue;
+                if (b.started || b.destroyed) continue;
+                if (!b.isActiveAndEnabled) continue;
                 b.started = true;
+                notStarted.Remove(b);
                 Send(b, "Start");
             }
             Broadcast("Update");
@@ -253,6 +290,9 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) { Input.Press(key); }
+
+        /// <summary>The application is closing: OnApplicationQuit to every behaviour.</summary>
+        public static void Shutdown() { Broadcast("OnApplicationQuit"); }
 
         public static void SetFocus(bool hasFocus)
         {

@@ -32,8 +32,7 @@ namespace UnityEngine
         /// <summary>Sends the trigger messages for pairs of active colliders on different objects, at least one a trigger.</summary>
         internal static void Step()
         {
-            List<Collider2D> all = Engine.LiveObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
+            List<Collider2D> all = Engine.colliders.Where(c => !c.destroyed && c.isActiveAndEnabled).ToList();
             var now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)

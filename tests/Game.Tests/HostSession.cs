@@ -1,0 +1,86 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+/// <summary>Runs the start (host/) as the player does: a fresh process, typed lines on standard input, what it prints.</summary>
+public static class HostSession
+{
+    static readonly string BinDir = Path.GetDirectoryName(typeof(HostSession).Assembly.Location);
+
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>A session script from Sessions/, with "include NAME" lines replaced by that script.</summary>
+    public static string Script(string name)
+    {
+        string[] lines = File.ReadAllLines(Path.Combine(BinDir, "Sessions", name + ".txt"));
+        var text = new System.Text.StringBuilder();
+        foreach (string line in lines)
+            text.AppendLine(line.StartsWith("include ") ? Script(line.Substring(8).Trim()) : line);
+        return text.ToString();
+    }
+
+    public static string Run(string script, string dataDir, string hostMap = null)
+    {
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(BinDir, "Host.dll") + "\"")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        start.Environment["GAME_DATA_DIR"] = dataDir;
+        start.Environment["WWW_HOST_MAP"] = hostMap ?? "";
+        using (Process host = Process.Start(start))
+        {
+            host.StandardInput.Write(script);
+            host.StandardInput.Close();
+            var error = host.StandardError.ReadToEndAsync();
+            string output = host.StandardOutput.ReadToEnd();
+            if (!host.WaitForExit(300000)) host.Kill(true);
+            return output + error.Result;
+        }
+    }
+}
+
+/// <summary>The web service stand-in (stubs/Server) on a free local port, with its own data folder.</summary>
+public sealed class WebServiceStandIn : IDisposable
+{
+    readonly Process _server;
+    public readonly int port;
+
+    public WebServiceStandIn()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string dir = Path.GetDirectoryName(typeof(WebServiceStandIn).Assembly.Location);
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(dir, "Server.dll") + "\" " + port + " \"" + HostSession.NewDataDir() + "\"")
+        {
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+        };
+        _server = Process.Start(start);
+        for (int i = 0; i < 100; i++)
+        {
+            try { using (new TcpClient("127.0.0.1", port)) return; }
+            catch (SocketException) { Thread.Sleep(100); }
+        }
+    }
+
+    public string hostMap { get { return "gameapp.example=http://127.0.0.1:" + port; } }
+
+    public void Dispose()
+    {
+        if (!_server.HasExited) _server.Kill(true);
+        _server.Dispose();
+    }
+}
