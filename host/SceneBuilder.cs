@@ -66,7 +66,7 @@ public class SceneBuilder : IResourceProvider
     {
         return _game.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract
             && t.GetProperty("instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly) != null)
-            .OrderBy(t => t.Name, StringComparer.Ordinal);
+            .OrderBy(SceneData.ExecutionRank).ThenBy(t => t.Name, StringComparer.Ordinal);
     }
 
     static bool IsUiName(string name) { return name.Contains("UI") || name.Contains("Layout") || name.Contains("Btn") || name.Contains("Button"); }
@@ -104,9 +104,21 @@ public class SceneBuilder : IResourceProvider
         foreach (FieldInfo f in SerializedFields(c.GetType()))
         {
             if (!IsEmpty(f.GetValue(c))) continue;
-            object value = MakeValue(c.gameObject, f, f.FieldType, f.Name, depth);
+            string shared = SceneData.SharedObjectFieldFor(f);
+            GameObject sharedObject = shared == null ? null : ObjectOf(c.GetType().GetField(shared).GetValue(c));
+            if (sharedObject != null) { f.SetValue(c, Ensure(sharedObject, f.FieldType, depth)); continue; }
+            string parent = SceneData.ParentFieldFor(f);
+            GameObject owner = (parent == null ? null : ObjectOf(c.GetType().GetField(parent).GetValue(c))) ?? c.gameObject;
+            object value = MakeValue(owner, f, f.FieldType, f.Name, depth);
             if (value != null) f.SetValue(c, value);
+            SceneData.ConfigureField(f, value);
         }
+    }
+
+    static GameObject ObjectOf(object value)
+    {
+        if (value is GameObject && (GameObject)value != null) return (GameObject)value;
+        return value is Component && (Component)value != null ? ((Component)value).gameObject : null;
     }
 
     static bool IsEmpty(object value)
@@ -159,6 +171,7 @@ public class SceneBuilder : IResourceProvider
         {
             Component single = _singletons.Where(s => ft.IsAssignableFrom(s.Key)).Select(s => s.Value).FirstOrDefault();
             if (single != null) return single;
+            if (SceneData.IsOwnObjectField(f)) return Ensure(owner, ft, depth);
             if (_facts.prefabFields.Contains(f)) return FieldPrefab(f, ft).GetComponent(ft);
             Type concrete = Concrete(ft);
             if (concrete == null) return null;
@@ -220,6 +233,7 @@ public class SceneBuilder : IResourceProvider
         {
             if (IsUiName(f.Name) || IsUiName(f.DeclaringType.Name)) root.AddComponent<RectTransform>();
             if (componentType != null) Ensure(root, componentType, 1);
+            foreach (Type part in SceneData.FieldPrefabPartsFor(f)) Ensure(root, part, 1);
             AddFieldNeeds(root, f, 1);
         });
         _fieldPrefabs[f] = prefab;

@@ -71,10 +71,22 @@ public static class SceneData
     static readonly Dictionary<string, string> FieldParents = new Dictionary<string, string>
     {
         { "BeastsUIManager.btnBattleMutation", "panelMutations" },
+        { "CrateDetailsUIManager.textPriceBuyCrate", "btnBuyCrate" },
+        { "CrateDetailsUIManager.textPriceUnlockNow", "btnUnlockNow" },
+        { "CrateDetailsUIManager.textTimeStartUnlocking", "btnStartUnlocking" },
         { "BeastsUIManager.btnBeastMutation", "panelMutations" },
         { "BeastsUIManager.btnSkinMutation", "panelMutations" },
         { "BeastsUIManager.btnUnlock", "panelLocked" },
         { "BeastsUIManager.textUnlockPrice", "panelLocked" },
+        { "MutationDetailsUIManager.textNotEquippable", "panelNotEquippable" },
+        { "MutationDetailsUIManager.textRequiresBeast", "panelRequiresBeast" },
+        { "MutationDetailsUIManager.imageBeastHead", "panelRequiresBeast" },
+        { "MutationDetailsUIManager.textPromoOnly", "panelPromo" },
+        { "MutationDetailsUIManager.btnPromoOnly", "panelPromo" },
+        { "ReviveUIManager.textReviveFree1", "btnReviveFree" },
+        { "ReviveUIManager.textReviveFree2", "btnReviveFree" },
+        { "ReviveUIManager.textReviveBioBits", "btnReviveBioBits" },
+        { "ReviveUIManager.textReviveWatchAd", "btnReviveWatchAd" },
     };
 
     public static string ParentFieldFor(FieldInfo f) { string p; return FieldParents.TryGetValue(f.DeclaringType.Name + "." + f.Name, out p) ? p : null; }
@@ -89,19 +101,37 @@ public static class SceneData
 
     public static string SharedObjectFieldFor(FieldInfo f) { string o; return SharedObjectFields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out o) ? o : null; }
 
-    /// <summary>Inspector settings of a scene object, by the field that holds it: each play button's difficulty is the one its name gives (btnHard: Hard).</summary>
+    /// <summary>Inspector settings of a scene object, by the field that holds it: each play button's difficulty is the one its name gives (btnHard: Hard), each serum button's serum likewise (btnSerumHealth: Heal).</summary>
     public static void ConfigureField(FieldInfo f, object value)
     {
         EpicButtonDifficulty difficulty = value as EpicButtonDifficulty;
         if (difficulty != null) difficulty.difficulty = (EpicConstants.Difficulty)Enum.Parse(typeof(EpicConstants.Difficulty), f.Name.Substring("btn".Length));
+        EpicButtonSerum serum = value as EpicButtonSerum;
+        if (serum != null) serum.serumId = Enum.GetValues(typeof(Serum.SerumId)).Cast<Serum.SerumId>().First(id => f.Name.Contains(id.ToString()));
     }
+
+    /// <summary>
+    /// The project's script execution order: a screen's Escape handler runs before those of the
+    /// screens it opens on top of itself (hub, then lab, then the rest, then shop, crate details and
+    /// confirm), so one Escape closes only the topmost screen. Unlisted classes rank 0.
+    /// </summary>
+    static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>
+    {
+        { "BeastsUIManager", -2 },
+        { "MutationsUIManager", -1 },
+        { "ShopUIManager", 1 },
+        { "CrateDetailsUIManager", 2 },
+        { "ConfirmUIManager", 3 },
+    };
+
+    public static int ExecutionRank(Type t) { int r; return ExecutionOrder.TryGetValue(t.Name, out r) ? r : 0; }
 
     public static readonly PrefabRule[] PrefabRules =
     {
         new PrefabRule { prefix = "Beasts/Battle/Beast", prefixName = "Beast", baseType = typeof(Beast), tag = "Beast", collider = true, extras = new[] { typeof(Animator) } },
         new PrefabRule { prefix = "Beasts/Preview/BeastPreview", prefixName = "BeastPreview", extras = new[] { typeof(SpriteRenderer) } },
         new PrefabRule { prefix = "Buttons/Avatars/BtnAvatar", prefixName = "BtnAvatar", baseType = typeof(EpicButtonAvatar), ui = true },
-        new PrefabRule { prefix = "Enemies/Enemy", prefixName = "Enemy", baseType = typeof(Enemy), tag = "Enemy", collider = true, extras = new[] { typeof(Animator) } },
+        new PrefabRule { prefix = "Enemies/Enemy", prefixName = "Enemy", baseType = typeof(Enemy), tag = "Enemy", collider = true, extras = new[] { typeof(Animator), typeof(SpriteRenderer) } },
         new PrefabRule { prefix = "Gizmos/Gizmo", prefixName = "Gizmo", baseType = typeof(Gizmo), collider = true, extras = new[] { typeof(Animator) } },
         new PrefabRule { prefix = "Particles/Particle", prefixName = "Particle", extras = new[] { typeof(ParticleSystem), typeof(ParticleScaler), typeof(SpriteRenderer) } },
         new PrefabRule { prefix = "Maps/Map", prefixName = "Map", extras = new[] { typeof(MapHelper) } },
@@ -119,6 +149,12 @@ public static class SceneData
     const float Weapon_Distance = 3f;
     const float Weapon_Radius = 2f;
     const float Gizmo_Radius = 3f;
+    /// <summary>A fireball leaves from the beast's mouth and flies its 3.6 units down the lane, hitting what it passes but not the scientists waiting further out.</summary>
+    const float Fireball_Distance = 1f;
+    const float Fireball_Radius = 0.75f;
+    /// <summary>A blast (bomb, self-destruct) stays where it goes off, reaches the beast from an enemy's attack range, and is gone after a moment.</summary>
+    const float Blast_Radius = 3f;
+    const float Blast_Lifetime = 0.5f;
     /// <summary>Where the breakout cell's pieces sit around the beast, by the quadrant their name ends with.</summary>
     const float Cell_Piece_Offset = 1.5f;
 
@@ -129,7 +165,7 @@ public static class SceneData
     public static void Configure(Component c, string key)
     {
         CircleCollider2D hitBox = c.GetComponent<CircleCollider2D>();
-        if (hitBox != null && c is BeastWeapon) hitBox.radius = Weapon_Radius;
+        if (hitBox != null && c is BeastWeapon) hitBox.radius = c is BeastWeaponFireball ? Fireball_Radius : Weapon_Radius;
         if (hitBox != null && c is Gizmo) hitBox.radius = Gizmo_Radius;
         if (hitBox != null && key.StartsWith("Tutorial"))
         {
@@ -148,7 +184,7 @@ public static class SceneData
         if (beast != null)
         {
             beast.weaponType = BeastWeapons.TryGetValue(key, out WeaponManager.BeastWeaponType bw) ? bw : WeaponManager.BeastWeaponType.Invisible;
-            if (beast.weaponLoader != null) beast.weaponLoader.transform.localPosition = new Vector3(0f, -Weapon_Distance, 0f);
+            if (beast.weaponLoader != null) beast.weaponLoader.transform.localPosition = new Vector3(0f, beast.weaponType == WeaponManager.BeastWeaponType.Fireball ? -Fireball_Distance : -Weapon_Distance, 0f);
             GameObject body = new GameObject("Body");
             body.transform.SetParent(c.transform, false);
             body.AddComponent<SpriteRenderer>().sprite = new Sprite("Body");
@@ -157,6 +193,8 @@ public static class SceneData
         if (avatar != null) avatar.beastType = BeastDataManager.instance.allBeastData.Values.First(d => d.avatarLink == key).beastType;
         EnemyWeapon weapon = c as EnemyWeapon;
         if (weapon != null && key == "ReflectMissile") weapon.reflectOnWeaponCollide = true;
+        if (weapon != null && (key == "Projectile" || key == "StraightMissile" || key == "TrackingMissile")) weapon.destroyOnWeaponCollide = true;
+        if (weapon != null && key == "Explosion") { weapon.moveSpeed = 0f; weapon.lifetime = Blast_Lifetime; hitBox.radius = Blast_Radius; }
     }
 
     static readonly Dictionary<string, WeaponManager.EnemyWeaponType> EnemyWeapons = new Dictionary<string, WeaponManager.EnemyWeaponType>

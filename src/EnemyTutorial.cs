@@ -27,6 +27,8 @@ public class EnemyTutorial : Enemy
         _startingLogicState = LogicState.Idle;
         _startingAnimation = AnimationTrigger.Idle;
         _statusImmunities = new List<StatusEffect>() { StatusEffect.All };
+        // Burning is let through: it is how the Salamancer's power deals its damage.
+        _statusWhiteList = new List<StatusEffect>() { StatusEffect.Burning };
     }
 
     /// <summary>

@@ -261,13 +261,14 @@ public class MutationsUIManager : MonoBehaviour
             // The crate is removed after Open and before UpdateCrates, so the refreshed slot shows
             // as empty.
             PlayerManager.instance.RemoveCrate(slot);
-            UpdateCrates();
 
-            // Slot 3 is the free crate. Opening it queues a replacement.
+            // Slot 3 is the free crate. Opening it queues a replacement, before the refresh, which
+            // would take an empty slot 3 for a first launch and unlock the replacement at once.
             if (slot == 3)
             {
                 StartCoroutine(PlayerManager.instance.AddFreeCrate());
             }
+            UpdateCrates();
         }
         else
         {

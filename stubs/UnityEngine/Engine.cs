@@ -236,7 +236,8 @@ namespace UnityEngine
         {
             List<Behaviour> list;
             if (!receivers.TryGetValue(message, out list)) return;
-            foreach (Behaviour b in list.ToArray())
+            // Only those active when the message goes out get it: one enabled on the way waits for the next frame, as in Unity.
+            foreach (Behaviour b in list.Where(x => !x.destroyed && x.isActiveAndEnabled).ToArray())
                 if (!b.destroyed && b.isActiveAndEnabled) Send(b, message, args);
         }
 

@@ -1,0 +1,65 @@
+using System;
+using Xunit;
+
+[Collection(World.Collection)]
+public class CrateTests
+{
+    static readonly DateTime Start = new DateTime(2030, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+
+    public CrateTests() { World.Start(); }
+
+    static void EmptySlots()
+    {
+        for (int slot = 0; slot <= PlayerManager.Teleporter_Slots; slot++) PlayerManager.instance.RemoveCrate(slot);
+    }
+
+    [Fact]
+    public void TimeLeftAndUnlockCostFallAsTheUnlockRuns()
+    {
+        var crate = new Crate(Crate.Tier.Steel);
+
+        Assert.Equal(TimeSpan.FromHours(6), crate.GetTimeLeft(Start.AddDays(1)));
+        Assert.Equal(720, crate.GetCostToUnlock(Start.AddDays(1)));
+
+        crate.StartUnlock(Start);
+        Assert.Equal(TimeSpan.FromHours(5), crate.GetTimeLeft(Start.AddHours(1)));
+        Assert.Equal(600, crate.GetCostToUnlock(Start.AddHours(1)));
+        Assert.Equal(2, crate.GetCostToUnlock(Start.AddHours(6).AddMinutes(-1)));
+        Assert.Equal(TimeSpan.Zero, crate.GetTimeLeft(Start.AddHours(6)));
+        Assert.Equal(0, crate.GetCostToUnlock(Start.AddHours(7)));
+    }
+
+    [Fact]
+    public void OnlyOneCrateBesidesTheFreeOneUnlocksAtATime()
+    {
+        EmptySlots();
+        var free = new Crate(Crate.Tier.Free);
+        var iron = new Crate(Crate.Tier.Iron);
+        var steel = new Crate(Crate.Tier.Steel);
+        PlayerManager.instance.AddCrate(free, PlayerManager.Free_Crate_Slot);
+        PlayerManager.instance.AddCrate(iron, 0);
+        PlayerManager.instance.AddCrate(steel, 1);
+        free.StartUnlock(Start);
+
+        Assert.True(iron.canStartUnlock);
+        iron.StartUnlock(Start);
+        Assert.False(steel.canStartUnlock);
+        Assert.False(iron.canStartUnlock);
+
+        iron.StartUnlock(Start.AddHours(1));
+        Assert.Equal(Start, iron.startUnlockTime);
+    }
+
+    [Fact]
+    public void UnlockNowMakesTheCrateReadyForFree()
+    {
+        EmptySlots();
+        var crate = new Crate(Crate.Tier.Quantum);
+        PlayerManager.instance.AddCrate(crate, 0);
+
+        crate.UnlockNow();
+
+        Assert.Equal(0, crate.GetCostToUnlock(GameManager.instance.syncedUtcNow));
+        Assert.True(PlayerManager.instance.isAnyCrateUnlocked);
+    }
+}

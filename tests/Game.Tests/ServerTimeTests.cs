@@ -1,0 +1,46 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+[Collection(World.Collection)]
+public class ServerTimeTests
+{
+    public ServerTimeTests() { World.Start(); }
+
+    /// <summary>Asks the server time; the times the game called back with.</summary>
+    static int AskServerTime()
+    {
+        int calls = 0;
+        Assert.True(World.Run(GameManager.instance.GetServerTimeRoutine(time => calls++), 30));
+        return calls;
+    }
+
+    [Fact]
+    public void AFailedRequestShowsItsNoticeAndDoesNotCallBack()
+    {
+        var service = new WebServiceStandIn();
+        Environment.SetEnvironmentVariable("WWW_HOST_MAP", service.hostMap);
+        Assert.Equal(1, AskServerTime());
+        service.Dispose();
+        Assert.Equal(0, AskServerTime());
+
+        Assert.Contains("Server response encountered an error. Please try again later.", World.shownTexts);
+        Assert.False(DisablerGlobalUIManager.instance.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void ALateAnswerTimesOutWithItsNoticeAndDoesNotCallBack()
+    {
+        var silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        try
+        {
+            Environment.SetEnvironmentVariable("WWW_HOST_MAP", "gameapp.example=http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+            Assert.Equal(0, AskServerTime());
+        }
+        finally { silent.Stop(); }
+        Assert.Contains("Server response timed out. Please check your connection or try again later.", World.shownTexts);
+        Assert.False(DisablerGlobalUIManager.instance.gameObject.activeInHierarchy);
+    }
+}
