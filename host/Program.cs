@@ -43,7 +43,7 @@ public static class Program
         switch (parts[0])
         {
             case "tap":
-                GameObject target = ScreenWatch.FindActive(arg);
+                GameObject target = screen.FindActive(arg);
                 if (target == null) Console.WriteLine("(nothing active named " + arg + ")");
                 else if (!Engine.Tap(target)) Console.WriteLine("(" + arg + " does not take taps)");
                 Engine.Step();

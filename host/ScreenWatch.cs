@@ -19,6 +19,7 @@ public class ScreenWatch
     Dictionary<Component, string> _health = new Dictionary<Component, string>();
     readonly List<string> _changes = new List<string>();
     readonly Dictionary<GameObject, Kind> _kinds = new Dictionary<GameObject, Kind>();
+    readonly Dictionary<string, int> _openedAt = new Dictionary<string, int>();
 
     /// <summary>What an object shows, worked out once per object.</summary>
     class Kind
@@ -72,10 +73,26 @@ public class ScreenWatch
         return Engine.LiveObjects().Where(g => g.activeInHierarchy);
     }
 
-    /// <summary>The active object with that name (or path tail such as Parent/Name), preferring one that takes taps.</summary>
-    public static GameObject FindActive(string name)
+    /// <summary>
+    /// The active object with that name (or path tail such as Parent/Name), preferring one that
+    /// takes taps and, of several, the one on top: on the screen opened last, and on a dialog (a
+    /// notice or confirm layout, drawn above the screens) before a screen opened with it.
+    /// </summary>
+    public GameObject FindActive(string name)
     {
-        return FindAllActive(name).OrderBy(g => g.GetComponent<IPointerClickHandler>() == null).FirstOrDefault();
+        return FindAllActive(name).OrderBy(g => g.GetComponent<IPointerClickHandler>() == null)
+            .ThenByDescending(g => OpenedAt(g)).ThenByDescending(g => g.GetComponentInParent<Layout>() != null || g.GetComponentInParent<ConfirmLayout>() != null)
+            .FirstOrDefault();
+    }
+
+    int OpenedAt(GameObject g)
+    {
+        for (Transform t = g.transform; t != null; t = t.parent)
+        {
+            int at;
+            if (_openedAt.TryGetValue(t.gameObject.name, out at) && KindOf(t.gameObject).screen) return at;
+        }
+        return -1;
     }
 
     public static List<GameObject> FindAllActive(string name)
@@ -111,7 +128,10 @@ public class ScreenWatch
         {
             bool was;
             if (_screens.TryGetValue(s.Key, out was) ? was != s.Value : s.Value)
+            {
                 _changes.Add((s.Value ? "[open] " : "[closed] ") + s.Key);
+                if (s.Value) _openedAt[s.Key] = _frame;
+            }
         }
         _screens = screens;
 
