@@ -83,6 +83,7 @@ public static class SceneData
         { "MutationDetailsUIManager.imageBeastHead", "panelRequiresBeast" },
         { "MutationDetailsUIManager.textPromoOnly", "panelPromo" },
         { "MutationDetailsUIManager.btnPromoOnly", "panelPromo" },
+        { "MutationIconUI_Equipped.textSlotType", "panelEmpty" },
         { "ReviveUIManager.textReviveFree1", "btnReviveFree" },
         { "ReviveUIManager.textReviveFree2", "btnReviveFree" },
         { "ReviveUIManager.textReviveBioBits", "btnReviveBioBits" },
@@ -193,7 +194,7 @@ public static class SceneData
         if (avatar != null) avatar.beastType = BeastDataManager.instance.allBeastData.Values.First(d => d.avatarLink == key).beastType;
         EnemyWeapon weapon = c as EnemyWeapon;
         if (weapon != null && key == "ReflectMissile") weapon.reflectOnWeaponCollide = true;
-        if (weapon != null && (key == "Projectile" || key == "StraightMissile" || key == "TrackingMissile")) weapon.destroyOnWeaponCollide = true;
+        if (weapon != null && (key == "Projectile" || key == "StraightMissile" || key == "TrackingMissile" || key.EndsWith("Decoy"))) weapon.destroyOnWeaponCollide = true;
         if (weapon != null && key == "Explosion") { weapon.moveSpeed = 0f; weapon.lifetime = Blast_Lifetime; hitBox.radius = Blast_Radius; }
     }
 

@@ -130,7 +130,7 @@ public class Crate {
     }
 
     public int GetCostToUnlock(DateTime utcNow) {
-        return Mathf.FloorToInt((float)GetTimeLeft(utcNow).TotalHours * BioBits_Per_Hour_To_Unlock);
+        return Mathf.CeilToInt((float)GetTimeLeft(utcNow).TotalHours * BioBits_Per_Hour_To_Unlock);
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ public class CloudSaveTests : IDisposable
         if (!_stopped) _service.Dispose();
     }
 
-    static ConfirmLayout_CloudSave Dialog { get { return ConfirmUIManager.instance.confirmLayoutList[1].GetComponent<ConfirmLayout_CloudSave>(); } }
+    static ConfirmLayout_CloudSave Dialog { get { return World.Dialog<ConfirmLayout_CloudSave>(); } }
 
     static string Ask(System.Collections.IEnumerator cloudRoutine)
     {
@@ -58,7 +58,6 @@ public class CloudSaveTests : IDisposable
     {
         _service.Dispose();
         _stopped = true;
-        ConfirmUIManager.instance.Close();
 
         Assert.True(World.Run(SaveManager.instance.SaveToCloudRoutine()));
 

@@ -5,7 +5,7 @@ public class ConfirmLayoutTests
 {
     public ConfirmLayoutTests() { World.Start(); }
 
-    static ConfirmLayout_Default Dialog { get { return ConfirmUIManager.instance.confirmLayoutList[0].GetComponent<ConfirmLayout_Default>(); } }
+    static ConfirmLayout_Default Dialog { get { return World.Dialog<ConfirmLayout_Default>(); } }
 
     /// <summary>The Survival dialog asks 250 BioBits: one short and Yes opens the shortfall dialog instead; just enough and Yes charges it all.</summary>
     [Fact]

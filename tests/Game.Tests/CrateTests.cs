@@ -24,7 +24,7 @@ public class CrateTests
         crate.StartUnlock(Start);
         Assert.Equal(TimeSpan.FromHours(5), crate.GetTimeLeft(Start.AddHours(1)));
         Assert.Equal(600, crate.GetCostToUnlock(Start.AddHours(1)));
-        Assert.Equal(2, crate.GetCostToUnlock(Start.AddHours(6).AddMinutes(-1)));
+        Assert.Equal(1, crate.GetCostToUnlock(Start.AddHours(6).AddSeconds(-10)));
         Assert.Equal(TimeSpan.Zero, crate.GetTimeLeft(Start.AddHours(6)));
         Assert.Equal(0, crate.GetCostToUnlock(Start.AddHours(7)));
     }

@@ -58,7 +58,7 @@ public class PurchaseTests
         Assert.Equal(500 + PurchaseManager.Ad_Watch_BioBits_Value, PlayerManager.instance.totalBioBits);
         Assert.Contains("75 BioBits Added!", World.shownTexts);
 
-        Engine.Run(1.1f);
+        Engine.Run(World.Disabled_Tap_Seconds);
         World.Tap(Shop.btnWatchAd);
         Assert.Equal(500 + PurchaseManager.Ad_Watch_BioBits_Value, PlayerManager.instance.totalBioBits);
         Assert.Contains("Free BioBits again in 9:", World.shownTexts);

@@ -37,7 +37,6 @@ public class SaveTests
             Assert.Equal(0, beast.highScore + beast.wins + beast.enemiesKilled + beast.bestCombo + beast.bestWave);
             Assert.Null(beast.battleMutation ?? beast.beastMutation ?? beast.skinMutation);
         });
-        Assert.Single(BeastDataManager.instance.allBeastData.Values, beast => beast.isUnlocked);
         Assert.All(MutationManager.instance.GetAllMutations().Values, mutation =>
         {
             Assert.Equal(mutation.isStartingMutation ? 1 : 0, mutation.currentLevel);

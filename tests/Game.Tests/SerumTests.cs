@@ -7,11 +7,8 @@ public class SerumTests
 {
     public SerumTests() { World.Start(); }
 
-    /// <summary>A disabled button answers one tap a second.</summary>
-    const float DisabledTapSeconds = 1.1f;
-
     static WaveOverUIManager WaveOver { get { return WaveOverUIManager.instance; } }
-    static ConfirmLayout_Default Dialog { get { return ConfirmUIManager.instance.confirmLayoutList[0].GetComponent<ConfirmLayout_Default>(); } }
+    static ConfirmLayout_Default Dialog { get { return World.Dialog<ConfirmLayout_Default>(); } }
 
     static Serum Fresh(Serum.SerumId id, int inventory)
     {
@@ -47,7 +44,7 @@ public class SerumTests
         Assert.Equal(0, strength.inventoryCount);
         Assert.False(strength.IsAvailable());
 
-        Engine.Run(DisabledTapSeconds);
+        Engine.Run(World.Disabled_Tap_Seconds);
         World.Tap(WaveOver.btnSerumStrength);
         Assert.Contains("Only 3 Strength Serums per Wave.", World.shownTexts);
         Assert.Equal(400, PlayerManager.instance.totalBioBits);
@@ -70,7 +67,7 @@ public class SerumTests
         Assert.Equal(1, heal.inventoryCount);
         Assert.Equal(beast.maxHealth, beast.health);
         Assert.False(heal.IsAvailable());
-        Engine.Run(DisabledTapSeconds);
+        Engine.Run(World.Disabled_Tap_Seconds);
         World.Tap(WaveOver.btnSerumHealth);
         Assert.Contains("Only 1 Health Serum per Wave.", World.shownTexts);
         Assert.Equal(1, heal.inventoryCount);

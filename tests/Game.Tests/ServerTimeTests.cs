@@ -8,11 +8,14 @@ public class ServerTimeTests
 {
     public ServerTimeTests() { World.Start(); }
 
-    /// <summary>Asks the server time; the times the game called back with.</summary>
+    /// <summary>The game waits 10 seconds for the server's answer.</summary>
+    const float Answer_Wait_Seconds = 10.1f;
+
+    /// <summary>Asks the server time, which must be settled within the wait; how often the game called back.</summary>
     static int AskServerTime()
     {
         int calls = 0;
-        Assert.True(World.Run(GameManager.instance.GetServerTimeRoutine(time => calls++), 30));
+        Assert.True(World.Run(GameManager.instance.GetServerTimeRoutine(time => calls++), Answer_Wait_Seconds));
         return calls;
     }
 

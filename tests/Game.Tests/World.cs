@@ -17,9 +17,8 @@ public class WorldCollection
 
 /// <summary>
 /// The game built in this test process as the host builds it: host/'s scenes, the first scene loaded
-/// and frames run until the first run's breakout battle waits for the player's tap, saving to a
-/// temporary data folder. Tests set up
-/// the state they need through the game's own API.
+/// and frames run (as the host starts) until the first run's breakout battle waits for the player's
+/// tap, saving to a temporary data folder. Tests set up the state they need through the game's own API.
 /// </summary>
 public static class World
 {
@@ -68,6 +67,15 @@ public static class World
             return string.Join("\n", Engine.LiveObjects().Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.GetComponents<TMP_Text>()).Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text));
         }
+    }
+
+    /// <summary>A disabled button answers one tap a second, so a test waits this long before tapping one.</summary>
+    public const float Disabled_Tap_Seconds = 1.1f;
+
+    /// <summary>The confirm dialog's layout of that kind (ConfirmLayout_Default or ConfirmLayout_CloudSave).</summary>
+    public static T Dialog<T>() where T : ConfirmLayout
+    {
+        return ConfirmUIManager.instance.confirmLayoutList.Select(layout => layout.GetComponent<T>()).First(layout => layout != null);
     }
 
     /// <summary>Taps the object as the player does, then runs a frame.</summary>
