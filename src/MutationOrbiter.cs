@@ -16,6 +16,15 @@ public class MutationOrbiter : Mutation
         
    }
 
+   /// <summary>
+   /// The fly this perk brings; the other fly perks name theirs and share the preview and confirm
+   /// below.
+   /// </summary>
+   protected virtual GizmoManager.GizmoType orbiterType
+   {
+       get { return GizmoManager.GizmoType.OrbiterNormal; }
+   }
+
    protected override void InitMutationProperties()
    {
      mutId = MutId.OrbiterNormal;
@@ -29,7 +38,7 @@ public class MutationOrbiter : Mutation
 
    public override void PoolMutationAssets()
    {
-      GizmoManager.instance.CreateGizmoPool(GizmoManager.GizmoType.OrbiterNormal, 1);
+      GizmoManager.instance.CreateGizmoPool(orbiterType, 1);
    }
 
    protected override string GetRawDescription(bool showLevelAdd)
@@ -58,7 +67,7 @@ public class MutationOrbiter : Mutation
    protected override void DoCustomPreviewActions()
    {
        base.DoCustomPreviewActions();
-       _gizmo = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.OrbiterNormal);
+       _gizmo = GizmoManager.instance.CreateGizmo(orbiterType);
        if (_gizmo == null)
        {
            return;

@@ -5,13 +5,12 @@ using System.Collections.Generic;
 /// Starting fly perk: a fly orbits the beast, slowing the enemies it touches for 3 seconds and
 /// dealing damage. The slow is stored as a fraction and shown as a percent.
 /// </summary>
-public class MutationOrbiterSlow : Mutation 
+public class MutationOrbiterSlow : MutationOrbiter 
 {
    private const float Base_Damage = 12f;
    private const float Level_Damage = 3f;
    private const float Base_Slow_Percent = 0.3f;
    private const float Level_Slow_Percent = 0.02f;
-   private GameObject _gizmo;
 
    public MutationOrbiterSlow()
    {
@@ -27,11 +26,6 @@ public class MutationOrbiterSlow : Mutation
      isFlyMutation = true;
      rarity = Rarity.Common;
      type = Type.Battle;
-   }
-
-   public override void PoolMutationAssets()
-   {
-      GizmoManager.instance.CreateGizmoPool(GizmoManager.GizmoType.OrbiterSlow, 1);
    }
 
    protected override string GetRawDescription(bool showLevelAdd)
@@ -73,43 +67,15 @@ public class MutationOrbiterSlow : Mutation
    /// </summary>
    protected override List<float> GetBaseValuesDescription()
    {
-       return new List<float> { Base_Damage, 30f };
+       return new List<float> { Base_Damage, Base_Slow_Percent * 100f };
    }
    protected override List<float> GetLevelValuesDescription()
    {
-       return new List<float> { Level_Damage, 2f };
+       return new List<float> { Level_Damage, Level_Slow_Percent * 100f };
    }
 
-   /// <summary>
-   /// Creates the fly on the HighPreview loader at a random angle around the beast and keeps it in
-   /// _gizmo for DoCustomConfirmActions.
-   /// </summary>
-   protected override void DoCustomPreviewActions()
+   protected override GizmoManager.GizmoType orbiterType
    {
-       base.DoCustomPreviewActions();
-       _gizmo = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.OrbiterSlow);
-       if (_gizmo == null)
-       {
-           return;
-       }
-       Vector3 topSpawnPoint = MapManager.instance.GetSpawnLocalPosition(MapManager.Spawner.Top);
-       MapManager.instance.ParentObjectToLoader(_gizmo, MapManager.MapLoader.HighPreview, topSpawnPoint, Quaternion.identity, true);
-       _gizmo.PlaceAtAngleAroundBeast(EpicRandom.Range(0f, 360f));
-   }
-
-   /// <summary>
-   /// Moves the previewed fly to the High loader, making a new one if the preview was recycled.
-   /// </summary>
-   protected override void DoCustomConfirmActions()
-   {
-       base.DoCustomConfirmActions();
-       if (_gizmo == null || !_gizmo.activeSelf)
-       {
-           DoCustomPreviewActions();
-       }
-       if (_gizmo != null)
-       {
-           MapManager.instance.ParentObjectToLoader(_gizmo, MapManager.MapLoader.High, _gizmo.transform.localPosition, _gizmo.transform.localRotation, true);
-       }
+       get { return GizmoManager.GizmoType.OrbiterSlow; }
    }
 }

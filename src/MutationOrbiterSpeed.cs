@@ -5,11 +5,10 @@ using System.Collections.Generic;
 /// Fly perk: a fly orbits the beast faster as the combo grows and hits every enemy it touches for
 /// 15 damage, with a step of 4 per level.
 /// </summary>
-public class MutationOrbiterSpeed : Mutation 
+public class MutationOrbiterSpeed : MutationOrbiter 
 {
    private const float Base_Damage = 15f;
    private const float Level_Damage = 4f;
-   private GameObject _gizmo;
 
    public MutationOrbiterSpeed()
    {
@@ -25,11 +24,6 @@ public class MutationOrbiterSpeed : Mutation
      isFlyMutation = true;
      rarity = Rarity.Rare;
      type = Type.Battle;
-   }
-
-   public override void PoolMutationAssets()
-   {
-      GizmoManager.instance.CreateGizmoPool(GizmoManager.GizmoType.OrbiterSpeed, 1);
    }
 
    protected override string GetRawDescription(bool showLevelAdd)
@@ -51,36 +45,8 @@ public class MutationOrbiterSpeed : Mutation
      return new List<float> { Level_Damage };
    }
 
-   /// <summary>
-   /// Creates the fly on the HighPreview loader at a random angle around the beast and keeps it in
-   /// _gizmo for DoCustomConfirmActions.
-   /// </summary>
-   protected override void DoCustomPreviewActions()
+   protected override GizmoManager.GizmoType orbiterType
    {
-       base.DoCustomPreviewActions();
-       _gizmo = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.OrbiterSpeed);
-       if (_gizmo == null)
-       {
-           return;
-       }
-       Vector3 topSpawnPoint = MapManager.instance.GetSpawnLocalPosition(MapManager.Spawner.Top);
-       MapManager.instance.ParentObjectToLoader(_gizmo, MapManager.MapLoader.HighPreview, topSpawnPoint, Quaternion.identity, true);
-       _gizmo.PlaceAtAngleAroundBeast(EpicRandom.Range(0f, 360f));
-   }
-
-   /// <summary>
-   /// Moves the previewed fly to the High loader, making a new one if the preview was recycled.
-   /// </summary>
-   protected override void DoCustomConfirmActions()
-   {
-       base.DoCustomConfirmActions();
-       if (_gizmo == null || !_gizmo.activeSelf)
-       {
-           DoCustomPreviewActions();
-       }
-       if (_gizmo != null)
-       {
-           MapManager.instance.ParentObjectToLoader(_gizmo, MapManager.MapLoader.High, _gizmo.transform.localPosition, _gizmo.transform.localRotation, true);
-       }
+       get { return GizmoManager.GizmoType.OrbiterSpeed; }
    }
 }

@@ -17,14 +17,36 @@ public static class HostSession
         return dir;
     }
 
-    /// <summary>A session script from Sessions/, with "include NAME" lines replaced by that script.</summary>
+    /// <summary>
+    /// A session script from Sessions/, as the player types it. Two shorthands of the scripts are
+    /// written out: "include NAME" is that script's lines, and "hit DIR A B C" is one melee attack:
+    /// tap btnDIR, wait A, the beast's FrameEventCreateWeapon, wait B, the weapon's
+    /// FrameEventEndOfTimeline, wait C (a wait of 0 is left out).
+    /// </summary>
     public static string Script(string name)
     {
-        string[] lines = File.ReadAllLines(Path.Combine(BinDir, "Sessions", name + ".txt"));
         var text = new System.Text.StringBuilder();
-        foreach (string line in lines)
-            text.AppendLine(line.StartsWith("include ") ? Script(line.Substring(8).Trim()) : line);
+        foreach (string line in File.ReadAllLines(Path.Combine(BinDir, "Sessions", name + ".txt")))
+        {
+            string[] parts = line.Split(' ');
+            if (parts[0] == "include") text.Append(Script(parts[1]));
+            else if (parts[0] == "hit" && parts.Length == 5)
+            {
+                text.AppendLine("tap btn" + parts[1]);
+                Wait(text, parts[2]);
+                text.AppendLine("event FrameEventCreateWeapon");
+                Wait(text, parts[3]);
+                text.AppendLine("event FrameEventEndOfTimeline BeastWeaponInvisible");
+                Wait(text, parts[4]);
+            }
+            else text.AppendLine(line);
+        }
         return text.ToString();
+    }
+
+    static void Wait(System.Text.StringBuilder text, string seconds)
+    {
+        if (seconds != "0") text.AppendLine("wait " + seconds);
     }
 
     public static string Run(string script, string dataDir, string hostMap = null)
