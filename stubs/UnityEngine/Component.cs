@@ -73,6 +73,5 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine, null); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, null, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 }

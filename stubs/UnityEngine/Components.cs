@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect { get; private set; }
-        public Texture2D texture { get; private set; }
 
         /// <summary>A blank placeholder sprite, named as the art it stands for.</summary>
         public Sprite() : this("Sprite") { }
@@ -18,7 +17,7 @@ namespace UnityEngine
         {
             if (rect.width > texture.width || rect.height > texture.height)
                 throw new ArgumentException("Could not create sprite: rect exceeds the texture.");
-            return new Sprite(texture.name) { rect = rect, texture = texture };
+            return new Sprite(texture.name) { rect = rect };
         }
     }
 
@@ -85,12 +84,6 @@ namespace UnityEngine
             object value;
             return _parameters.TryGetValue(name, out value) && value is bool && (bool)value;
         }
-
-        public int GetInteger(string name)
-        {
-            object value;
-            return _parameters.TryGetValue(name, out value) && value is int ? (int)value : 0;
-        }
     }
 
     /// <summary>Silent player: isPlaying holds from Play until Stop/Pause, or until a non-looping clip's length has passed.</summary>
@@ -103,7 +96,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public AudioClip lastOneShot { get; private set; }
 
         public bool isPlaying
         {
@@ -118,7 +110,7 @@ namespace UnityEngine
         public void PlayDelayed(float delay) { _playing = true; _startTime = Time.unscaledTime + delay; }
         public void Stop() { _playing = false; }
         public void Pause() { _playing = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class Renderer : Component

@@ -312,18 +312,6 @@ namespace UnityEngine
             return handled;
         }
 
-        /// <summary>A drag of the given screen delta on the object: begin, drag and end.</summary>
-        public static bool Drag(GameObject target, Vector2 delta)
-        {
-            var data = new PointerEventData { position = Input.mousePosition, pressPosition = Input.mousePosition };
-            bool handled = Execute<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
-            data.delta = delta;
-            data.position = data.pressPosition + delta;
-            handled |= Execute<IDragHandler>(target, h => h.OnDrag(data));
-            handled |= Execute<IEndDragHandler>(target, h => h.OnEndDrag(data));
-            return handled;
-        }
-
         static bool Execute<T>(GameObject target, Action<T> call) where T : class
         {
             for (Transform t = target.transform; t != null; t = t.parent)

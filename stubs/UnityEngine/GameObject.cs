@@ -15,7 +15,6 @@ namespace UnityEngine
         Transform _transform;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }

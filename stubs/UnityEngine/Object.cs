@@ -79,7 +79,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name, source.transform is RectTransform);
             map[source] = go;
             go.tag = source.tag;
-            go.layer = source.layer;
             go.SetActiveQuiet(source.activeSelf);
             map[source.transform] = go.transform;
             go.transform.CopyLocalFrom(source.transform);

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime { get { return Engine.inFixedStep ? fixedDeltaTime : _deltaTime; } }
@@ -28,7 +27,6 @@ namespace UnityEngine
         internal static void BeginFrame(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
             unscaledTime += step;
             realtimeSinceStartup += step;
             _deltaTime = step * _timeScale;
@@ -36,7 +34,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Space = 32, F = 102, J = 106, N = 110, V = 118, Escape = 27 }
+    public enum KeyCode { Space = 32, F = 102, J = 106, N = 110, V = 118, Escape = 27 }
 
     /// <summary>Keys answer from what the host pressed for the current frame.</summary>
     public static class Input
@@ -64,12 +62,11 @@ namespace UnityEngine
         static System.Random _rng = new System.Random();
 
         public static void InitState(int seed) { _rng = new System.Random(seed); }
-        public static float value { get { return (float)_rng.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : min + _rng.Next(max - min); }
         public static float Range(float min, float max) { return min + (float)_rng.NextDouble() * (max - min); }
     }
 
-    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {

@@ -16,7 +16,6 @@ namespace UnityEngine
         readonly Task<HttpResponseMessage> _task;
         bool _waited;
 
-        public string url { get; private set; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public string text { get; private set; }
@@ -27,7 +26,6 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, MapHost(url));
             if (postData != null) request.Content = new ByteArrayContent(postData);
             if (headers != null)

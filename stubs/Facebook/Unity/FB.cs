@@ -1,7 +1,6 @@
 // Stand-in for Facebook.Unity.FB: Init, log in/out as FB_USER_ID/FB_USER_NAME (defaults 1001, Player) with a fresh access token, and "/me" answering that user as JSON; posts nothing anywhere.
 using System;
 using System.Collections.Generic;
-using Facebook.MiniJSON;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -65,7 +64,7 @@ namespace Facebook.Unity
                     }
                 }
 
-                result = new Result(null, Json.Serialize(new Dictionary<string, object>
+                result = new Result(null, System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, object>
                 {
                     { "user_id", token.UserId },
                     { "access_token", token.TokenString },
@@ -122,7 +121,7 @@ namespace Facebook.Unity
             }
             else
             {
-                result = new Result(null, Json.Serialize(DescribeUser(fieldList ?? "id,name")));
+                result = new Result(null, System.Text.Json.JsonSerializer.Serialize(DescribeUser(fieldList ?? "id,name")));
             }
 
             if (callback != null)
