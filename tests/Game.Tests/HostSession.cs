@@ -62,12 +62,12 @@ public static class HostSession
         start.Environment["WWW_HOST_MAP"] = hostMap ?? "";
         using (Process host = Process.Start(start))
         {
-            host.StandardInput.Write(script);
-            host.StandardInput.Close();
             var error = host.StandardError.ReadToEndAsync();
-            string output = host.StandardOutput.ReadToEnd();
+            var output = host.StandardOutput.ReadToEndAsync();
+            try { host.StandardInput.Write(script); host.StandardInput.Close(); }
+            catch (IOException) { } // the game quit before reading all the lines
             if (!host.WaitForExit(300000)) host.Kill(true);
-            return output + error.Result;
+            return output.Result + error.Result;
         }
     }
 }
