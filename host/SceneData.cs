@@ -30,8 +30,6 @@ public class PrefabRule
 /// </summary>
 public static class SceneData
 {
-    static readonly Assembly Game = typeof(GameManager).Assembly;
-
     static readonly Dictionary<string, Type[]> EnumLists = new Dictionary<string, Type[]>
     {
         { "NotificationUIManager.layoutList", new[] { typeof(NotificationUIManager.LayoutStyle), typeof(Layout) } },
@@ -62,8 +60,8 @@ public static class SceneData
         return FieldPrefabParts.Where(p => key.StartsWith(p.Key)).SelectMany(p => p.Value).ToArray();
     }
 
-    /// <summary>Fields that hold a component of their owner's own object (a crate card that is itself the button), as Class.field.</summary>
-    static readonly HashSet<string> OwnObjectFields = new HashSet<string> { "CrateTeleporterUI.btnCrate" };
+    /// <summary>Fields that hold a component of their owner's own object (a crate card that is itself the button, a text sizer's or typewriter's text), as Class.field.</summary>
+    static readonly HashSet<string> OwnObjectFields = new HashSet<string> { "CrateTeleporterUI.btnCrate", "FontSizer_TMP.textMesh", "Typewriter.textMesh" };
 
     public static bool IsOwnObjectField(FieldInfo f) { return OwnObjectFields.Contains(f.DeclaringType.Name + "." + f.Name); }
 
@@ -98,6 +96,7 @@ public static class SceneData
         { "BeastsUIManager.iconBattleEquipped", "btnBattleMutation" },
         { "BeastsUIManager.iconBeastEquipped", "btnBeastMutation" },
         { "BeastsUIManager.iconSkinEquipped", "btnSkinMutation" },
+        { "WaveOverUIManager.textMutationDesc_Sizer", "textMutationDesc" },
     };
 
     public static string SharedObjectFieldFor(FieldInfo f) { string o; return SharedObjectFields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out o) ? o : null; }

@@ -187,7 +187,7 @@ public class JobTests
         string dir = HostSession.NewDataDir();
         Play("save-and-quit-resume-1", dir);
         string output = Play("save-and-quit-resume-2", dir);
-        Assert.Contains("[text] Style_ResumeGame/textDesc_Sizer/textMesh: Continue your escape on Normal Wave 3?", output);
+        Assert.Contains("[text] ConfirmUIManager/Style_ResumeGame/textDesc_Sizer: Continue your escape on Normal Wave 3?", output);
         Assert.Contains("[text] ScrapUIManager/textScrap: <sprite=\"InlineAssets\" name=\"ScrapGlow\">1,123", output);
         Assert.Contains("[health] BeastBioHazard 4/5", output);
         Assert.Contains("[+] GizmoOrbiterNormal", output);

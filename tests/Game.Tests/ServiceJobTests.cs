@@ -62,7 +62,7 @@ public class ServiceJobTests
             string output = Play("challenges", service.hostMap);
             Assert.Contains("[text] ChallengesUIManager/textStars: 1 / 3", output);
             Assert.Contains("[text] ChallengesUIManager/textStars: 2 / 3", output);
-            Assert.Contains("[text] challengeRecord2/fontSizerTMP/textMesh: Reach a 20 Combo", output);
+            Assert.Contains("[text] ChallengesUIManager/challengeRecord2/fontSizerTMP: Reach a 20 Combo", output);
             Assert.Contains("[text] ChallengesUIManager/textRankUp: Rank Up! <sprite=\"InlineAssets\" name=\"BioBit_RankUp\">+250", output);
             Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 630", output);
         }
