@@ -11,7 +11,6 @@ public class MutationOrbiterBomb : Mutation
    private const float Level_Damage = 8f;
    private const float Base_Count = 2f;
    private const float Level_Count = 0.2f;
-   private List<GameObject> _previewGizmos = new List<GameObject>();
 
    public MutationOrbiterBomb()
    {
@@ -88,24 +87,16 @@ public class MutationOrbiterBomb : Mutation
    {
        base.DoCustomPreviewActions();
        int count = (int)GetBehaviorValue(BehaviorType.OrbiterBombCount);
-       _previewGizmos = beastClass.SpawnRandomBombOrbiters(count, MapManager.MapLoader.HighPreview);
+       beastClass.SpawnRandomBombOrbiters(count, MapManager.MapLoader.HighPreview);
    }
 
    /// <summary>
-   /// The preview bombs are only for show: those still on the preview loader are recycled, and the
+   /// The preview bombs are only for show: the preview loaders are recycled, and the
    /// beast spawns real ones on each power.
    /// </summary>
    protected override void DoCustomConfirmActions()
    {
        base.DoCustomConfirmActions();
-       Transform previewLoader = MapManager.instance.GetLoaderByMapLayer(MapManager.MapLoader.HighPreview).transform;
-       foreach (GameObject gizmo in _previewGizmos)
-       {
-           if (gizmo != null && gizmo.activeSelf && gizmo.transform.parent == previewLoader)
-           {
-               ObjectPool.Recycle(gizmo);
-           }
-       }
-       _previewGizmos.Clear();
+       MapManager.instance.RecyclePreviewLoaders();
    }
 }

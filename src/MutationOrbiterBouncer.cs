@@ -12,7 +12,6 @@ public class MutationOrbiterBouncer : Mutation
    private const float Level_Damage = 10f;
    private const float Base_Combo = 15f;
    private const float Level_Combo = -0.5f;
-   private List<GameObject> _previewGizmos = new List<GameObject>();
 
    public MutationOrbiterBouncer()
    {
@@ -85,24 +84,16 @@ public class MutationOrbiterBouncer : Mutation
    protected override void DoCustomPreviewActions()
    {
        base.DoCustomPreviewActions();
-       _previewGizmos = beastClass.SpawnBouncyBombs(Bombs_Per_Spawn, MapManager.MapLoader.HighPreview);
+       beastClass.SpawnBouncyBombs(Bombs_Per_Spawn, MapManager.MapLoader.HighPreview);
    }
 
    /// <summary>
-   /// The preview bombs are only for show: those still on the preview loader are recycled, and the
+   /// The preview bombs are only for show: the preview loaders are recycled, and the
    /// beast releases real ones as the combo grows.
    /// </summary>
    protected override void DoCustomConfirmActions()
    {
        base.DoCustomConfirmActions();
-       Transform previewLoader = MapManager.instance.GetLoaderByMapLayer(MapManager.MapLoader.HighPreview).transform;
-       foreach (GameObject gizmo in _previewGizmos)
-       {
-           if (gizmo != null && gizmo.activeSelf && gizmo.transform.parent == previewLoader)
-           {
-               ObjectPool.Recycle(gizmo);
-           }
-       }
-       _previewGizmos.Clear();
+       MapManager.instance.RecyclePreviewLoaders();
    }
 }
