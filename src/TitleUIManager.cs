@@ -32,8 +32,10 @@ public class TitleUIManager : MonoBehaviour {
     public IEnumerator GameLoadProgressRoutine() {
         loadingBar.SetPercent(Scene_Load_Percent);
 
-        // Play Games must be the Social platform before the leaderboard buttons can sign in.
+        // Play Games must be the Social platform before sign-in; signed in, each game over reports
+        // its score and loads the rank without the player opening the leaderboards first.
         PlatformServicesManager.instance.Initialize();
+        yield return StartCoroutine(PlatformServicesManager.instance.AuthenticatePlatformRoutine());
 
         // Example: half the previews loaded and the save still loading shows 0.33 + 0.17 = 0.5.
         while (!_isSaveLoaded || BeastManager.instance.previewLoadProgress < 1f) {

@@ -120,10 +120,12 @@ public class ServiceJobTests
         using (var service = new WebServiceStandIn())
         {
             string output = Play("leaderboards", service.hostMap);
-            Assert.Contains("[text] GameOverUIManager/textLeaderRank: -", output);
-            Assert.Contains("Score 207 reported successfully!", output);
-            Assert.Contains("[text] GameOverUIManager/textLeaderRank: <sprite=\"InlineAssets\" name=\"Trophy_GameOver\">1", output);
-            Assert.Contains("  #1 local 207", output);
+            // Signed in while the game loads: the first game over reports and ranks before Leaders is ever tapped.
+            string firstRun = output.Substring(0, output.IndexOf("> tap btnLeaders"));
+            Assert.Contains("Score 100 reported successfully!", firstRun);
+            Assert.Contains("[text] GameOverUIManager/textLeaderRank: <sprite=\"InlineAssets\" name=\"Trophy_GameOver\">1", firstRun);
+            Assert.Contains("Score 197 reported successfully!", output);
+            Assert.Contains("  #1 local 197", output);
         }
     }
 
