@@ -170,6 +170,7 @@ public class Crate {
 
         if (showAnimation) {
             OpenCrateUIManager.instance.Open(this);
+            TutorialManager.instance.ShowCrateOpenTutorial();
         }
     }
 

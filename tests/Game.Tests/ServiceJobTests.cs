@@ -27,6 +27,8 @@ public class ServiceJobTests
             Assert.Contains("[text] MutationsUIManager/crateTeleporter0/textName: Iron", output);
             Assert.Contains("Notifications: #1 in 10800 s", output);
             Assert.Contains("[text] OpenCrateUIManager/textMutationName: Thorn Skin", output);
+            Assert.Contains("[text] NotificationUIManager/Style_PlinkChat/textDetails: Here's the DNA you own, and amount needed to <color=orange>Level Up</color> the Mutation for <color=orange>Free</color>!", output);
+            Assert.Contains("[text] NotificationUIManager/Style_PlinkChat/textDetails: Don't worry about looking at the rest of the lab yet. For now let's try another escape!", output);
             Assert.Contains("[text] loaderPopupHigh/popupOnBackgroundPrefab(Clone)/textMsg: Crate not unlocked yet.", output);
             Assert.Contains("[text] ConfirmUIManager/Style_Default/textConfirmTitle: Not Enough BioBits!", output);
             Assert.Contains("[text] OpenCrateUIManager/textMutationName: Deja Vu", output);
