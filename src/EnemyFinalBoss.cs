@@ -69,6 +69,7 @@ public class EnemyFinalBoss : Enemy
 	{
 		base.DoSpawnActions();
 		AudioManager.instance.PlayBossMusic();
+		PopupUIManager.instance.CreateBossPopup();
 
 		_phase = BossPhase.Approach;
 		// Fixed at spawn: the boss keeps to the lane it came in on.

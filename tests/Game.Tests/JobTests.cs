@@ -176,6 +176,7 @@ public class JobTests
         Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 154", output);
         Assert.Contains("[text] GameOverUIManager/textScore: <sprite=\"InlineAssets\" name=\"ScrapGlow\">146", output);
         output = Play("final-boss");
+        Assert.Contains("[text] loaderPopup/popupTextYellowPrefab(Clone)/textMsg: YOUR ESCAPE ENDS HERE!", output);
         Assert.Contains("[-] EnemyFinalBoss", output);
         Assert.Contains("[text] GameOverUIManager/recordWaveReached/textValue: 9", output);
         Assert.Contains("[text] GameOverUIManager/textBioBits: <sprite=\"InlineAssets\" name=\"BioBit_GameOver\">306", output);
