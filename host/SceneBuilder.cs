@@ -59,6 +59,7 @@ public class SceneBuilder : IResourceProvider
         foreach (Type t in ManagerTypes())
             _singletons[t] = NewObject(t.Name, null, IsUiName(t.Name)).AddComponent(t);
         foreach (Component c in _singletons.Values.ToList()) Fill(c, 0);
+        foreach (string name in SceneData.SceneOnlyObjects) Fill(NewObject(name, null, true).AddComponent(GameType(name)), 0);
     }
 
     /// <summary>The game's singletons: MonoBehaviours with a static instance of their own type.</summary>
@@ -258,6 +259,7 @@ public class SceneBuilder : IResourceProvider
             if (rule.tag != null) root.tag = rule.tag;
             if (rule.collider) root.AddComponent<CircleCollider2D>().radius = Collider_Radius;
             foreach (Type extra in rule.extras) Ensure(root, extra, 1);
+            SceneData.NameIconArt(root, last);
             if (main == null) return;
             Component c = Ensure(root, main, 0);
             SceneData.Configure(c, key);

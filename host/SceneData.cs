@@ -60,8 +60,19 @@ public static class SceneData
         return FieldPrefabParts.Where(p => key.StartsWith(p.Key)).SelectMany(p => p.Value).ToArray();
     }
 
-    /// <summary>Fields that hold a component of their owner's own object (a crate card that is itself the button, a text sizer's or typewriter's text), as Class.field.</summary>
-    static readonly HashSet<string> OwnObjectFields = new HashSet<string> { "CrateTeleporterUI.btnCrate", "FontSizer_TMP.textMesh", "Typewriter.textMesh" };
+    /// <summary>Fields that hold a component of their owner's own object (a crate card that is itself the button, a text sizer's or typewriter's text, a mutation bar's strip that holds its icons), as Class.field.</summary>
+    static readonly HashSet<string> OwnObjectFields = new HashSet<string> { "CrateTeleporterUI.btnCrate", "FontSizer_TMP.textMesh", "Typewriter.textMesh",
+        "MutationBarUIManager_Horizontal.rectTransformActiveMutations", "MutationBarUIManager_Vertical.rectTransformActiveMutations" };
+
+    /// <summary>Scene objects that no static instance names: the battle's bars of the mutations picked this game.</summary>
+    public static readonly string[] SceneOnlyObjects = { "MutationBarUIManager_Horizontal", "MutationBarUIManager_Vertical" };
+
+    /// <summary>A mutation icon prefab's placeholder art carries the prefab's name (MutationIconDamage), so the screen tells which mutation an icon shows.</summary>
+    public static void NameIconArt(GameObject root, string name)
+    {
+        _MutationIcon icon = root.GetComponent<_MutationIcon>();
+        if (icon != null) icon.icon.name = icon.iconLocked.name = name;
+    }
 
     public static bool IsOwnObjectField(FieldInfo f) { return OwnObjectFields.Contains(f.DeclaringType.Name + "." + f.Name); }
 

@@ -7,8 +7,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// What the player would see, watched every frame and printed as changes: screens opened or
-/// closed, texts that appeared or changed (popups included), buttons that appeared, and the
-/// beast, enemies, weapons and gizmos coming and going.
+/// closed, texts that appeared or changed (popups included), buttons that appeared, the
+/// beast, enemies, weapons and gizmos coming and going, and the mutation bars' icons.
 /// </summary>
 public class ScreenWatch
 {
@@ -17,6 +17,7 @@ public class ScreenWatch
     HashSet<string> _buttons = new HashSet<string>();
     Dictionary<string, int> _units = new Dictionary<string, int>();
     Dictionary<Component, string> _health = new Dictionary<Component, string>();
+    Dictionary<string, string> _icons = new Dictionary<string, string>();
     readonly List<string> _changes = new List<string>();
     readonly Dictionary<GameObject, Kind> _kinds = new Dictionary<GameObject, Kind>();
     readonly Dictionary<string, int> _openedAt = new Dictionary<string, int>();
@@ -28,7 +29,8 @@ public class ScreenWatch
         public TMP_Text[] texts;
         public Enemy enemy;
         public Beast beast;
-        public bool any { get { return screen || unit || button || texts.Length > 0; } }
+        public MutationIconUI_WaveOverList icon;
+        public bool any { get { return screen || unit || button || texts.Length > 0 || icon != null; } }
     }
 
     /// <summary>The screen is looked at every few frames (20 times a simulated second), which no popup outlasts unseen.</summary>
@@ -45,7 +47,8 @@ public class ScreenWatch
         Kind kind;
         if (_kinds.TryGetValue(g, out kind)) return kind;
         kind = new Kind { screen = IsScreen(g), unit = IsUnit(g), button = g.GetComponent<IPointerClickHandler>() != null,
-            texts = g.GetComponents<TMP_Text>(), enemy = g.GetComponent<Enemy>(), beast = g.GetComponent<Beast>() };
+            texts = g.GetComponents<TMP_Text>(), enemy = g.GetComponent<Enemy>(), beast = g.GetComponent<Beast>(),
+            icon = g.GetComponent<MutationIconUI_WaveOverList>() };
         _kinds[g] = kind;
         return kind;
     }
@@ -176,6 +179,19 @@ public class ScreenWatch
             if (_health.TryGetValue(h.Key, out old) && old != h.Value) _changes.Add("[health] " + h.Key.name.Replace("(Clone)", "") + " " + h.Value);
         }
         _health = health;
+
+        // The mutation bars' icons, newest first, by the mutation each shows.
+        var icons = active.Where(p => p.Value.icon != null && p.Key.transform.parent != null).GroupBy(p => p.Key.transform.parent.name)
+            .ToDictionary(g => g.Key, g => string.Join(" ", g.OrderBy(p => p.Key.transform.GetSiblingIndex())
+                .Select(p => p.Value.icon.imageIcon.sprite == null ? "?" : p.Value.icon.imageIcon.sprite.name.Replace("MutationIcon", ""))));
+        foreach (string bar in icons.Keys.Union(_icons.Keys).OrderBy(n => n))
+        {
+            string now, before;
+            icons.TryGetValue(bar, out now);
+            _icons.TryGetValue(bar, out before);
+            if (now != before) _changes.Add("[icons] " + bar + ": " + (now ?? "none"));
+        }
+        _icons = icons;
     }
 
     public void PrintChanges()

@@ -130,6 +130,7 @@ public class JobTests
         Assert.Contains("[text] WaveOverUIManager/btnMutateOption2/textName: Strength Up", output);
         Assert.Contains("[text] loaderPopupHigh/popupOnBackgroundPrefab(Clone)/textMsg: Select a Mutation first", output);
         Assert.Contains("[closed] WaveOverUIManager", output);
+        Assert.Contains("[icons] MutationBarUIManager_Horizontal: Damage\n[icons] MutationBarUIManager_Vertical: Damage", output);
         Assert.Contains("[text] loaderPopup/popupDamagePrefab(Clone)/textMsg: 114", output);
     }
 
@@ -206,6 +207,10 @@ public class JobTests
             Assert.Contains("[text] loaderPopupHigh/popupOnBackgroundPrefab(Clone)/textMsg: No Beast Mutations unlocked for Bio Hazard", output);
             Assert.Contains("[text] loaderPopupHigh/popupOnBackgroundPrefab(Clone)/textMsg: No Skins unlocked for Bio Hazard", output);
             Assert.Contains("[health] BeastBioHazard 6/6", output);
+            // The game over empties the battle's mutation bar; the next battle's holds only the equipped one.
+            int gameOver = output.IndexOf("[icons] MutationBarUIManager_Horizontal: none");
+            Assert.True(gameOver > 0);
+            Assert.True(output.IndexOf("[icons] MutationBarUIManager_Horizontal: MaxHealthCooldown\n", gameOver) > 0);
         }
     }
 
