@@ -328,7 +328,8 @@ public class PlayerManager : MonoBehaviour {
         batteries = saveBlob.batteries;
         crateDropIndex = saveBlob.crateDropIndex;
         // Throws if the stored time is not in round-trip "O" format.
-        lastAdWatchTime = DateTime.ParseExact(saveBlob.lastAdWatchTime, "O", CultureInfo.InvariantCulture);
+        // RoundtripKind reads a UTC time ("Z") back as UTC, not as the device's local time.
+        lastAdWatchTime = DateTime.ParseExact(saveBlob.lastAdWatchTime, "O", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         hasWarpedFirstIronCrate = saveBlob.hasWarpedFirstIronCrate;
         nuclearBundlePrizeCode = saveBlob.nuclearCode;
 
@@ -368,7 +369,7 @@ public class PlayerManager : MonoBehaviour {
                     // A crate is added only when its -1 marker is reached. If the list runs out
                     // first, that slot stays null. The start time must be in round-trip "O" format
                     // or ParseExact throws.
-                    DateTime startUnlockTime = DateTime.ParseExact(saveBlob.crateStartUnlockTimes[i], "O", CultureInfo.InvariantCulture);
+                    DateTime startUnlockTime = DateTime.ParseExact(saveBlob.crateStartUnlockTimes[i], "O", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                     Crate newCrate = new Crate((Crate.Tier)saveBlob.crateTiers[i], savedMutations[i], savedMutationCounts[i], startUnlockTime);
                     AddCrate(newCrate, i);
                     mutationIndex++;

@@ -49,7 +49,7 @@ public static class HostSession
         if (seconds != "0") text.AppendLine("wait " + seconds);
     }
 
-    public static string Run(string script, string dataDir, string hostMap = null)
+    public static string Run(string script, string dataDir, string hostMap = null, string timeZone = null)
     {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(BinDir, "Host.dll") + "\"")
         {
@@ -60,6 +60,7 @@ public static class HostSession
         };
         start.Environment["GAME_DATA_DIR"] = dataDir;
         start.Environment["WWW_HOST_MAP"] = hostMap ?? "";
+        if (timeZone != null) start.Environment["TZ"] = timeZone;
         using (Process host = Process.Start(start))
         {
             var error = host.StandardError.ReadToEndAsync();

@@ -6,9 +6,9 @@ using Xunit;
 /// </summary>
 public class ServiceJobTests
 {
-    static string Play(string session, string dataDir, string hostMap)
+    static string Play(string session, string dataDir, string hostMap, string timeZone = null)
     {
-        string output = HostSession.Run(HostSession.Script(session), dataDir, hostMap);
+        string output = HostSession.Run(HostSession.Script(session), dataDir, hostMap, timeZone);
         Assert.DoesNotContain("[Exception]", output);
         return output;
     }
@@ -43,16 +43,21 @@ public class ServiceJobTests
         Assert.DoesNotContain("Notifications: #1 in", output);
     }
 
+    /// <summary>Played nine hours ahead of UTC: the saved times (the ad's, the free crate's) read back unchanged after a restart.</summary>
     [Fact]
-    public void ShopPurchaseIsRefusedByBillingAndAnAdPaysBioBits()
+    public void ShopPurchaseIsRefusedByBillingAndAnAdPaysBioBitsWithACooldownKeptOverARestart()
     {
+        string data = HostSession.NewDataDir();
         using (var service = new WebServiceStandIn())
         {
-            string output = Play("shop", service.hostMap);
+            string output = Play("shop", data, service.hostMap, "Asia/Tokyo");
             Assert.Contains("Billing: purchase of 'biobits3k' not paid", output);
             Assert.Contains("[text] NotificationUIManager/Style_PlinkSad/textTitle: Purchase Failed!", output);
             Assert.Contains("[text] NotificationUIManager/Style_TitleImage/textTitle: 75 BioBits Added!", output);
             Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 226", output);
+            output = Play("shop-restart", data, service.hostMap, "Asia/Tokyo");
+            Assert.Contains("  MutationsUIManager/crateFree/textCrateFree: Tap to Open", output);
+            Assert.Matches("  ShopUIManager/textWatchAd: Next in [0-9]:[0-5][0-9]\n", output);
         }
     }
 
