@@ -213,7 +213,7 @@ public class MutationManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns three distinct choices (fewer when the pool runs short), or an empty list once choices are over. A forced debug
+    /// Returns three distinct choices, or an empty list once choices are over. A forced debug
     /// mutation fills slots first, unless it is already active. The rest are drawn without
     /// replacement.
     /// </summary>
@@ -252,7 +252,7 @@ public class MutationManager : MonoBehaviour {
         }
 
         // create list of choices
-        for (int i = 1; i <= iterations && (preSortedMuts.Count > 0 || mutOptions.Count > 0); i++) {
+        for (int i = 1; i <= iterations; i++) {
             // preSortedMuts holds at most one entry, because only one lookup value can match the
             // forced id.
             if (preSortedMuts.Count > 0) {

@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// On power use, mines are laid in the lanes (Beast.DoDelayedBeastPowerActions); each GizmoMine
-/// reads the damage when it blows. The count is floored, so it grows by one every five levels.
+/// Starting perk: on power use, mines are laid in the lanes (Beast.DoDelayedBeastPowerActions);
+/// each GizmoMine reads the damage when it blows. The count is floored, so it grows by one every
+/// five levels.
 /// </summary>
 public class MutationSpecialMine : Mutation 
 {
@@ -23,6 +24,7 @@ public class MutationSpecialMine : Mutation
      mutId = MutId.SpecialMines;
      name = "Minefield";
      maxLevel = 11;
+     isStartingMutation = true;
      rarity = Rarity.Common;
      type = Type.Battle;
    }

@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// When the beast loses health, four thorns burst out around it (Beast.DoDamageMutationActions and
-/// SpawnThornsAroundBeast); each GizmoThorns reads the damage on every hit.
+/// Starting perk: when the beast loses health, four thorns burst out around it
+/// (Beast.DoDamageMutationActions and SpawnThornsAroundBeast); each GizmoThorns reads the damage
+/// on every hit.
 /// </summary>
 public class MutationThornSkin : Mutation 
 {
@@ -20,6 +21,7 @@ public class MutationThornSkin : Mutation
      mutId = MutId.ThornSkin;
      name = "Thorn Skin";
      maxLevel = 11;
+     isStartingMutation = true;
      rarity = Rarity.Common;
      type = Type.Battle;
    }

@@ -141,7 +141,7 @@ public class JobTests
         string output = Play("serums-1", dir);
         Assert.Contains("[text] ConfirmUIManager/Style_Default/textConfirmTitle: Not Enough BioBits!", output);
         Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 0\n", output);
-        Assert.Contains("[text] WaveOverUIManager/btnMutateOption1/textName: Energy Drink", output);
+        Assert.Contains("[text] WaveOverUIManager/btnMutateOption2/textName: Energy Drink", output);
         output = Play("serums-2", dir);
         Assert.Contains("[text] WaveOverUIManager/textSerumHealth: 2", output);
         Assert.Contains("[text] WaveOverUIManager/textSerumStrength: 1", output);
@@ -190,10 +190,10 @@ public class JobTests
         Play("save-and-quit-resume-1", dir);
         string output = Play("save-and-quit-resume-2", dir);
         Assert.Contains("[text] ConfirmUIManager/Style_ResumeGame/textDesc_Sizer: Continue your escape on Normal Wave 3?", output);
-        Assert.Contains("[text] ScrapUIManager/textScrap: <sprite=\"InlineAssets\" name=\"ScrapGlow\">1,123", output);
-        Assert.Contains("[health] BeastBioHazard 4/5", output);
-        Assert.Contains("[+] GizmoOrbiterNormal", output);
-        Assert.Contains("[text] WaveOverUIManager/btnMutateOption1/textName: Rubber Fists", output);
+        Assert.Contains("[text] ScrapUIManager/textScrap: <sprite=\"InlineAssets\" name=\"ScrapGlow\">1,138", output);
+        Assert.Contains("[health] BeastBioHazard 2/5", output);
+        Assert.Contains("[+] GizmoOrbiterSlow", output);
+        Assert.Contains("[text] WaveOverUIManager/btnMutateOption1/textName: Meat Pie", output);
     }
 
     [Fact]

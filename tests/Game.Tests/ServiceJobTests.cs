@@ -71,7 +71,7 @@ public class ServiceJobTests
             Assert.Contains("[text] ChallengesUIManager/textStars: 2 / 3", output);
             Assert.Contains("[text] ChallengesUIManager/challengeRecord2/fontSizerTMP: Reach a 20 Combo", output);
             Assert.Contains("[text] ChallengesUIManager/textRankUp: Rank Up! <sprite=\"InlineAssets\" name=\"BioBit_RankUp\">+250", output);
-            Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 630", output);
+            Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 627", output);
         }
     }
 
