@@ -304,7 +304,7 @@ namespace UnityEngine
         /// <summary>Pointer down, up and click on the object, handled as the EventSystem does: by the nearest object up the tree with a handler.</summary>
         public static bool Tap(GameObject target)
         {
-            var data = new PointerEventData { position = Input.mousePosition, pressPosition = Input.mousePosition };
+            var data = new PointerEventData();
             bool handled = false;
             handled |= Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             handled |= Execute<IPointerUpHandler>(target, h => h.OnPointerUp(data));

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems drag handlers (IBeginDragHandler, IDragHandler, IEndDragHandler): the engine's drag dispatch calls them on the object dragged.
+// Stand-in for UnityEngine.EventSystems drag handlers (IBeginDragHandler, IDragHandler, IEndDragHandler): the interfaces the game's draggables and ScrollRect implement; the game's avatar buttons hand drags on to their ScrollRect; nothing in the host drags.
 namespace UnityEngine.EventSystems
 {
     public interface IBeginDragHandler : IEventSystemHandler

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.IEventSystemHandler: the marker of every pointer/drag handler the engine's event dispatch looks for.
+// Stand-in for UnityEngine.EventSystems.IEventSystemHandler: the marker interface every pointer and drag handler extends.
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler

@@ -1,15 +1,9 @@
-// Stand-in for UnityEngine.EventSystems.PointerEventData: the pointer's screen positions that the engine fills in for each tap or drag event.
+// Stand-in for UnityEngine.EventSystems.PointerEventData: the event data a tap hands its pointer handlers, and the drag delta ScrollRect reads; nothing in the host drags, so the delta stays zero.
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        /// <summary>Current pointer position in screen pixels.</summary>
-        public Vector2 position { get; set; }
-
         /// <summary>Movement since the previous event of this pointer.</summary>
         public Vector2 delta { get; set; }
-
-        /// <summary>Where the pointer went down.</summary>
-        public Vector2 pressPosition { get; set; }
     }
 }

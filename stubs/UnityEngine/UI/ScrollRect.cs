@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect: the scroll position as plain state, moved by drags over the content's overflow; draws nothing.
+// Stand-in for UnityEngine.UI.ScrollRect: the scroll position as plain state; its drag members, which the game's avatar buttons hand drags on to, move it over the content's overflow; nothing in the host drags; draws nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
