@@ -64,16 +64,15 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
     }
 
-    /// <summary>Keeps its parameters and current state; plays no clips, so fires no animation events.</summary>
+    /// <summary>Keeps its parameters; plays no clips, so fires no animation events.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public string currentState { get; private set; } = "Entry";
         public bool isInitialized { get { return gameObject.activeInHierarchy; } }
 
-        public void Play(string stateName) { currentState = stateName; }
+        public void Play(string stateName) { }
         public void SetTrigger(string name) { _parameters[name] = true; }
         public void ResetTrigger(string name) { _parameters[name] = false; }
         public void SetBool(string name, bool value) { _parameters[name] = value; }

@@ -1,12 +1,9 @@
-// Stand-in for DigitalRuby.ThunderAndLightning.LightningBoltParameters: one bolt's ends, and when it was made.
+// Stand-in for DigitalRuby.ThunderAndLightning.LightningBoltParameters: one bolt's ends.
 namespace DigitalRuby.ThunderAndLightning
 {
     public class LightningBoltParameters
     {
         public UnityEngine.Vector3 Start;
         public UnityEngine.Vector3 End;
-
-        /// <summary>Time.time when the bolt was made.</summary>
-        public float CreatedAt;
     }
 }

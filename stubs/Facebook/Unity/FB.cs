@@ -1,4 +1,4 @@
-// Stand-in for Facebook.Unity.FB: Init, log in/out as FB_USER_ID/FB_USER_NAME (defaults 1001, Player) with a fresh access token, and "/me" answering that user as JSON; posts nothing anywhere.
+// Stand-in for Facebook.Unity.FB: Init, log in/out as FB_USER_ID/FB_USER_NAME (defaults 1001, Player) with a fresh access token, and "/me" answering that user's id and first name as JSON; posts nothing anywhere.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,23 +52,10 @@ namespace Facebook.Unity
                 AccessToken token = new AccessToken(Guid.NewGuid().ToString("N"), UserId(), DateTime.UtcNow.AddDays(Token_Lifetime_Days));
                 AccessToken.CurrentAccessToken = token;
 
-                List<object> granted = new List<object> { "public_profile" };
-                if (permissions != null)
-                {
-                    foreach (string permission in permissions)
-                    {
-                        if (!granted.Contains(permission))
-                        {
-                            granted.Add(permission);
-                        }
-                    }
-                }
-
                 result = new Result(null, System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, object>
                 {
                     { "user_id", token.UserId },
-                    { "access_token", token.TokenString },
-                    { "granted_permissions", granted }
+                    { "access_token", token.TokenString }
                 }));
                 Debug.Log("FB: logged in as " + UserName() + " (" + token.UserId + ")");
             }
@@ -89,15 +76,14 @@ namespace Facebook.Unity
         }
 
         /// <summary>
-        /// Answers GET "/me" (optionally "?fields=a,b") with the logged-in user's fields among id,
-        /// name, first_name and last_name (id and name when none are asked for). Anything else, or
-        /// a call while logged out, answers an error.
+        /// Answers GET "/me" with the logged-in user's fields asked for ("?fields=a,b") among id and first_name.
+        /// Anything else, or a call while logged out, answers an error.
         /// </summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
             Result result;
             string path = query ?? string.Empty;
-            string fieldList = null;
+            string fieldList = string.Empty;
             int queryStart = path.IndexOf('?');
             if (queryStart >= 0)
             {
@@ -121,7 +107,7 @@ namespace Facebook.Unity
             }
             else
             {
-                result = new Result(null, System.Text.Json.JsonSerializer.Serialize(DescribeUser(fieldList ?? "id,name")));
+                result = new Result(null, System.Text.Json.JsonSerializer.Serialize(DescribeUser(fieldList)));
             }
 
             if (callback != null)
@@ -142,14 +128,8 @@ namespace Facebook.Unity
                     case "id":
                         fields["id"] = AccessToken.CurrentAccessToken.UserId;
                         break;
-                    case "name":
-                        fields["name"] = name;
-                        break;
                     case "first_name":
                         fields["first_name"] = space < 0 ? name : name.Substring(0, space);
-                        break;
-                    case "last_name":
-                        fields["last_name"] = space < 0 ? string.Empty : name.Substring(space + 1);
                         break;
                 }
             }

@@ -12,9 +12,7 @@ namespace UnityEngine.Purchasing.Security
 
     public enum GooglePurchaseState
     {
-        Purchased,
-        Cancelled,
-        Refunded
+        Purchased
     }
 
     public class GooglePlayReceipt : IPurchaseReceipt
@@ -23,14 +21,6 @@ namespace UnityEngine.Purchasing.Security
         public DateTime purchaseDate { get; private set; }
         public string transactionID { get; private set; }
         public GooglePurchaseState purchaseState { get; private set; }
-
-        public GooglePlayReceipt(string productID, string transactionID, DateTime purchaseDate, GooglePurchaseState purchaseState)
-        {
-            this.productID = productID;
-            this.transactionID = transactionID;
-            this.purchaseDate = purchaseDate;
-            this.purchaseState = purchaseState;
-        }
     }
 
     public class AppleInAppPurchaseReceipt : IPurchaseReceipt
@@ -40,14 +30,5 @@ namespace UnityEngine.Purchasing.Security
         public string transactionID { get; private set; }
         public string originalTransactionIdentifier { get; private set; }
         public int quantity { get; private set; }
-
-        public AppleInAppPurchaseReceipt(string productID, string transactionID, string originalTransactionIdentifier, DateTime purchaseDate, int quantity)
-        {
-            this.productID = productID;
-            this.transactionID = transactionID;
-            this.originalTransactionIdentifier = originalTransactionIdentifier;
-            this.purchaseDate = purchaseDate;
-            this.quantity = quantity;
-        }
     }
 }
