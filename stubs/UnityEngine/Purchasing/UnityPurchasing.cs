@@ -29,8 +29,8 @@ namespace UnityEngine.Purchasing
     /// <summary>The store behind the controller and the extensions.</summary>
     internal class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        // Receipts of the non-consumables this store account owns, kept for the whole run.
-        private static readonly Dictionary<string, string> _ownedReceipts = new Dictionary<string, string>();
+        // Receipts of the non-consumables this store account owns, kept until testPurchasesArePaid is set back to false.
+        internal static readonly Dictionary<string, string> _ownedReceipts = new Dictionary<string, string>();
 
         private readonly IStoreListener _listener;
         private readonly ProductCollection _products;
