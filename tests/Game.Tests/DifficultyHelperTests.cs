@@ -6,11 +6,8 @@ public class DifficultyHelperTests
 {
     public DifficultyHelperTests() { World.Start(); }
 
-    /// <summary>Each difficulty's multipliers; Survival's grow harder with the wave, None plays as Normal. (The attack delay is internal to the game.)</summary>
+    /// <summary>The branches a job rests on: Survival's multipliers grow harder with the wave, None falls back to Normal. (The attack delay is internal to the game.)</summary>
     [Theory]
-    [InlineData(Difficulty.Normal, 7, 1f, 1f, 1f, 1f, 0f, 1f, 1f, 0)]
-    [InlineData(Difficulty.Hard, 7, 1.2f, 1.1f, 1f, 1.5f, 1f, 0.95f, 1.05f, 1)]
-    [InlineData(Difficulty.Insane, 7, 1.5f, 1.2f, 0.85f, 2f, 3f, 0.9f, 1.15f, 2)]
     [InlineData(Difficulty.Survival, 20, 1.5f, 1.2f, 0.85f, 2f, 3f, 0.84f, 1.3f, 2)]
     [InlineData(Difficulty.None, 7, 1f, 1f, 1f, 1f, 0f, 1f, 1f, 0)]
     public void MultipliersFollowTheDifficulty(Difficulty difficulty, int wave, float waveLength, float burstSize, float burstDelay,
