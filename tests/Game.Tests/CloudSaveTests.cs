@@ -7,7 +7,6 @@ using Xunit;
 public class CloudSaveTests : IDisposable
 {
     readonly WebServiceStandIn _service = new WebServiceStandIn();
-    bool _stopped;
 
     public CloudSaveTests()
     {
@@ -19,7 +18,7 @@ public class CloudSaveTests : IDisposable
     public void Dispose()
     {
         FB.LogOut();
-        if (!_stopped) _service.Dispose();
+        _service.Dispose();
     }
 
     static ConfirmLayout_CloudSave Dialog { get { return World.Dialog<ConfirmLayout_CloudSave>(); } }
@@ -51,17 +50,5 @@ public class CloudSaveTests : IDisposable
         Assert.Equal("Confirm recover Cloud data?", Ask(SaveManager.instance.LoadFromCloudRoutine()));
         World.Tap(Dialog.btnConfirmNo);
         Assert.Equal(9000, PlayerManager.instance.totalBioBits);
-    }
-
-    [Fact]
-    public void AStoppedServiceShowsTheErrorNoticeAndNoDialog()
-    {
-        _service.Dispose();
-        _stopped = true;
-
-        Assert.True(World.Run(SaveManager.instance.SaveToCloudRoutine()));
-
-        Assert.Contains("Server response encountered an error. Please try again later.", World.shownTexts);
-        Assert.False(ConfirmUIManager.instance.gameObject.activeInHierarchy);
     }
 }

@@ -44,23 +44,4 @@ public class PurchaseTests
         Assert.Equal(hauntedCount, haunted.count);
         Assert.False(Shop.imageDisabler.activeSelf);
     }
-
-    /// <summary>The grant a player can reach without a valid receipt: a watched ad pays Ad_Watch_BioBits_Value, then not again for 10 minutes.</summary>
-    [Fact]
-    public void AWatchedAdGrantsItsBioBitsOncePerCooldown()
-    {
-        PlayerManager.instance.totalBioBits = 500;
-        PlayerManager.instance.lastAdWatchTime = GameManager.instance.syncedUtcNow.AddMinutes(-PurchaseManager.Ad_Watch_Cooldown_Minutes - 1);
-        Engine.Step();
-
-        World.Tap(Shop.btnWatchAd);
-        Assert.True(World.RunUntil(() => PlayerManager.instance.totalBioBits != 500, 2));
-        Assert.Equal(500 + PurchaseManager.Ad_Watch_BioBits_Value, PlayerManager.instance.totalBioBits);
-        Assert.Contains("75 BioBits Added!", World.shownTexts);
-
-        Engine.Run(World.Disabled_Tap_Seconds);
-        World.Tap(Shop.btnWatchAd);
-        Assert.Equal(500 + PurchaseManager.Ad_Watch_BioBits_Value, PlayerManager.instance.totalBioBits);
-        Assert.Contains("Free BioBits again in 9:", World.shownTexts);
-    }
 }

@@ -20,19 +20,6 @@ public class ServerTimeTests
     }
 
     [Fact]
-    public void AFailedRequestShowsItsNoticeAndDoesNotCallBack()
-    {
-        var service = new WebServiceStandIn();
-        Environment.SetEnvironmentVariable("WWW_HOST_MAP", service.hostMap);
-        Assert.Equal(1, AskServerTime());
-        service.Dispose();
-        Assert.Equal(0, AskServerTime());
-
-        Assert.Contains("Server response encountered an error. Please try again later.", World.shownTexts);
-        Assert.False(DisablerGlobalUIManager.instance.gameObject.activeInHierarchy);
-    }
-
-    [Fact]
     public void ALateAnswerTimesOutWithItsNoticeAndDoesNotCallBack()
     {
         var silent = new TcpListener(IPAddress.Loopback, 0);

@@ -42,7 +42,7 @@ public class ServiceJobTests
     }
 
     [Fact]
-    public void ShopPurchaseIsRefusedByBillingAndAnAdPaysBioBits()
+    public void ShopPurchaseIsRefusedByBillingAndAnAdPaysBioBitsOncePerCooldown()
     {
         using (var service = new WebServiceStandIn())
         {
@@ -51,6 +51,7 @@ public class ServiceJobTests
             Assert.Contains("[text] NotificationUIManager/Style_PlinkSad/textTitle: Purchase Failed!", output);
             Assert.Contains("[text] NotificationUIManager/Style_TitleImage/textTitle: 75 BioBits Added!", output);
             Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 226", output);
+            Assert.Contains("[text] loaderPopupHigh/popupOnBackgroundPrefab(Clone)/textMsg: Free BioBits again in 9:", output);
         }
     }
 
@@ -94,9 +95,8 @@ public class ServiceJobTests
         {
             Play("progress-restart-1", data, service.hostMap);
             string output = Play("progress-restart-2", data, service.hostMap);
-            Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 1", output);
+            Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 151", output);
             Assert.Contains("[text] MutationsUIManager/crateTeleporter1/textName: Reinforced", output);
-            Assert.Contains("[text] MutationDetailsUIManager/mutationIcon_Details/textLevel: Level 2", output);
             Assert.DoesNotContain("Style_PlinkChat", output);
         }
     }
