@@ -258,8 +258,8 @@ public class MutationsUIManager : MonoBehaviour
         if (crate.GetTimeLeft(serverTime).TotalHours <= (6f/60f))//Arbitrary choice, within 6 mintues totally fine of opening so we don't need to worry about very regularly checking if you've waited enough buffer time since last time (we already do once on start, then every 1 second when actually open)
         {
             crate.Open(true);
-            // The crate is removed after Open and before UpdateCrates, so the refreshed slot shows
-            // as empty.
+            // The crate is removed after Open. At the refresh below a teleporter slot shows as empty;
+            // slot 3 shows the replacement free crate queued first.
             PlayerManager.instance.RemoveCrate(slot);
 
             // Slot 3 is the free crate. Opening it queues a replacement, before the refresh, which

@@ -1,3 +1,7 @@
+/// <summary>
+/// Each use gives the beast one health back, with hearts on it; it is refused while the beast's
+/// health is full.
+/// </summary>
 public class SerumHeal : Serum
 {
     private const int Heal_Amount = 1;
