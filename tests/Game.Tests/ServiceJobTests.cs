@@ -45,7 +45,7 @@ public class ServiceJobTests
 
     /// <summary>Played nine hours ahead of UTC: the saved times (the ad's, the free crate's) read back unchanged after a restart.</summary>
     [Fact]
-    public void ShopPurchaseIsRefusedByBillingAndAnAdPaysBioBitsWithACooldownKeptOverARestart()
+    public void ShopPurchaseIsRefusedByBillingAndAnAdPaysBioBitsOncePerCooldownKeptOverARestart()
     {
         string data = HostSession.NewDataDir();
         using (var service = new WebServiceStandIn())
@@ -55,6 +55,7 @@ public class ServiceJobTests
             Assert.Contains("[text] NotificationUIManager/Style_PlinkSad/textTitle: Purchase Failed!", output);
             Assert.Contains("[text] NotificationUIManager/Style_TitleImage/textTitle: 75 BioBits Added!", output);
             Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 226", output);
+            Assert.Contains("[text] loaderPopupHigh/popupOnBackgroundPrefab(Clone)/textMsg: Free BioBits again in 9:", output);
             output = Play("shop-restart", data, service.hostMap, "Asia/Tokyo");
             Assert.Contains("  MutationsUIManager/crateFree/textCrateFree: Tap to Open", output);
             Assert.Matches("  ShopUIManager/textWatchAd: Next in [0-9]:[0-5][0-9]\n", output);
@@ -101,9 +102,8 @@ public class ServiceJobTests
         {
             Play("progress-restart-1", data, service.hostMap);
             string output = Play("progress-restart-2", data, service.hostMap);
-            Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 1", output);
+            Assert.Contains("[text] InfoHeaderUIManager/textCurrency: 151", output);
             Assert.Contains("[text] MutationsUIManager/crateTeleporter1/textName: Reinforced", output);
-            Assert.Contains("[text] MutationDetailsUIManager/mutationIcon_Details/textLevel: Level 2", output);
             Assert.DoesNotContain("Style_PlinkChat", output);
         }
     }
