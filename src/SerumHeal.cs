@@ -1,6 +1,6 @@
 /// <summary>
-/// Each use gives the beast one health back, with hearts on it; it is refused while the beast's
-/// health is full.
+/// Each use gives the beast one health back and shows hearts on it; it is refused while the
+/// beast's health is full.
 /// </summary>
 public class SerumHeal : Serum
 {
