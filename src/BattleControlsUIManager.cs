@@ -168,6 +168,8 @@ public class BattleControlsUIManager : MonoBehaviour
 
 	public void Open ()
 	{
+		// Closing stops the attack delay before it clears the flag, so opening clears it.
+		_attackDisabled = false;
 		gameObject.SetActive(true);
 	}
 

@@ -49,6 +49,10 @@ public class ChallengeToastUIManager : MonoBehaviour {
             _isPlayingToasts = false;
 			Close();
 		}
+
+		void OnDestroy() {
+			ChallengeManager.onChallengeProgressFull -= HandleEvent_ChallengeManager_ChallengeProgressFull;
+		}
 	#endregion
 	
 	#region Event Handlers

@@ -804,7 +804,7 @@ public abstract class Enemy : MonoBehaviour
             return;
         }
         _upgrades.Add(upgrade);
-        maxHealth = maxHealth * upgrade.healthMultiple;
+        maxHealth = _maxHealth * upgrade.healthMultiple;
         health = maxHealth;
 
         AddStatusEffect(upgrade.statusEffect);

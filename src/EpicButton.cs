@@ -219,6 +219,14 @@ public class EpicButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
 		selectedInGroup = false;
 	}
 
+	void OnDestroy()
+	{
+		// A destroyed button leaves its group, so the group's calls no longer reach it.
+		if (_btnGroups.ContainsKey(_groupId)) {
+			_btnGroups[_groupId].Remove(this);
+		}
+	}
+
 	void OnApplicationFocus(bool focused) {
 		// When focus is lost mid-press, PointerUp may never arrive. Returning to Normal stops the
 		// button staying pressed.

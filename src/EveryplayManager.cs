@@ -92,6 +92,20 @@ public class EveryplayManager : MonoBehaviour
         WaveManager.onEnemySpawn += HandleEnemySpawn;
     }
 
+    private void OnDestroy()
+    {
+        Everyplay.ReadyForRecording -= HandleReadyForRecording;
+        Everyplay.ThumbnailTextureReady -= HandleThumbnailTextureReady;
+
+        SaveManager.onSaveBlobPrepared -= HandleEvent_SaveManager_SaveBlobPrepared;
+        LoadingDoorsUIManager.onLoadNewGame -= HandleLoadNewGame;
+        GameOverUIManager.onOpen -= HandleGameOverOpen;
+        Beast.onBeastPower -= HandleBeastPower;
+        Beast.onDeath -= HandleBeastDeath;
+        Enemy.onDeath -= HandleEnemyDeath;
+        WaveManager.onEnemySpawn -= HandleEnemySpawn;
+    }
+
     private void HandleReadyForRecording(bool enabled)
     {
     }

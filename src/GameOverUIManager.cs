@@ -88,6 +88,11 @@ public class GameOverUIManager : MonoBehaviour
         GameManager.onGameOver += HandleEvent_GameManager_GameOver;
     }
 
+    void OnDestroy()
+    {
+        GameManager.onGameOver -= HandleEvent_GameManager_GameOver;
+    }
+
     void Start()
     {
         Close(false);

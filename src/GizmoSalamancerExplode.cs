@@ -14,15 +14,15 @@ public class GizmoSalamancerExplode : Gizmo
 	{
 		base.Awake();
 
-		// Captured once in Awake, so a reused instance keeps the creature that was active when it
-		// was created.
-		_beast = GameManager.instance.activeBeastClass;
 		_animator = GetComponent<Animator>();
 	}
 
 	protected override void OnEnable()
 	{
 		base.OnEnable();
+
+		// Read on every enable, so a reused instance uses the creature active now.
+		_beast = GameManager.instance.activeBeastClass;
 
 		_animator.SetTrigger("Fire");
 	}

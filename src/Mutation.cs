@@ -442,7 +442,7 @@ public abstract class Mutation
         {
             int level = currentLevel;
             int tempCount = count;
-            while( tempCount > 0 )
+            while( tempCount > 0 && level < maxLevel )
             {
                 tempCount -= GetItemsRequired( level );
                 if( tempCount >= 0 )

@@ -33,6 +33,10 @@ public class PauseUIManager : MonoBehaviour {
     Close(false);
   }
 
+  private void OnDestroy() {
+    OptionsUIManager.onClickPause -= HandleClick_Options_Pause;
+  }
+
 
   public void Close(bool broadcast) {
     gameObject.SetActive(false);

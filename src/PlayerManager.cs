@@ -173,7 +173,7 @@ public class PlayerManager : MonoBehaviour {
 
     public bool isTeleporterSlotOpen {
         get {
-            return _currentCrates.Any(crate => crate == null);
+            return _currentCrates.Take(Teleporter_Slots).Any(crate => crate == null);
         }
     }
 

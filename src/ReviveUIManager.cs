@@ -88,6 +88,12 @@ public class ReviveUIManager : MonoBehaviour
         Beast.onRevive += HandleEvent_Beast_Revive;
     }
 
+    void OnDestroy()
+    {
+        Beast.onDeath -= HandleEvent_Beast_Death;
+        Beast.onRevive -= HandleEvent_Beast_Revive;
+    }
+
     void Start()
     {
         textReviveFree1.text = "Revive";

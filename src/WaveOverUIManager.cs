@@ -114,6 +114,10 @@ public class WaveOverUIManager : MonoBehaviour {
         DisableSerumPanel();
     }
 
+	void OnDestroy() {
+		GameManager.onEndGameCleanup -= HandleEvent_GameManager_EndGameCleanup;
+	}
+
 	void ClickMutate(EpicButton btn) {
 		EpicButtonWaveOverMutation selectedMutationBtn = (EpicButtonWaveOverMutation)EpicButton.GetSelectedBtnInGroup (EpicButton.BtnGroups.WaveOverMutationOption);
 		// With choices still available, nothing happens until an option is selected. Once choices
@@ -133,11 +137,9 @@ public class WaveOverUIManager : MonoBehaviour {
 
 			if (onSelectMutation != null)
 				onSelectMutation (mutation);
-		} else {
-			SlideOutAllPanels ();
 		}
 
-		// This runs on both branches, so in the maxed case the slide-out starts twice.
+		// One slide-out for both a picked mutation and the maxed continue.
 		SlideOutAllPanels ();
 		DisableSerumPanel();
 	}
