@@ -28,16 +28,14 @@ public class BeastCarnaxJr : Beast
 
 		isPowerActive = true;
 
-		// Called before _powerCharges is refilled below, so the mask gets the count left from any
-		// earlier use.
-		BattleControlsUIManager.instance.UpdateBeastPowerButtonMask(1.0f, _powerCharges);
-
 		GameObject box = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.CarnaxJrAura);
 		MapManager.instance.ParentObjectToLoaderAtBeast(box, MapManager.MapLoader.Gizmo);
 
 		// Example: no CarnaxExtraBeams mutation gives 4 charges; a value of 1.7 truncates to 1,
 		// giving 5.
 		_powerCharges = Power_Charges_Per_Use + (int)GetTotalMutationValue(Mutation.BehaviorType.CarnaxExtraBeams);
+		// The mask shows the charges just granted.
+		BattleControlsUIManager.instance.UpdateBeastPowerButtonMask(1.0f, _powerCharges);
 		isPowerActive = true;
 		StartCoroutine(DelayedDestroyPowerGizmo(box));
 	}

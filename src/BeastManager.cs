@@ -188,6 +188,7 @@ public class BeastManager : MonoBehaviour {
 	/// </summary>
 	public IEnumerator PreloadBeastPreviews() {
 		System.Array beastTypes = System.Enum.GetValues(typeof(BeastType));
+		_beastPreviewsLoaded = 0;
 
 		foreach(BeastType beastType in beastTypes) {
 			ObjectPool.CreatePool(GetBeastPreviewPrefab(beastType), 1);

@@ -184,6 +184,7 @@ public class CrateTeleporterUI : MonoBehaviour {
 
                 textName.text = theCrate.tier.ToString ();
                 text1_Big.text = string.Empty;
+                text1_Medium.text = string.Empty;
                 text1.text = GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.CrateLock, false) + "LOCKED";
                 text2.text = theCrate.GetTimeLeftString();
                 text3.text = string.Empty;

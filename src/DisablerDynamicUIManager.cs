@@ -82,7 +82,13 @@ public class DisablerDynamicUIManager : MonoBehaviour
         if(_menuStack.Count > 0)
         {
             RectTransform rtAttached = _menuStack.Peek();
-            if(rtAttached != null)
+            // A destroyed menu is popped too, so the search goes on to an earlier one.
+            if(rtAttached == null)
+            {
+                _menuStack.Pop();
+                FindNewParent();
+            }
+            else
             {
                 GameObject parentGO = rtAttached.transform.parent.gameObject;
 

@@ -188,6 +188,8 @@ public abstract class Enemy : MonoBehaviour
     protected virtual void OnDisable()
     {
         _knockbackRoutineReference = null;
+        // Disabling stops the freeze timer, so the ice goes back to its pool here.
+        RemoveStatusEffect(StatusEffect.Freeze);
         RecycleHealthBar();
         RecycleStatusEffectBar();
         Beast.onDeath -= HandleBeastDeath;

@@ -332,6 +332,7 @@ public class GameManager : MonoBehaviour
                 PopupUIManager.instance.CreateDisabledPopup("Unable to obtain server time. Please try again later.", default(Vector3?), 3);
             }
         }
+        www.Dispose();
     }
     #endregion
 }

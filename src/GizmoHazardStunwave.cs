@@ -47,6 +47,9 @@ public class GizmoHazardStunwave : Gizmo
 
 	protected override void InteractWithEnemyWeaponOnEnter(EnemyWeapon enemyWeapon)
 	{
+		if (_beastScript == null)
+			return;
+
 		enemyWeapon.GetHit(_beastScript.damage);
 	}
 }

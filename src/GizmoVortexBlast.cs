@@ -48,6 +48,11 @@ public class GizmoVortexBlast : Gizmo
 
     protected override void InteractWithEnemyWeaponOnEnter(EnemyWeapon enemyWeapon)
     {
+        if (this._beastScript == null)
+        {
+            return;
+        }
+
         enemyWeapon.GetHit(this.blastDamage);
     }
 }

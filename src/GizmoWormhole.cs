@@ -69,6 +69,10 @@ public class GizmoWormhole : Gizmo
         // Fixed damage that does not scale with the beast's stats.
         enemy.TakeDamage(Attack_Damage, 0.5f, 100f, true, true, true, false, false, 
             AudioManager.instance.GetRandomEnemyHitClip(), AudioManager.instance.genericEnemyCritClip);
+        if (this._activeBeast == null)
+        {
+            return;
+        }
         // With a mutation value of zero or less, the next enemy is hit at once and Open is never
         // triggered.
         this._currentCooldown = this._activeBeast.GetTotalMutationValue(Mutation.BehaviorType.WormholeCooldown);

@@ -110,7 +110,10 @@ public class NotificationUIManager : MonoBehaviour {
 
     HideAllLayouts();
     gameObject.SetActive(false);
-    if (_callFunctionOnClose != null) _callFunctionOnClose();
+    // Cleared before the call, so it runs once and a callback that shows another notification keeps its own.
+    CallFunctionOnClose callFunctionOnClose = _callFunctionOnClose;
+    _callFunctionOnClose = null;
+    if (callFunctionOnClose != null) callFunctionOnClose();
   }
 
 
@@ -140,6 +143,13 @@ public class NotificationUIManager : MonoBehaviour {
   public void ShowNotification(GameObject focusObject, EpicButton closeBtn, ArrowStyle arrowOrientation, LayoutStyle layoutStyle, LayoutParams layoutParams, CallFunctionOnClose callFunctionOnClose, NotificationCloseMode closeMode = NotificationCloseMode.Click, bool reparentFocusObject = true) {
     //INITIAL SETUP
     Open();
+    // An earlier focus object still moved goes back first, so Close restores only this one.
+    if (_rectTransformFocusObject != null && _rectTransformOriginalParent != null) {
+      _rectTransformFocusObject.SetParent(_rectTransformOriginalParent, true);
+      _rectTransformFocusObject.transform.SetSiblingIndex(_focusObjectSiblingIndex);
+    }
+    _rectTransformFocusObject = null;
+    _rectTransformOriginalParent = null;
     if (focusObject != null) {
       _rectTransformFocusObject = focusObject.GetComponent<RectTransform>();
 

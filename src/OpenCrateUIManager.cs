@@ -207,7 +207,8 @@ public class OpenCrateUIManager : MonoBehaviour {
 
     RectTransform rect = panelMutation.GetComponent<RectTransform>();
     // Slides the panel in from two screen widths to the right over 0.25 seconds.
-    yield return StartCoroutine(UITools.SlideElementRoutine(rect, new Vector2(Screen.width * 2f, 0), Vector2.zero, 0.25f));
+    // Nested in this routine, so stopping it for the next drop stops the slide too.
+    yield return UITools.SlideElementRoutine(rect, new Vector2(Screen.width * 2f, 0), Vector2.zero, 0.25f);
 
     //particles
     ParticleManager.instance.CreateParticle(ParticleManager.ParticleType.UpgradeFlourish, Vector2.zero, 0, loaderParticles, loaderParticles, true, CanvasManager.CanvasSortingLayer.OpenCrate.ToString(), 3);

@@ -96,7 +96,7 @@ public class PlatformServicesManager : MonoBehaviour {
     /// </summary>
     public void LoadScores(BeastManager.BeastType beastType) {
         GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(
-            GetLeaderboardByBeast(GameManager.instance.activeBeastClass.beastType),
+            GetLeaderboardByBeast(beastType),
             LeaderboardStart.PlayerCentered,
             1,
             LeaderboardCollection.Public,
