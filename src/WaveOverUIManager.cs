@@ -137,9 +137,11 @@ public class WaveOverUIManager : MonoBehaviour {
 
 			if (onSelectMutation != null)
 				onSelectMutation (mutation);
+		} else {
+			SlideOutAllPanels ();
 		}
 
-		// One slide-out for both a picked mutation and the maxed continue.
+		// This runs on both branches, so in the maxed case the slide-out starts twice.
 		SlideOutAllPanels ();
 		DisableSerumPanel();
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 [Collection(World.Collection)]
@@ -48,6 +49,39 @@ public class CrateTests
 
         iron.StartUnlock(Start.AddHours(1));
         Assert.Equal(Start, iron.startUnlockTime);
+    }
+
+    [Fact]
+    public void AWarpNeedsAnEmptyTeleporterSlotNotAnEmptyFreeCrateSlot()
+    {
+        EmptySlots();
+        PlayerManager.instance.batteries = 10;
+        for (int slot = 0; slot < PlayerManager.Teleporter_Slots; slot++) PlayerManager.instance.AddCrate(new Crate(Crate.Tier.Iron), slot);
+        Assert.False(PlayerManager.instance.canTeleportCrate);
+
+        PlayerManager.instance.RemoveCrate(1);
+        Assert.True(PlayerManager.instance.canTeleportCrate);
+    }
+
+    [Fact]
+    public void EveryItemOfALockedMutationCountsUpToItsMaxLevelAndNoFurther()
+    {
+        Mutation mutation = MutationManager.instance.GetAllMutations().Values.First(m => m.currentLevel == 0 && m.maxLevel > 1);
+        try
+        {
+            // As a crate's drops do: the count is granted, which unlocks the mutation at level 1.
+            mutation.count += mutation.maxItems;
+            int level = -1;
+            var reader = new System.Threading.Thread(() => level = mutation.levelIfUpgradesApplied) { IsBackground = true };
+            reader.Start();
+            Assert.True(reader.Join(5000), "levelIfUpgradesApplied never returns");
+            Assert.Equal(mutation.maxLevel, level);
+        }
+        finally
+        {
+            mutation.currentLevel = 0;
+            mutation.count = 0;
+        }
     }
 
     [Fact]
