@@ -121,6 +121,7 @@ public abstract class Enemy : MonoBehaviour
 
     //Logic Coroutines
     protected IEnumerator _knockbackRoutineReference;
+    private Coroutine _knockbackMotionReference;
 
     //Dot Fields
     private List<StatusEffect> _currentStatusEffects;
@@ -618,6 +619,8 @@ public abstract class Enemy : MonoBehaviour
         if (_knockbackRoutineReference != null)
         {
             StopCoroutine(_knockbackRoutineReference);
+            // The motion runs as a coroutine of its own, so it is stopped too.
+            StopCoroutine(_knockbackMotionReference);
         }
         _knockbackRoutineReference = DefaultKnockbackMotionRoutine(distance);
         StartCoroutine(_knockbackRoutineReference);
@@ -625,7 +628,8 @@ public abstract class Enemy : MonoBehaviour
 
     IEnumerator DefaultKnockbackMotionRoutine(float knockbackDistance)
     {
-        yield return StartCoroutine(CustomKnockbackMotionRoutine(knockbackDistance));
+        _knockbackMotionReference = StartCoroutine(CustomKnockbackMotionRoutine(knockbackDistance));
+        yield return _knockbackMotionReference;
         DefaultPostKnockbackAction();
     }
 

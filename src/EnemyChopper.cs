@@ -99,7 +99,8 @@ public class EnemyChopper : Enemy
 		// move the chopper.
 		if (knockbackMultiplier > 0f)
 		{
-			yield return StartCoroutine(base.CustomKnockbackMotionRoutine(knockbackDistance));
+			// Nested, so stopping this motion for a new hit stops the base motion too.
+			yield return base.CustomKnockbackMotionRoutine(knockbackDistance);
 		}
 		else
 		{

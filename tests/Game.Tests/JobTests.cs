@@ -180,7 +180,7 @@ public class JobTests
         Assert.Contains("[text] loaderPopup/popupTextYellowPrefab(Clone)/textMsg: YOUR ESCAPE ENDS HERE!", output);
         Assert.Contains("[-] EnemyFinalBoss", output);
         Assert.Contains("[text] GameOverUIManager/recordWaveReached/textValue: 9", output);
-        Assert.Contains("[text] GameOverUIManager/textBioBits: <sprite=\"InlineAssets\" name=\"BioBit_GameOver\">306", output);
+        Assert.Contains("[text] GameOverUIManager/textBioBits: <sprite=\"InlineAssets\" name=\"BioBit_GameOver\">247", output);
     }
 
     [Fact]
