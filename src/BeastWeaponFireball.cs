@@ -53,14 +53,13 @@ public class BeastWeaponFireball : BeastWeapon
 		// Example: at 60 fps a step is 18/60 = 0.3 units, about 3.6 units over 0.2 s.
 		float step = Speed * Time.deltaTime;
 		// Target is re-read every frame; only x and y move, z is kept.
-		Vector3 target = (Vector3)MapManager.instance.GetSpawnLocalPosition(_flyToward);
+		Vector3 target = MapManager.instance.GetSpawnLocalPosition(_flyToward);
 
 		Vector2 currentPosition = new Vector2(transform.localPosition.x, transform.localPosition.y);
-		Vector2 newPosition = new Vector2(target.x, target.y);
-		Vector2 newPosition2 = Vector2.MoveTowards(currentPosition, newPosition, step);
+		Vector2 target2D = new Vector2(target.x, target.y);
+		Vector2 newPosition = Vector2.MoveTowards(currentPosition, target2D, step);
 
-		Vector3 newPosition3 = new Vector3(newPosition2.x, newPosition2.y, transform.localPosition.z);
-		transform.localPosition = newPosition3;
+		transform.localPosition = new Vector3(newPosition.x, newPosition.y, transform.localPosition.z);
 	}
 
 	public override void CustomSpawnLogic()
