@@ -48,8 +48,8 @@ public class EpicButtonAvatar : EpicButton, IBeginDragHandler, IDragHandler, IEn
 	public EpicConstants.Difficulty difficultyCompleted {
 		get {
 			if (beastData == null) {
-				// With no data, this returns (Difficulty)(-10) rather than a named member.
-				return (EpicConstants.Difficulty)(-10);
+				// With no data, this returns None.
+				return EpicConstants.Difficulty.None;
 			}
 			return beastData.difficultyComplete;
 		}
