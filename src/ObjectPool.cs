@@ -154,28 +154,28 @@ public static class ObjectPool
     /// <summary>
     /// Deactivates a pooled copy and keeps it for reuse. An object from no pool is destroyed.
     /// </summary>
-    public static void Recycle(GameObject obj)
+    public static void Recycle(GameObject copy)
     {
-        if (obj == null)
+        if (copy == null)
         {
             return;
         }
 
         Pool pool;
-        if (!_poolsByCopy.TryGetValue(obj, out pool))
+        if (!_poolsByCopy.TryGetValue(copy, out pool))
         {
-            Object.Destroy(obj);
+            Object.Destroy(copy);
             return;
         }
-        if (pool.waiting.Contains(obj))
+        if (pool.waiting.Contains(copy))
         {
             return;
         }
 
         // Listed as waiting first, so a Recycle reached from its own OnDisable returns early.
-        pool.waiting.Add(obj);
-        obj.SetActive(false);
-        obj.transform.SetParent(holder, false);
+        pool.waiting.Add(copy);
+        copy.SetActive(false);
+        copy.transform.SetParent(holder, false);
     }
 
     /// <summary>
