@@ -240,17 +240,17 @@ public class PopupUIManager : MonoBehaviour
 
         // The bonus always goes through AddCommas, unlike the large scrap popup, which skips it
         // below 1000.
-        var popupParams2 = new PopupParams();
+        var scrapBonusParams = new PopupParams();
         var scrapInlineSprite = GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.ScrapGlow);
-        popupParams2.msg = scrapInlineSprite + EpicUtils.AddCommas(scoreBonus);
-        popupParams2.popupType = PopupParams.PopupType.ScrapBonus;
-        popupParams2.worldPosition = GameManager.instance.activeBeastObject.transform.position + Rampage_Scrap_Offset;
-        popupParams2.percentOfScreenWidth = 0.85f;
-        popupParams2.percentOfScreenHeight = 0.035f;
-        popupParams2.durationSeconds = 1.5f;
-        popupParams2.fadeOut = true;
-        popupParams2.fadeOutDuration = 0.3f;
-        CreatePopup(popupParams2);
+        scrapBonusParams.msg = scrapInlineSprite + EpicUtils.AddCommas(scoreBonus);
+        scrapBonusParams.popupType = PopupParams.PopupType.ScrapBonus;
+        scrapBonusParams.worldPosition = GameManager.instance.activeBeastObject.transform.position + Rampage_Scrap_Offset;
+        scrapBonusParams.percentOfScreenWidth = 0.85f;
+        scrapBonusParams.percentOfScreenHeight = 0.035f;
+        scrapBonusParams.durationSeconds = 1.5f;
+        scrapBonusParams.fadeOut = true;
+        scrapBonusParams.fadeOutDuration = 0.3f;
+        CreatePopup(scrapBonusParams);
     }
 
     public void CreateCountdownPopup(int number, float durationSeconds)
