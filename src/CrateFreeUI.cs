@@ -26,12 +26,12 @@ public class CrateFreeUI : MonoBehaviour {
 	/// state or the countdown.
 	/// </summary>
 	public IEnumerator UpdateCrate() {
-		Crate theCrate = PlayerManager.instance.GetCrateInSlot(3);
+		Crate theCrate = PlayerManager.instance.GetCrateInSlot(PlayerManager.Free_Crate_Slot);
         if (theCrate == null) { // first launch (free crate not created)
             
             yield return (StartCoroutine(PlayerManager.instance.AddFreeCrate()));
 
-            theCrate = PlayerManager.instance.GetCrateInSlot(3);
+            theCrate = PlayerManager.instance.GetCrateInSlot(PlayerManager.Free_Crate_Slot);
 
             if (theCrate == null) {
                 Debug.LogError("Attempted to add FREE crate, but still null!");

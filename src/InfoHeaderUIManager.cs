@@ -151,7 +151,7 @@ public class InfoHeaderUIManager : MonoBehaviour
     private void HandleEvent_PlayerManager_BatteryChange(int batteries)
     {
         // Shown out of a fixed 20, and turns gold at 10 or more.
-        textBatteries.text = batteries + "/" + 20;
+        textBatteries.text = batteries + "/" + PlayerManager.Max_Batteries;
 
         if (batteries >= 10)
         {

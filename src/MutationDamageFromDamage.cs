@@ -42,6 +42,6 @@ public class MutationDamageFromDamage : Mutation
     }
    protected override List<float> GetLevelValuesStatic()
    {
-      return new List<float> { 3f};
+      return new List<float> { Level_Damage};
    }
 }

@@ -43,7 +43,7 @@ public class MutationMantisBugMaster : Mutation
    }
    protected override List<float> GetLevelValuesStatic()
    {
-     return new List<float> { 9f };
+     return new List<float> { Level_Damage };
    }
 
    public override void PoolMutationAssets()
