@@ -68,7 +68,7 @@ public class EnemyBomber : Enemy
 				// is 1.1, and at 0 it is 1.2.
 				float scale = Flyover_Scale - (Mathf.Abs(1f - Flyover_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration));
 				transform.localScale = new Vector3(scale, scale, 1f);
-				gameObject.MoveTowardsPosition((Vector2)MapManager.instance.beastLocalPosition, Vector2.zero, Slow_Speed);
+				gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, Slow_Speed);
 				if (_currentBehaviorStepTime <= 0f) // Finish Zoom In.
 				{
 					// The last frame can overshoot past zero, so the scale is snapped to its exact
@@ -82,7 +82,7 @@ public class EnemyBomber : Enemy
 				break;
 
 			case 4:
-				gameObject.MoveTowardsPosition((Vector2)MapManager.instance.beastLocalPosition, Vector2.zero, Charge_Speed * 1.5f);
+				gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, Charge_Speed * 1.5f);
 				if ((Vector2)transform.localPosition == (Vector2)MapManager.instance.beastLocalPosition)
 				{
 					_bombsToDrop = EpicRandom.Range(1, 2);

@@ -19,7 +19,7 @@ public class GizmoWeaknessPool : Gizmo
     protected override void Awake()
     {
         base.Awake();
-        this._animator = base.gameObject.GetComponent<Animator>();
+        this._animator = gameObject.GetComponent<Animator>();
     }
 
     protected override void OnEnable()
