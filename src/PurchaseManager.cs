@@ -409,8 +409,8 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
 
                     // The Nuclear bundle opens a Nuclear tier crate, while the Haunted and Frost
                     // King bundles open Quantum tier crates.
-                    Crate m = new Crate(Crate.Tier.Nuclear);
-                    m.Open(false);
+                    Crate bundleCrate = new Crate(Crate.Tier.Nuclear);
+                    bundleCrate.Open(false);
                 }
             }
 
@@ -424,8 +424,8 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
                     mutSkin.count = 1;
                     PlayerManager.instance.SetBundleAsPurchased(Bundle.Haunted);
 
-                    Crate m = new Crate(Crate.Tier.Quantum);
-                    m.Open(false);
+                    Crate bundleCrate = new Crate(Crate.Tier.Quantum);
+                    bundleCrate.Open(false);
                 }
             }
             else if (string.Equals(args.purchasedProduct.definition.id, Non_Consumable_Frost_King_Bundle_Id, StringComparison.Ordinal))
@@ -447,8 +447,8 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
                     }
                     else
                     {
-                        Crate m = new Crate(Crate.Tier.Quantum);
-                        m.Open(false);
+                        Crate bundleCrate = new Crate(Crate.Tier.Quantum);
+                        bundleCrate.Open(false);
                     }
                 }
             }
