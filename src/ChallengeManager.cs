@@ -150,47 +150,47 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(2, Challenge.Category.Progress, Challenge.Behavior.EscapeAttempts, 0, 1, 3, 1, false, false),
             new Challenge(3, Challenge.Category.Progress, Challenge.Behavior.TotalScrap, 0, 1, 4000, 1, false, false),
 
-            new Challenge(4, Challenge.Category.Destroy, Challenge.Behavior.DestroySpecificEnemy, 7, 1, Beginner_Challenge_Count, 1, false, false),
+            new Challenge(4, Challenge.Category.Destroy, Challenge.Behavior.DestroySpecificEnemy, 7, 1, 10, 1, false, false),
             new Challenge(5, Challenge.Category.Technical, Challenge.Behavior.Combo, 20, 1, 1, 1, false, false),
             new Challenge(6, Challenge.Category.Mutation, Challenge.Behavior.UpgradedMutation, 0, 1, 1, 1, false, false),
             new Challenge(7, Challenge.Category.Progress, Challenge.Behavior.ReachWave, 4, 1, 1, 1, false, false),
             new Challenge(8, Challenge.Category.Tutorial, Challenge.Behavior.UseSerum, 0, 1, 3, 1, false, false),
             new Challenge(9, Challenge.Category.Progress, Challenge.Behavior.Escape, 0, 2, 1, 0, false, false, EpicConstants.Difficulty.Normal),
 
-            new Challenge(Beginner_Challenge_Count, Challenge.Category.Enemy, Challenge.Behavior.HitBombs, 0, 1, 5, 1, false, false),
-            new Challenge(11, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 1, Percent_Chance_For_Insane_Challenge, 1, false, false),
-            new Challenge(12, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 2, Beginner_Challenge_Count, 6, true, false),
+            new Challenge(10, Challenge.Category.Enemy, Challenge.Behavior.HitBombs, 0, 1, 5, 1, false, false),
+            new Challenge(11, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 1, 15, 1, false, false),
+            new Challenge(12, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 2, 10, 6, true, false),
             new Challenge(13, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 2, 30, 11, false, false),
             new Challenge(14, Challenge.Category.Destroy, Challenge.Behavior.DamageSingleHit, 450, 1, 1, 1, false, false),
-            new Challenge(Percent_Chance_For_Insane_Challenge, Challenge.Category.Destroy, Challenge.Behavior.DamageSingleHit, 500, 2, 1, 6, false, false),
+            new Challenge(15, Challenge.Category.Destroy, Challenge.Behavior.DamageSingleHit, 500, 2, 1, 6, false, false),
             new Challenge(16, Challenge.Category.Destroy, Challenge.Behavior.DamageSingleHit, 600, 3, 1, 11, false, false),
 
-            new Challenge(17, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 1, Beginner_Challenge_Count, 1, false, false),
+            new Challenge(17, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 1, 10, 1, false, false),
             new Challenge(18, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 2, 5, 6, true, false),
             new Challenge(19, Challenge.Category.Mutation, Challenge.Behavior.LightningHits, 0, 2, 20, 6, false, false),
-            new Challenge(20, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 2, Ranks_Per_NuclearCrate_Prize, 6, false, false),
+            new Challenge(20, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 2, 25, 6, false, false),
 
             new Challenge(21, Challenge.Category.Destroy, Challenge.Behavior.DamageTotal, 0, 1, 50000, 1, false, false),
             new Challenge(22, Challenge.Category.Destroy, Challenge.Behavior.DamageTotal, 0, 2, 75000, 6, true, false),
             new Challenge(23, Challenge.Category.Destroy, Challenge.Behavior.DamageTotal, 0, 2, 100000, 6, false, false),
             new Challenge(24, Challenge.Category.Destroy, Challenge.Behavior.DamageTotal, 0, 3, 100000, 11, true, false, EpicConstants.Difficulty.Hard),
-            new Challenge(Ranks_Per_NuclearCrate_Prize, Challenge.Category.Destroy, Challenge.Behavior.DamageTotal, 0, 3, 20000, 11, false, true),
+            new Challenge(25, Challenge.Category.Destroy, Challenge.Behavior.DamageTotal, 0, 3, 20000, 11, false, true),
 
             new Challenge(26, Challenge.Category.Stats, Challenge.Behavior.StatMaxHealth, 6, 1, 1, 1, false, false),
-            new Challenge(27, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 2, Ranks_Per_NuclearCrate_Prize, 6, true, false),
+            new Challenge(27, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 2, 25, 6, true, false),
             new Challenge(28, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 2, 50, 6, false, false),
             new Challenge(29, Challenge.Category.Destroy, Challenge.Behavior.DestroyAnyEnemy, 0, 2, 750, 6, false, false),
             new Challenge(30, Challenge.Category.Destroy, Challenge.Behavior.DestroyAnyEnemy, 0, 3, 2000, 11, false, false),
 
-            new Challenge(31, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 21, 1, Beginner_Challenge_Count, 1, false, false),
-            new Challenge(32, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, Ranks_Per_NuclearCrate_Prize, 2, Beginner_Challenge_Count, 6, false, false, EpicConstants.Difficulty.Hard),
+            new Challenge(31, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 21, 1, 10, 1, false, false),
+            new Challenge(32, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 25, 2, 10, 6, false, false, EpicConstants.Difficulty.Hard),
             new Challenge(33, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 26, 2, 2, 16, false, false, EpicConstants.Difficulty.Insane),
 
             new Challenge(34, Challenge.Category.Technical, Challenge.Behavior.Rampage, 5, 1, 1, 1, false, false),
-            new Challenge(Percent_Chance_For_Hard_Challenge, Challenge.Category.Technical, Challenge.Behavior.Rampage, 8, 2, 1, 6, false, false),
+            new Challenge(35, Challenge.Category.Technical, Challenge.Behavior.Rampage, 8, 2, 1, 6, false, false),
             new Challenge(36, Challenge.Category.Technical, Challenge.Behavior.Rampage, 5, 3, 5, 11, true, false),
             new Challenge(37, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 2, 4, 6, false, true),
-            new Challenge(38, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 2, Ranks_Per_NuclearCrate_Prize, 6, false, false),
+            new Challenge(38, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 2, 25, 6, false, false),
 
             new Challenge(39, Challenge.Category.Progress, Challenge.Behavior.TotalScrap, 0, 2, 40000, 6, false, false),
             new Challenge(40, Challenge.Category.Progress, Challenge.Behavior.TotalScrap, 0, 2, 30000, 11, true, false, EpicConstants.Difficulty.Hard),
@@ -209,12 +209,12 @@ public class ChallengeManager : MonoBehaviour
 
             new Challenge(51, Challenge.Category.Technical, Challenge.Behavior.Combo, 30, 2, 1, 6, false, false),
             new Challenge(52, Challenge.Category.Technical, Challenge.Behavior.Combo, 45, 3, 1, 11, false, false),
-            new Challenge(53, Challenge.Category.Technical, Challenge.Behavior.Combo, Ranks_Per_NuclearCrate_Prize, 2, 3, 6, false, false),
-            new Challenge(54, Challenge.Category.Technical, Challenge.Behavior.Combo, Ranks_Per_NuclearCrate_Prize, 3, 3, 11, true, false),
+            new Challenge(53, Challenge.Category.Technical, Challenge.Behavior.Combo, 25, 2, 3, 6, false, false),
+            new Challenge(54, Challenge.Category.Technical, Challenge.Behavior.Combo, 25, 3, 3, 11, true, false),
 
             new Challenge(55, Challenge.Category.Mutation, Challenge.Behavior.UpgradedMutation, 0, 2, 5, 11, false, false),
             new Challenge(56, Challenge.Category.Mutation, Challenge.Behavior.MaxedMutation, 0, 3, 1, 21, false, false),
-            new Challenge(57, Challenge.Category.Mutation, Challenge.Behavior.ApplyStatusEffect, 2, 1, Beginner_Challenge_Count, 6, false, false),
+            new Challenge(57, Challenge.Category.Mutation, Challenge.Behavior.ApplyStatusEffect, 2, 1, 10, 6, false, false),
 
             new Challenge(58, Challenge.Category.Tutorial, Challenge.Behavior.UseSpecificSerum, 1, 2, 5, 6, true, false),
             new Challenge(59, Challenge.Category.Tutorial, Challenge.Behavior.UseSpecificSerum, 2, 2, 5, 6, true, false),
@@ -236,28 +236,28 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(72, Challenge.Category.Stats, Challenge.Behavior.StatMaxHealth, 8, 2, 1, 6, false, false),
 
             new Challenge(73, Challenge.Category.Enemy, Challenge.Behavior.ScrapSingleEnemy, 60, 1, 1, 1, false, false),
-            new Challenge(74, Challenge.Category.Enemy, Challenge.Behavior.ScrapSingleEnemy, 60, 2, Beginner_Challenge_Count, 6, false, false),
-            new Challenge(75, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 1, Beginner_Challenge_Count, 1, false, false),
+            new Challenge(74, Challenge.Category.Enemy, Challenge.Behavior.ScrapSingleEnemy, 60, 2, 10, 6, false, false),
+            new Challenge(75, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 1, 10, 1, false, false),
 
             new Challenge(76, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 1, 6, 0, true, false),
-            new Challenge(77, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 1, Beginner_Challenge_Count, 0, true, false),
+            new Challenge(77, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 1, 10, 0, true, false),
 
             new Challenge(78, Challenge.Category.Progress, Challenge.Behavior.ReachWave, 6, 1, 1, 1, false, false),
             new Challenge(79, Challenge.Category.Progress, Challenge.Behavior.Escape, 0, 3, 1, 26, false, false, EpicConstants.Difficulty.Insane),
             new Challenge(80, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 5, 1, 75, 1, false, false),
-            new Challenge(81, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 11, 1, Beginner_Challenge_Count, 11, false, false, EpicConstants.Difficulty.Hard),
-            new Challenge(82, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 14, 1, Beginner_Challenge_Count, 11, false, false, EpicConstants.Difficulty.Hard),
+            new Challenge(81, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 11, 1, 10, 11, false, false, EpicConstants.Difficulty.Hard),
+            new Challenge(82, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 14, 1, 10, 11, false, false, EpicConstants.Difficulty.Hard),
 
             new Challenge(83, Challenge.Category.Progress, Challenge.Behavior.WaveMaxHealth, 0, 1, 1, 0, false, false),
             new Challenge(84, Challenge.Category.Progress, Challenge.Behavior.WaveMaxHealth, 0, 2, 2, 6, true, false),
             new Challenge(85, Challenge.Category.Progress, Challenge.Behavior.WaveLowHealth, 0, 2, 1, 6, false, false),
 
-            new Challenge(86, Challenge.Category.Mutation, Challenge.Behavior.ApplyStatusEffect, 16, 1, Beginner_Challenge_Count, 6, false, false),
+            new Challenge(86, Challenge.Category.Mutation, Challenge.Behavior.ApplyStatusEffect, 16, 1, 10, 6, false, false),
 
             new Challenge(87, Challenge.Category.Destroy, Challenge.Behavior.DestroyEnemyProjectile, 0, 1, 5, 6, false, false),
             new Challenge(88, Challenge.Category.Destroy, Challenge.Behavior.DestroyEnemyProjectile, 0, 2, 20, 11, false, false),
-            new Challenge(89, Challenge.Category.Destroy, Challenge.Behavior.DestroyEnemyProjectile, 0, 2, Beginner_Challenge_Count, 11, true, false),
-            new Challenge(90, Challenge.Category.Destroy, Challenge.Behavior.DestroyEnemyProjectile, 0, 3, Percent_Chance_For_Hard_Challenge, 16, false, false),
+            new Challenge(89, Challenge.Category.Destroy, Challenge.Behavior.DestroyEnemyProjectile, 0, 2, 10, 11, true, false),
+            new Challenge(90, Challenge.Category.Destroy, Challenge.Behavior.DestroyEnemyProjectile, 0, 3, 35, 16, false, false),
 
             new Challenge(91, Challenge.Category.Enemy, Challenge.Behavior.ReflectMissileAtBoss, 0, 2, 1, 6, false, false),
             new Challenge(92, Challenge.Category.Enemy, Challenge.Behavior.ReflectMissileAtBoss, 0, 3, 5, 11, false, false),
@@ -266,19 +266,18 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(95, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificUpgrade, (int)EnemyUpgrade.Heavy, 2, 1, 6, false, false, EpicConstants.Difficulty.Hard),
             new Challenge(96, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificUpgrade, (int)EnemyUpgrade.Lightweight, 2, 1, 6, false, false, EpicConstants.Difficulty.Hard),
             new Challenge(97, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificUpgrade, (int)EnemyUpgrade.Rocket, 2, 1, 6, false, false, EpicConstants.Difficulty.Hard),
-            new Challenge(98, Challenge.Category.Technical, Challenge.Behavior.DestroyEnemyDuringAttack, 0, 1, Beginner_Challenge_Count, 0, false, false),
+            new Challenge(98, Challenge.Category.Technical, Challenge.Behavior.DestroyEnemyDuringAttack, 0, 1, 10, 0, false, false),
             new Challenge(99, Challenge.Category.Technical, Challenge.Behavior.DestroyEnemyDuringAttack, 0, 2, 30, 0, false, false),
             new Challenge(100, Challenge.Category.Technical, Challenge.Behavior.DestroyEnemyDuringAttack, 0, 3, 50, 0, true, false),
             new Challenge(101, Challenge.Category.Technical, Challenge.Behavior.DestroyEnemyDuringAttack, 0, 3, 100, 0, false, false),
             new Challenge(102, Challenge.Category.Enemy, Challenge.Behavior.DestroyReanimatorEarly, 0, 2, 1, 6, false, false),
-            new Challenge(103, Challenge.Category.Enemy, Challenge.Behavior.DestroyReanimatorEarly, 0, 3, Beginner_Challenge_Count, 11, false, false),
+            new Challenge(103, Challenge.Category.Enemy, Challenge.Behavior.DestroyReanimatorEarly, 0, 3, 10, 11, false, false),
             new Challenge(104, Challenge.Category.Enemy, Challenge.Behavior.DestroyChopperEarly, 0, 1, 1, 6, false, false),
-            new Challenge(105, Challenge.Category.Enemy, Challenge.Behavior.DestroyChopperEarly, 0, 2, Beginner_Challenge_Count, 11, false, false)
+            new Challenge(105, Challenge.Category.Enemy, Challenge.Behavior.DestroyChopperEarly, 0, 2, 10, 11, false, false)
         };
 
         // GetChallengeById indexes this list by id, so every id must equal its position. Only the
-        // first mismatch is logged. Several entries take their id or values from the constants
-        // above, so changing one of those constants also changes these entries.
+        // first mismatch is logged.
         for (int i = 0; i < _challengeLookup.Count; i++)
         {
             if (i != _challengeLookup[i].id)
@@ -383,8 +382,7 @@ public class ChallengeManager : MonoBehaviour
         // active. It skips the rank, beginner and behavior filters and the difficulty roll.
         if (EpicDebug.Next_Challenge_Id >= 0 && EpicDebug.Next_Challenge_Id < _challengeLookup.Count && !IsChallengeActive(EpicDebug.Next_Challenge_Id))
         {
-            Challenge c = _challengeLookup[EpicDebug.Next_Challenge_Id];
-            return c;
+            return _challengeLookup[EpicDebug.Next_Challenge_Id];
         }
 
         // This list takes every entry whose requiredRank is above the current rank. Once rank
@@ -441,10 +439,9 @@ public class ChallengeManager : MonoBehaviour
 
     public string GetTitleByRank(int rank)
     {
-        // Uses 100 directly, the same value as Ranks_Per_Prestige. Ranks 1 and 101 both map to
-        // index 0, and rank 100 to index 99. A rank of 0 or below gives a negative index and
-        // throws.
-        int prestigeResetRank = (rank - 1) % 100;
+        // Ranks 1 and 101 both map to index 0, and rank 100 to index 99. A rank of 0 or below
+        // gives a negative index and throws.
+        int prestigeResetRank = (rank - 1) % Ranks_Per_Prestige;
         return _titleLookup[prestigeResetRank];
     }
 
