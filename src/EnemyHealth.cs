@@ -58,7 +58,7 @@ public class EnemyHealth : Enemy
         else if ( hasReachedPauseDistance && !_hasPaused )
         {
             // _hasPaused makes this pause happen once, until InitStats clears it again.
-            _currentPauseTime = 1;
+            _currentPauseTime = Duration_Pause_Seconds;
             TriggerAnimation ( AnimationTrigger.Idle );
             _hasPaused = true;
         }
@@ -76,7 +76,7 @@ public class EnemyHealth : Enemy
         else
         {
             // Die if no longer walking to beast and you reach the spawn location
-            if ( Vector2.Distance ( transform.localPosition, MapManager.instance.GetSpawnLocalPosition ( spawner ) ) < Spawn_Invincibility_Time + Mathf.Abs(laneOffset.x) )
+            if ( Vector2.Distance ( transform.localPosition, MapManager.instance.GetSpawnLocalPosition ( spawner ) ) < 0.25f + Mathf.Abs(laneOffset.x) )
             {
                 // Leaving by the spawn point counts as an external death, so the Beast gains no
                 // health.
