@@ -45,7 +45,7 @@ public class PlayerManager : MonoBehaviour {
     public static BundleEvent onBundlePurchased;
     public static AdWatchTimeEvent onAdWatchTimeChange;
     public static FirstIronCrateEvent onFirstIronCrate;
-    public static PlayerManager.PromoCodeEvent onNuclearCodeSet;
+    public static PromoCodeEvent onNuclearCodeSet;
 
     int _totalBioBits = 0;
 
@@ -99,7 +99,7 @@ public class PlayerManager : MonoBehaviour {
         set {
             // Wraps the index at 240, e.g. 245 becomes 5. C# % keeps the sign, so negative values
             // stay negative.
-            _crateDropIndex = value % 240;
+            _crateDropIndex = value % Crate.Drop_Cycle_Length;
             if (onCrateIndexChange != null) { onCrateIndexChange(_crateDropIndex); }
         }
     }
@@ -358,7 +358,7 @@ public class PlayerManager : MonoBehaviour {
             }
             for (; mutationIndex < saveBlob.crateMutations.Count; mutationIndex++) {
                 //If the save slot we are looking at is -1 then that means we have reached the end of our mutations
-                if ((int)saveBlob.crateMutations[mutationIndex] != -1) {
+                if (saveBlob.crateMutations[mutationIndex] != -1) {
                     Mutation mut = MutationManager.instance.GetMutationById((Mutation.MutId)saveBlob.crateMutations[mutationIndex]);
                     int count = saveBlob.crateMutationCounts[mutationIndex];
 
@@ -400,7 +400,7 @@ public class PlayerManager : MonoBehaviour {
                 continue;
             }
             for (; nextMutationIndex < saveBlob.nextCrateMutations.Count; nextMutationIndex++) {
-                if ((int)saveBlob.nextCrateMutations[nextMutationIndex] != -1) {
+                if (saveBlob.nextCrateMutations[nextMutationIndex] != -1) {
                     Mutation mut = MutationManager.instance.GetMutationById((Mutation.MutId)saveBlob.nextCrateMutations[nextMutationIndex]);
                     int count = saveBlob.nextCrateMutationCounts[nextMutationIndex];
 
