@@ -162,7 +162,7 @@ public class CanvasManager : MonoBehaviour {			// Singleton
 	/// True when any bit of the mask is visible, not only when all of them are.
 	/// </summary>
 	public static bool LayerCullingIncludes(int layerMask) {
-		return ((Camera.main.cullingMask & layerMask) > 0 ? true : false);
+		return (Camera.main.cullingMask & layerMask) > 0;
 	}
 	
 	public static bool LayerCullingIncludes(CanvasCullLayer cullLayer) {

@@ -60,8 +60,8 @@ public class GizmoLightning : Gizmo
 
 		// Targets right of x = 0 start the bolt in the right 35% of the screen width, all others
 		// in the left 35%.
-		var width = transform.position.x > 0 ? EpicRandom.Range(.65f, 1f) : EpicRandom.Range(0f, .35f);
-		var topScreenPoint = new Vector3(Screen.width * width, Screen.height, 0f);
+		var screenFraction = transform.position.x > 0 ? EpicRandom.Range(.65f, 1f) : EpicRandom.Range(0f, .35f);
+		var topScreenPoint = new Vector3(Screen.width * screenFraction, Screen.height, 0f);
 		var topWorldPoint = Camera.main.ScreenToWorldPoint(topScreenPoint);
 		topWorldPoint = new Vector3(topWorldPoint.x, topWorldPoint.y, transform.position.z);
 		
