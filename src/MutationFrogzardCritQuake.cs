@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Random = UnityEngine.Random;
 
 public class MutationFrogzardCritQuake : Mutation {
     private const float Base_Stun = 0.5f;
