@@ -113,7 +113,7 @@ public class BeastManager : MonoBehaviour {
 
 		if(beastPrefab != null) {
 			// Clone instance from base prefab
-			GameObject tempBeast = (GameObject)Instantiate(beastPrefab);
+			GameObject tempBeast = Instantiate(beastPrefab);
 
 			// Set tag
 			if(tempBeast.tag != EpicConstants.ObjectTag.Beast.ToString()) {

@@ -48,7 +48,7 @@ public class CrateManager : MonoBehaviour
 		GameObject cratePrefab = GetCratePrefab(crateTier);
 		if (cratePrefab != null)
 		{
-			GameObject crate = Instantiate(cratePrefab) as GameObject;
+			GameObject crate = Instantiate(cratePrefab);
 			// Scale is forced to one whatever scale the prefab was saved with.
 			crate.transform.localScale = Vector3.one;
 			return crate;
