@@ -237,7 +237,7 @@ public class MutationManager : MonoBehaviour {
         foreach (Mutation mut in _mutationLookup.Values) {
             // Override with forced mutation from debug tools
             if ((EpicDebug.Force_Mutation != null)
-                && ((Mutation.MutId)mut.mutId == EpicDebug.Force_Mutation)
+                && (mut.mutId == EpicDebug.Force_Mutation)
                 && !mut.isActive) {
                 preSortedMuts.Add(mut);
                 continue;
@@ -262,11 +262,11 @@ public class MutationManager : MonoBehaviour {
                 continue;
             }
 
-            int num = EpicRandom.Range(0, mutOptions.Count - 1);
+            int pickIndex = EpicRandom.Range(0, mutOptions.Count - 1);
 
-            mutsToReturn.Add(mutOptions[num]);
+            mutsToReturn.Add(mutOptions[pickIndex]);
             // Removing the picked entry keeps the three choices distinct.
-            mutOptions.RemoveAt(num);
+            mutOptions.RemoveAt(pickIndex);
         }
 
         // Pool the assets in all the chosen mutations
