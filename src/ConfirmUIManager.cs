@@ -144,7 +144,7 @@ public class ConfirmUIManager : MonoBehaviour
             "Replace challenge?",
             challengeRecord.challenge.GetDescription(),
             string.Empty,
-            100,
+            ChallengeManager.BioBits_To_Replace_Challenge,
             function,
             "YES",
             "NO"
@@ -188,7 +188,7 @@ public class ConfirmUIManager : MonoBehaviour
             "Play Survival Mode?",
             message,
             string.Empty,
-            250,
+            EpicConstants.Survival_BioBits_Price,
             function, 
             "YES",
             "NO" 
@@ -371,7 +371,7 @@ public class ConfirmUIManager : MonoBehaviour
         //Frost King Skin + BioBits + Quantum Boss Crate
         //On sale for a LIMITED TIME!
         string spriteBioBit = GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.BioBit);
-        string formattedBioBitQty = EpicUtils.AddCommas(10000);
+        string formattedBioBitQty = EpicUtils.AddCommas(PurchaseManager.Non_Consumable_Frost_King_Bundle_BioBits_Value);
 
         ConfirmLayout_Default_Params confirmParams = new ConfirmLayout_Default_Params
         (
@@ -470,9 +470,7 @@ public class ConfirmUIManager : MonoBehaviour
 
     public void OpenConfirmContinueSave (BattleSaveBlob blob, ConfirmLayout_Default.ConfirmFunction function)
     {
-        int waveId = blob.wave;
-        EpicConstants.Difficulty difficulty = blob.difficulty;
-        string message = "Continue as " + blob.beastType + " from wave " + waveId + " on " + difficulty + "?";
+        string message = "Continue as " + blob.beastType + " from wave " + blob.wave + " on " + blob.difficulty + "?";
 
         ConfirmLayout_Default_Params confirmParams = new ConfirmLayout_Default_Params
         (
@@ -515,11 +513,11 @@ public class ConfirmUIManager : MonoBehaviour
 
     private GameObject GetLayoutObject (ConfirmLayoutStyle confirmLayoutStyle)
     {
-        int intLayout = (int) confirmLayoutStyle;
+        int layoutIndex = (int) confirmLayoutStyle;
         // The enum value is used as a list index, so the inspector order must be Default 0,
         // CloudSave 1, ResumeGame 2. If the list is shorter than that, this throws
         // ArgumentOutOfRangeException.
-        return confirmLayoutList[intLayout];
+        return confirmLayoutList[layoutIndex];
     }
     
     private void HideAllLayouts()
