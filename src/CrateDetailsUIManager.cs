@@ -117,12 +117,12 @@ public class CrateDetailsUIManager : MonoBehaviour
             float minRatio = 1.333f;
             float rangeRatio = maxRatio - minRatio;
 
-            float maxPercent = 0.7f;
-            float minPercent = 0.82f;
-            float rangePercent = minPercent - maxPercent;
+            float percentAtMinRatio = 0.7f;
+            float percentAtMaxRatio = 0.82f;
+            float rangePercent = percentAtMaxRatio - percentAtMinRatio;
             float perCurrent = (currentRatio - minRatio) / rangeRatio;
             
-            float percent = maxPercent + (rangePercent * perCurrent);
+            float percent = percentAtMinRatio + (rangePercent * perCurrent);
             // Each rarity with no guaranteed drop removes 0.2 of the screen width. For example,
             // one shown rarity at 16:9 gives 0.82 - 0.4 = 0.42.
             percent -= (0.2f * rarityEmptySlots);

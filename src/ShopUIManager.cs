@@ -256,14 +256,14 @@ public class ShopUIManager : MonoBehaviour {
         TimeSpan left = GetAdCooldownLeft();
         bool isReady = left.TotalSeconds <= 0 && !_isWatchingAd;
 
-        string text;
+        string adOfferText;
         if (isReady) {
-            text = "Watch Ad " + GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.BioBit_Shop) + "+" + PurchaseManager.Ad_Watch_BioBits_Value;
+            adOfferText = "Watch Ad " + GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.BioBit_Shop) + "+" + PurchaseManager.Ad_Watch_BioBits_Value;
         } else {
-            text = "Next in " + GetCountdownText(left);
+            adOfferText = "Next in " + GetCountdownText(left);
         }
-        if (textWatchAd.text != text) {
-            textWatchAd.text = text;
+        if (textWatchAd.text != adOfferText) {
+            textWatchAd.text = adOfferText;
         }
 
         if (btnWatchAd.interactable != isReady) {
