@@ -8,10 +8,10 @@ namespace DigitalRuby.ThunderAndLightning
         public static LightningManager instance { get { return _instance; } }
 
         [Tooltip("The source game object")]
-        public UnityEngine.Vector3 Source;
+        public Vector3 Source;
 
         [Tooltip("The destination game object")]
-        public UnityEngine.Vector3 Destination;
+        public Vector3 Destination;
 
         public void Awake()
         {
@@ -23,7 +23,7 @@ namespace DigitalRuby.ThunderAndLightning
         {
             // A zero vector at either end counts as unset and no bolt is made, so a point exactly
             // at the world origin can never be a bolt end.
-            if (Source == UnityEngine.Vector3.zero || Destination == UnityEngine.Vector3.zero)
+            if (Source == Vector3.zero || Destination == Vector3.zero)
             {
                 return;
             }
