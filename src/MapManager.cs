@@ -72,11 +72,11 @@ public class MapManager : MonoBehaviour
 
 	private float _shakeStartDelay;
 
-	private float _shakeDuration = 0.35f;
+	private float _shakeDuration = Default_Shake_Duration;
 
 	private float _currentShakeTime;
 
-	private float _shakeScale = 1f;
+	private float _shakeScale = Default_Shake_Scale;
 
 	private bool _isShaking;
 
@@ -99,7 +99,7 @@ public class MapManager : MonoBehaviour
 			else
 			{
 				// Stopping always snaps back to the position captured in Awake.
-				base.gameObject.transform.position = _startPosition;
+				gameObject.transform.position = _startPosition;
 			}
 			_isShaking = value;
 		}
@@ -117,7 +117,7 @@ public class MapManager : MonoBehaviour
 	{
 		get
 		{
-			return base.gameObject.transform.localScale.x;
+			return gameObject.transform.localScale.x;
 		}
 	}
 
@@ -143,7 +143,7 @@ public class MapManager : MonoBehaviour
 		{
 			// The map spans 70% of the screen height, so on a 1080 px screen 756 px show 19.08
 			// units, about 0.0252 units per pixel.
-			return 19.08f / ((float)Screen.height * 0.7f);
+			return Map_Unity_Unit_Native_Height / (Screen.height * Map_Vertical_Percent_Of_Screen);
 		}
 	}
 
@@ -151,7 +151,7 @@ public class MapManager : MonoBehaviour
 	{
 		get
 		{
-			return (float)Screen.width * unityUnitsPerPixel;
+			return Screen.width * unityUnitsPerPixel;
 		}
 	}
 
@@ -159,7 +159,7 @@ public class MapManager : MonoBehaviour
 	{
 		get
 		{
-			return 19.08f;
+			return Map_Unity_Unit_Native_Height;
 		}
 	}
 
@@ -218,7 +218,7 @@ public class MapManager : MonoBehaviour
 		{
 			Wall.Top => new Vector2(0f, 9.54f), 
 			Wall.Bottom => new Vector2(0f, -9.54f), 
-			Wall.Left => new Vector2(0f - visibleMapWidth / 2f, 0f), 
+			Wall.Left => new Vector2(-visibleMapWidth / 2f, 0f), 
 			Wall.Right => new Vector2(visibleMapWidth / 2f, 0f), 
 			_ => Vector2.zero, 
 		};
@@ -227,8 +227,7 @@ public class MapManager : MonoBehaviour
 	public Wall GetNextWall(Wall wall)
 	{
 		// Cycles Top, Right, Bottom, Left and back to Top. None maps to Top.
-		int num = ((int)wall % 4) + 1;
-		return (Wall)num;
+		return (Wall)((int)wall % 4 + 1);
 	}
 
 	private void Awake()
@@ -237,14 +236,14 @@ public class MapManager : MonoBehaviour
 		LoadingDoorsUIManager.onLoadNewGame += HandleLoad_NewGame;
 		WaveManager.onTutorialProgressChange += HandleEvent_WaveManager_TutorialProgressChange;
 		GameManager.onEndGameCleanup += HandleEvent_GameManager_EndGameCleanup;
-		_startPosition = new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z);
+		_startPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 		// The map is scaled so its 19.08-unit native height fills 70% of the camera's view height.
 		// With orthographicSize 5 the view is 10 units tall, 7 of them are map, and the scale is 7
 		// / 19.08 ≈ 0.367.
-		float num = 2f * Camera.main.orthographicSize;
-		float num2 = 0.7f * num;
-		float num3 = num2 / 19.08f;
-		_startLocalScale = new Vector3(num3, num3, 1f);
+		float viewHeight = 2f * Camera.main.orthographicSize;
+		float mapViewHeight = Map_Vertical_Percent_Of_Screen * viewHeight;
+		float mapScale = mapViewHeight / Map_Unity_Unit_Native_Height;
+		_startLocalScale = new Vector3(mapScale, mapScale, 1f);
 		// This must run after _startLocalScale is set, because Scale multiplies by it.
 		ResetEverything();
 		DestroyMap();
@@ -291,81 +290,81 @@ public class MapManager : MonoBehaviour
 		if (deadEnemies == 4)
 		{
 			// A map must already be loaded here, and its prefab must carry a MapHelper.
-			MapHelper component = _loadedMap.GetComponent<MapHelper>();
-			component.animator.SetTrigger("Alarm");
+			MapHelper mapHelper = _loadedMap.GetComponent<MapHelper>();
+			mapHelper.animator.SetTrigger("Alarm");
 		}
 		else if (deadEnemies == 9)
 		{
-			StartCoroutine(ScaleRoutine(Default_Map_Scale, 1.5f));
+			StartCoroutine(ScaleRoutine(Default_Map_Scale, TutorialOver_Zoom_Duration));
 		}
 	}
 
 	public void PlaceEnemyAtDifferentRandomSpawner(GameObject enemyObj, bool useRandomOffset)
 	{
-		Enemy component = enemyObj.GetComponent<Enemy>();
-		Spawner randomDifferentSpawner = GetRandomDifferentSpawner(component.spawner);
+		Enemy enemy = enemyObj.GetComponent<Enemy>();
+		Spawner randomDifferentSpawner = GetRandomDifferentSpawner(enemy.spawner);
 		PlaceEnemyAtSpawner(enemyObj, randomDifferentSpawner, useRandomOffset);
 	}
 
 	public void PlaceEnemyAtRandomSpawner(GameObject enemyObj, bool useRandomOffset)
 	{
-		Spawner arg = EpicRandom.GetRandomEnum<Spawner>(0, 3);
-		PlaceEnemyAtSpawner(enemyObj, arg, useRandomOffset);
+		Spawner randomSpawner = EpicRandom.GetRandomEnum<Spawner>(0, 3);
+		PlaceEnemyAtSpawner(enemyObj, randomSpawner, useRandomOffset);
 	}
 
 	public void PlaceEnemyAtSpawner(GameObject enemyObj, Spawner spawner, bool useRandomOffset)
 	{
-		Enemy component = enemyObj.GetComponent<Enemy>();
-		component.spawner = spawner;
+		Enemy enemy = enemyObj.GetComponent<Enemy>();
+		enemy.spawner = spawner;
 		// When no new offset is rolled, the enemy keeps its previous laneOffset, and that offset
 		// is still added below.
-		if (useRandomOffset && !component.doesIgnoreOffset)
+		if (useRandomOffset && !enemy.doesIgnoreOffset)
 		{
-			component.laneOffset = GetRandomLaneOffset(spawner);
+			enemy.laneOffset = GetRandomLaneOffset(spawner);
 		}
 		Vector2 spawnLocalPosition = GetSpawnLocalPosition(spawner);
 		// The random depth shift keeps enemies from the same spawner off a single z value.
 		int depthOffset = EpicRandom.Range(-25, 0);
 		// laneOffset becomes a Vector3 with z 0, so it moves x and y only and never changes depth.
-		Vector3 localPosition = new Vector3(spawnLocalPosition.x, spawnLocalPosition.y, (int)component.startDepth + depthOffset) + (Vector3)component.laneOffset;
+		Vector3 localPosition = new Vector3(spawnLocalPosition.x, spawnLocalPosition.y, (int)enemy.startDepth + depthOffset) + (Vector3)enemy.laneOffset;
 		ParentObjectToLoader(enemyObj.gameObject, MapLoader.Unit, localPosition, Quaternion.identity, false);
 		if (spawner != Spawner.Central)
 		{
-			enemyObj.FaceBeast(component.laneOffset);
+			enemyObj.FaceBeast(enemy.laneOffset);
 		}
 	}
 
-	public void ParentObjectToLoaderAtBeast(GameObject obj, MapLoader loader)
+	public void ParentObjectToLoaderAtBeast(GameObject objectToPlace, MapLoader loader)
 	{
-		ParentObjectToLoader(obj, loader, GameManager.instance.activeBeastObject.transform.localPosition, Quaternion.identity, true);
+		ParentObjectToLoader(objectToPlace, loader, GameManager.instance.activeBeastObject.transform.localPosition, Quaternion.identity, true);
 	}
 
-	public void ParentObjectToLoader(GameObject obj, MapLoader loader, Vector3 localPosition, Quaternion localRotation, bool useLoaderZ = true, bool worldPositionStays = false)
+	public void ParentObjectToLoader(GameObject objectToPlace, MapLoader loader, Vector3 localPosition, Quaternion localRotation, bool useLoaderZ = true, bool worldPositionStays = false)
 	{
 		GameObject loaderByMapLayer = GetLoaderByMapLayer(loader);
 		if (loaderByMapLayer == null)
 		{
 			Debug.LogError("MapManager Loader not found");
 		}
-		else if (obj == null)
+		else if (objectToPlace == null)
 		{
 			Debug.LogError("Attempting to place null object on Map!");
 		}
 		else
 		{
-			obj.transform.SetParent(loaderByMapLayer.transform, worldPositionStays);
+			objectToPlace.transform.SetParent(loaderByMapLayer.transform, worldPositionStays);
 			if (useLoaderZ)
 			{
-				obj.transform.localPosition = new Vector3(localPosition.x, localPosition.y, 0f);
+				objectToPlace.transform.localPosition = new Vector3(localPosition.x, localPosition.y, 0f);
 			}
 			else
 			{
-				obj.transform.localPosition = localPosition;
+				objectToPlace.transform.localPosition = localPosition;
 			}
 			// The scale is always reset, so an object takes on its loader's scale whatever it had
 			// before.
-			obj.transform.localScale = Vector3.one;
-			obj.transform.localRotation = localRotation;
+			objectToPlace.transform.localScale = Vector3.one;
+			objectToPlace.transform.localRotation = localRotation;
 		}
 	}
 
@@ -378,24 +377,23 @@ public class MapManager : MonoBehaviour
 	{
 		// The four corner spawners cycle in enum order. Central maps to UpperRight and Top maps to
 		// LowerLeft.
-		int num = ((int)(spawner + 1) % 4);
-		return (Spawner)num;
+		return (Spawner)((int)(spawner + 1) % 4);
 	}
 
 	public Spawner GetRandomDifferentSpawner(Spawner excludeSpawner)
 	{
-		System.Collections.Generic.List<Spawner> list = new System.Collections.Generic.List<Spawner>();
+		System.Collections.Generic.List<Spawner> cornerSpawners = new System.Collections.Generic.List<Spawner>();
 		System.Collections.Generic.IEnumerable<Spawner> enumValues = EpicUtils.GetEnumValues<Spawner>();
-		foreach (Spawner item in enumValues)
+		foreach (Spawner candidate in enumValues)
 		{
-			if (item != Spawner.Central && item != Spawner.Top && item != excludeSpawner)
+			if (candidate != Spawner.Central && candidate != Spawner.Top && candidate != excludeSpawner)
 			{
-				list.Add(item);
+				cornerSpawners.Add(candidate);
 			}
 		}
 		// Choosing from a corner leaves three corners. Central, Top or any other value leaves all
 		// four.
-		return EpicRandom.GetRandomElementOfList(list);
+		return EpicRandom.GetRandomElementOfList(cornerSpawners);
 	}
 
 	public Vector2 GetExtendedSpawnLocalPosition(Spawner spawner)
@@ -469,12 +467,12 @@ public class MapManager : MonoBehaviour
 
 	public Vector2 GetRandomLaneOffset(Spawner spawner)
 	{
-		float num = EpicRandom.Range(-0.55f, 0.55f);
+		float offset = EpicRandom.Range(-Max_Lane_Offset, Max_Lane_Offset);
 		// The offset runs perpendicular to the corner's diagonal toward the centre, so enemies
 		// keep parallel lanes. For example, 0.3 gives (0.3, 0.3) at UpperLeft and (0.3, -0.3) at
 		// UpperRight. Central and Top use the (n, n) form.
-		bool flag = spawner == Spawner.LowerLeft || spawner == Spawner.UpperRight;
-		return (!flag) ? new Vector2(num, num) : new Vector2(num, 0f - num);
+		bool isOnRisingDiagonal = spawner == Spawner.LowerLeft || spawner == Spawner.UpperRight;
+		return isOnRisingDiagonal ? new Vector2(offset, -offset) : new Vector2(offset, offset);
 	}
 
 	public void RecyclePreviewLoaders()
@@ -488,7 +486,7 @@ public class MapManager : MonoBehaviour
 		isShaking = false;
 		ResetFlashDamage();
 		Scale(Default_Map_Scale);
-		SetPositionY(3.12f);
+		SetPositionY(Default_Y_Position);
 	}
 
 	private void ResetFlashDamage()
@@ -503,7 +501,7 @@ public class MapManager : MonoBehaviour
 		_flashDamageRoutineReference = FlashDamageRoutine();
 	}
 
-	public void Shake(float scale = 1f, float duration = 0.35f, float startDelay = 0f)
+	public void Shake(float scale = Default_Shake_Scale, float duration = Default_Shake_Duration, float startDelay = Default_Shake_Delay)
 	{
 		// A running shake is replaced only by a stronger one. A scale of zero or less is always
 		// ignored.
@@ -518,30 +516,30 @@ public class MapManager : MonoBehaviour
 
 	private void ScreenShakeUpdate()
 	{
-		float x = Mathf.PerlinNoise(50f * Time.time, 0f);
-		float y = Mathf.PerlinNoise(0f, 50f * Time.time);
-		Vector2 v = new Vector2(x, y);
-		Vector3 b = Vector3.Scale(v, Shake_Max * _shakeScale);
+		float x = Mathf.PerlinNoise(Perlin_Scale * Time.time, 0f);
+		float y = Mathf.PerlinNoise(0f, Perlin_Scale * Time.time);
+		Vector2 noise = new Vector2(x, y);
+		Vector3 noiseOffset = Vector3.Scale(noise, Shake_Max * _shakeScale);
 		// Perlin output is roughly 0 to 1. That puts the offset in about [-0.2, 0.1] on x and
 		// [-0.15, 0.2] on y, times the shake scale. The two axes read separate noise lines, so
 		// they move independently.
-		Vector3 position = _startPosition + Shake_Min * _shakeScale + b;
-		base.gameObject.transform.position = position;
+		Vector3 position = _startPosition + Shake_Min * _shakeScale + noiseOffset;
+		gameObject.transform.position = position;
 	}
 
 	private void Scale(Vector3 scaleVector)
 	{
-		base.gameObject.transform.localScale = Vector3.Scale(_startLocalScale, scaleVector);
+		gameObject.transform.localScale = Vector3.Scale(_startLocalScale, scaleVector);
 	}
 
 	private void SetPositionY(float yPosition)
 	{
-		base.gameObject.transform.localPosition = new Vector3(0f, yPosition, 0f);
+		gameObject.transform.localPosition = new Vector3(0f, yPosition, 0f);
 	}
 
 	private System.Collections.IEnumerator ScaleRoutine(Vector3 endScale, float duration)
 	{
-		Vector3 startScale = base.gameObject.transform.localScale;
+		Vector3 startScale = gameObject.transform.localScale;
 		// Callers pass a scale relative to the screen-fitted scale.
 		endScale = Vector3.Scale(_startLocalScale, endScale);
 		float startTime = Time.time;
@@ -554,14 +552,14 @@ public class MapManager : MonoBehaviour
 			// On the last frame percent can pass 1. Lerp clamps it, so the scale lands exactly on
 			// endScale.
 			Vector3 newScale = Vector3.Lerp(startScale, endScale, percent);
-			base.gameObject.transform.localScale = newScale;
+			gameObject.transform.localScale = newScale;
 			yield return null;
 		}
 	}
 
 	private System.Collections.IEnumerator MoveRoutine(Vector3 endPosition, float duration = 1f)
 	{
-		Vector3 startPosition = base.gameObject.transform.localPosition;
+		Vector3 startPosition = gameObject.transform.localPosition;
 		float startTime = Time.time;
 		float elapsedTime = 0f;
 		float percent = 0f;
@@ -569,7 +567,7 @@ public class MapManager : MonoBehaviour
 		{
 			elapsedTime = Time.time - startTime;
 			percent = elapsedTime / duration;
-			base.gameObject.transform.localPosition = Vector3.Lerp(startPosition, endPosition, percent);
+			gameObject.transform.localPosition = Vector3.Lerp(startPosition, endPosition, percent);
 			yield return null;
 		}
 	}
@@ -597,8 +595,8 @@ public class MapManager : MonoBehaviour
 	{
 		DestroyMap();
 		// The prefab name comes from the enum name, for example "Maps/MapDorms".
-		GameObject original = Resources.Load<GameObject>("Maps/Map" + mapId);
-		_loadedMap = Object.Instantiate(original, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject mapPrefab = Resources.Load<GameObject>("Maps/Map" + mapId);
+		_loadedMap = Object.Instantiate(mapPrefab, Vector3.zero, Quaternion.identity);
 		if (_loadedMap != null)
 		{
 			_loadedMap.transform.SetParent(mapLoader.transform, false);
