@@ -164,8 +164,7 @@ public class SettingsUIManager : MonoBehaviour
         string to = "support@game.example";
         string subject = EscapeString("BioBeasts Support");
         string body = "Please explain the issue you're having in detail below\n\n" + GetSystemInfo()+ "\n\nPlease explain the issue you're having in detail below\n----------------------------------------\n\nYour message...";
-        string url = (body);
-        string ebody = EscapeString(url);
+        string ebody = EscapeString(body);
 
         Application.OpenURL("mailto:" + to + "?subject=" + subject + "&body=" + ebody);
     }
@@ -225,22 +224,22 @@ public class SettingsUIManager : MonoBehaviour
 
     void ClickMusic(EpicButton btn)
     {
-        // flag is the new enabled state; the button shows its inverse.
-        bool flag = AudioManager.instance.isMusicEnabled ? false : true;
+        // isMusicEnabled is the new enabled state; the button shows its inverse.
+        bool isMusicEnabled = !AudioManager.instance.isMusicEnabled;
 
-        btnMusic.alternateState = flag ? false : true;
-        AudioManager.instance.isMusicEnabled = flag;
+        btnMusic.alternateState = !isMusicEnabled;
+        AudioManager.instance.isMusicEnabled = isMusicEnabled;
     }
 
     void ClickSound(EpicButton btn)
     {
-        bool flag = AudioManager.instance.isSoundEnabled ? false : true;
+        bool isSoundEnabled = !AudioManager.instance.isSoundEnabled;
 
-        btnSound.alternateState = flag ? false : true;
-        AudioManager.instance.isSoundEnabled = flag;
+        btnSound.alternateState = !isSoundEnabled;
+        AudioManager.instance.isSoundEnabled = isSoundEnabled;
 
         // The click sound plays only after turning sound on, so it is heard as confirmation.
-        if (flag)
+        if (isSoundEnabled)
         {
             AudioManager.instance.PlayUISound(AudioManager.UISoundTypes.StandardClick);
         }
@@ -248,18 +247,18 @@ public class SettingsUIManager : MonoBehaviour
 
     void ClickNotifications(EpicButton btn)
     {
-        bool flag = NotificationManager.instance.areNotificationsOn ? false : true;
+        bool areNotificationsOn = !NotificationManager.instance.areNotificationsOn;
 
-        btnNotifications.alternateState = flag ? false : true;
-        NotificationManager.instance.areNotificationsOn = flag;
+        btnNotifications.alternateState = !areNotificationsOn;
+        NotificationManager.instance.areNotificationsOn = areNotificationsOn;
     }
 
     void ClickHighlight(EpicButton btn)
     {
-        bool flag = EveryplayManager.instance.areHighlightsEnabled ? false : true;
+        bool areHighlightsEnabled = !EveryplayManager.instance.areHighlightsEnabled;
 
-        btnRecordHighlight.alternateState = flag ? false : true;
-        EveryplayManager.instance.areHighlightsEnabled = flag;
+        btnRecordHighlight.alternateState = !areHighlightsEnabled;
+        EveryplayManager.instance.areHighlightsEnabled = areHighlightsEnabled;
     }
 
     /// <summary>
@@ -297,8 +296,8 @@ public class SettingsUIManager : MonoBehaviour
 		if(FB.IsInitialized)
 		{
 			validFacebook = FB.IsLoggedIn;
-			loginButton = FB.IsLoggedIn ? false : true;
-			logoutButton = FB.IsLoggedIn ? true : false;
+			loginButton = !FB.IsLoggedIn;
+			logoutButton = FB.IsLoggedIn;
 		}
 
         switch(_currentOpenMode)
