@@ -394,12 +394,12 @@ public class TutorialManager : MonoBehaviour
     /// </summary>
     public Dictionary<int, bool> GetTutorialStatus()
     {
-        Dictionary<int, bool> statue = new Dictionary<int, bool>();
+        Dictionary<int, bool> tutorialStatus = new Dictionary<int, bool>();
         foreach (Tutorial t in _wasTutorialShown.Keys)
         {
-            statue.Add((int)t, _wasTutorialShown[t]);
+            tutorialStatus.Add((int)t, _wasTutorialShown[t]);
         }
-        return statue;
+        return tutorialStatus;
     }
 
     /// <summary>
@@ -410,12 +410,12 @@ public class TutorialManager : MonoBehaviour
     private void HandleEvent_SaveManager_SaveBlobPrepared(SaveBlob saveBlob)
     {
         lastRunRatingPopup = saveBlob.lastRunRatingPopup;
-        Dictionary<int, bool> temp = saveBlob.tutorialStatus;
-        foreach (int key in temp.Keys)
+        Dictionary<int, bool> savedStatus = saveBlob.tutorialStatus;
+        foreach (int key in savedStatus.Keys)
         {
             // Ints are cast without range checks, so any saved number becomes a key. Restoring
             // never raises onTutorialShownEvent.
-            _wasTutorialShown[(Tutorial)key] = temp[key];
+            _wasTutorialShown[(Tutorial)key] = savedStatus[key];
         }
     }
     #endregion
@@ -475,7 +475,7 @@ public class TutorialManager : MonoBehaviour
         shouldShowDifficultyUnlock = false;
         string textScrap = GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.Scrap_Tutorial, false);
         string textBiobits = GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.BioBit_Tutorial, false);
-        string name = BeastsUIManager.instance.selectedBeastData.beastName;
+        string beastName = BeastsUIManager.instance.selectedBeastData.beastName;
         Sprite head = BeastsUIManager.instance.selectedAvatar.colorHead;
         EpicConstants.Difficulty difficultyToUnlock = BeastsUIManager.instance.selectedBeastData.difficultyUnlocked;
         string title = "Congratulations!";
@@ -501,7 +501,7 @@ public class TutorialManager : MonoBehaviour
         }
 
         NotificationUIManager.instance.ShowSimpleNotification(NotificationUIManager.LayoutStyle.Style_DifficultyUnlocked,
-            new Layout_DifficultyUnlocked_Params(title, name, head, subtitle, body), ShowPressPlayTutorial);
+            new Layout_DifficultyUnlocked_Params(title, beastName, head, subtitle, body), ShowPressPlayTutorial);
     }
     #endregion
 
@@ -846,10 +846,10 @@ public class TutorialManager : MonoBehaviour
     private void Crate_Part5()
     {
         // This holds the BioBit inline sprite, which matches the BioBits wording in the text.
-        string textMutation = GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.BioBit_Tutorial, false);
+        string textBit = GlobalSpriteManager.instance.GetInlineSprite(GlobalSpriteManager.TextSprite.BioBit_Tutorial, false);
         GameObject crateObject = MutationsUIManager.instance.GetCrateTeleporterBySlot(0).gameObject;
         EpicButton crateButton = crateObject.GetComponent<EpicButton>();
-        string text = "I can unlock <color=orange>1 Crate at a time</color>, or open them immediately with " + textMutation + "<color=orange>BioBits</color>.";
+        string text = "I can unlock <color=orange>1 Crate at a time</color>, or open them immediately with " + textBit + "<color=orange>BioBits</color>.";
         NotificationUIManager.instance.ShowNotification(crateObject, crateButton,
             NotificationUIManager.ArrowStyle.Above_10,
             NotificationUIManager.LayoutStyle.Style_PlinkChat,
