@@ -307,11 +307,11 @@ public class GameManager : MonoBehaviour
         DisablerGlobalUIManager.instance.Close();
         if (!www.isDone)
         {
-            PopupUIManager.instance.CreateDisabledPopup("Server response timed out. Please check your connection or try again later.", default(Vector3?), 3);
+            PopupUIManager.instance.CreateDisabledPopup("Server response timed out. Please check your connection or try again later.", null, 3);
         }
         else if (www.error != null)
         {
-            PopupUIManager.instance.CreateDisabledPopup("Server response encountered an error. Please try again later.", default(Vector3?), 3);
+            PopupUIManager.instance.CreateDisabledPopup("Server response encountered an error. Please try again later.", null, 3);
         }
         else
         {
@@ -329,7 +329,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                PopupUIManager.instance.CreateDisabledPopup("Unable to obtain server time. Please try again later.", default(Vector3?), 3);
+                PopupUIManager.instance.CreateDisabledPopup("Unable to obtain server time. Please try again later.", null, 3);
             }
         }
         www.Dispose();
