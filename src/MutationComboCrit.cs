@@ -115,7 +115,6 @@ public class MutationComboCrit : Mutation
 
     protected override void DoCustomPreviewActions()
     {
-        var particle = ParticleManager.ParticleType.CritUp;
-        ParticleManager.instance.CreateParticleOnBeast( particle, MapManager.MapLoader.High );
+        ParticleManager.instance.CreateParticleOnBeast( ParticleManager.ParticleType.CritUp, MapManager.MapLoader.High );
     }
 }

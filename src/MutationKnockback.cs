@@ -67,7 +67,7 @@ public class MutationKnockback : Mutation
      return new List<float>
      {
          25f,
-         5f
+         Base_Damage
      };
    }
    protected override List<float> GetLevelValuesDescription()
@@ -75,7 +75,7 @@ public class MutationKnockback : Mutation
      return new List<float>
      {
          10,
-         2
+         Level_Damage
      };
    }
 
