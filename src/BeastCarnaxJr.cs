@@ -89,7 +89,7 @@ public class BeastCarnaxJr : Beast
 
 		GameObject box = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.CarnaxJrBeam);
 		Vector2 currentSpawnPosition = MapManager.instance.GetSpawnLocalPosition(currentlyFacingSpawner);
-		MapManager.instance.ParentObjectToLoader(box, MapManager.MapLoader.Highest, (Vector3)currentSpawnPosition, Quaternion.identity, true, false);
+		MapManager.instance.ParentObjectToLoader(box, MapManager.MapLoader.Highest, currentSpawnPosition, Quaternion.identity, true, false);
 		box.PlaceAtDistanceFromBeast(0.4f); // default beam range
 		box.FaceAwayFromBeast();
 		GizmoCarnaxJrBeam gizmo = box.GetComponent<GizmoCarnaxJrBeam>();

@@ -48,7 +48,7 @@ public class BeastKartherax : Beast
 		{
 			GameObject squidling = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.KartheraxSquidling);
 			Vector2 currentSpawnPosition = MapManager.instance.GetSpawnLocalPosition(currentlyFacingSpawner);
-			MapManager.instance.ParentObjectToLoader(squidling, MapManager.MapLoader.Gizmo, (Vector3)currentSpawnPosition, Quaternion.identity, true, false);
+			MapManager.instance.ParentObjectToLoader(squidling, MapManager.MapLoader.Gizmo, currentSpawnPosition, Quaternion.identity, true, false);
 			squidling.PlaceAtDistanceFromBeast(2.5f);
 			squidling.FaceAwayFromBeast();
 			GizmoKartheraxSquidling gizmo = squidling.GetComponent<GizmoKartheraxSquidling>();

@@ -55,7 +55,7 @@ public class BeastMantis : Beast
 			_eggCount++;
 			GameObject egg = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.ToxicMantisSpawn);
 			Vector2 spawnPosition = MapManager.instance.GetSpawnLocalPosition(_currentEggSpawner);
-			MapManager.instance.ParentObjectToLoader(egg, MapManager.MapLoader.Gizmo, (Vector3)spawnPosition, Quaternion.identity, true, false);
+			MapManager.instance.ParentObjectToLoader(egg, MapManager.MapLoader.Gizmo, spawnPosition, Quaternion.identity, true, false);
 			egg.PlaceAtDistanceFromBeast(3f);
 			egg.FaceAwayFromBeast();
 			GizmoToxicMantisSpawn gizmo = egg.GetComponent<GizmoToxicMantisSpawn>();
