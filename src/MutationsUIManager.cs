@@ -264,7 +264,7 @@ public class MutationsUIManager : MonoBehaviour
 
             // Slot 3 is the free crate. Opening it queues a replacement, before the refresh, which
             // would take an empty slot 3 for a first launch and unlock the replacement at once.
-            if (slot == 3)
+            if (slot == PlayerManager.Free_Crate_Slot)
             {
                 StartCoroutine(PlayerManager.instance.AddFreeCrate());
             }
@@ -284,7 +284,7 @@ public class MutationsUIManager : MonoBehaviour
     private IEnumerator ClickCrateFreeRoutine()
     {
         // The teleporter buttons only pass slots 0-2, so slot 3 is reached only from this button.
-        Crate crate = PlayerManager.instance.GetCrateInSlot(3);//this is the "special case in AttemptOpenCrate" idx
+        Crate crate = PlayerManager.instance.GetCrateInSlot(PlayerManager.Free_Crate_Slot);//this is the "special case in AttemptOpenCrate" idx
         if (crate == null)
         {
             Debug.LogError("Clicked FREE crate, but crate was null");
@@ -294,7 +294,7 @@ public class MutationsUIManager : MonoBehaviour
         {
             StartCoroutine(GameManager.instance.GetServerTimeRoutine(time =>
             {
-                AttemptOpenCrate(time, crate, 3);
+                AttemptOpenCrate(time, crate, PlayerManager.Free_Crate_Slot);
             }));
         }
         else
@@ -331,7 +331,7 @@ public class MutationsUIManager : MonoBehaviour
         float numPerRow = maxScreenRatio < 1.5f ? 5 : 4;
 
         const float Percent_Spacing = 0.01f;
-        float evmebexTextOffset = 0f;
+        float gridHeight = 0f;
         float currentYPos = 0f;
         float numRows = 0f;
 
@@ -460,16 +460,16 @@ public class MutationsUIManager : MonoBehaviour
         // numPerRow is a float, so this is real division: 9 icons / 4 = 2.25, giving 3 rows. The
         // height is then 3*355.5 + 4*10 = 1106.5. Zero icons leave only one spacing.
         numRows = Mathf.CeilToInt(commonRowCount / numPerRow);
-        evmebexTextOffset = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
+        gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Common, new Vector2(0, currentYPos));
         // The background runs one border height below the grid, and the next section starts after
         // that border.
-        this.imageBackground_Common.GetComponent<RectTransform>().sizeDelta = new Vector2(0, evmebexTextOffset + borderHeight);
+        this.imageBackground_Common.GetComponent<RectTransform>().sizeDelta = new Vector2(0, gridHeight + borderHeight);
         UITools.MoveTo(panelMutations_Common, new Vector2(0, currentYPos));
-        this.panelMutations_Common.sizeDelta = new Vector2(0, evmebexTextOffset);
+        this.panelMutations_Common.sizeDelta = new Vector2(0, gridHeight);
 
-        currentYPos -= (evmebexTextOffset + borderHeight);
+        currentYPos -= (gridHeight + borderHeight);
         this.gridLayout_Rare.cellSize = new Vector2(mutationCellSize, mutationIconCellHeight);
         this.gridLayout_Rare.spacing = new Vector2(spacing, spacing);
         this.gridLayout_Rare.padding = gridPadding;
@@ -478,14 +478,14 @@ public class MutationsUIManager : MonoBehaviour
         currentYPos -= titleHeight;
 
         numRows = Mathf.CeilToInt(rareRowCount / numPerRow);
-        evmebexTextOffset = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
+        gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Rare, new Vector2(0, currentYPos));
-        this.imageBackground_Rare.GetComponent<RectTransform>().sizeDelta = new Vector2(0, evmebexTextOffset + borderHeight);
+        this.imageBackground_Rare.GetComponent<RectTransform>().sizeDelta = new Vector2(0, gridHeight + borderHeight);
         UITools.MoveTo(panelMutations_Rare, new Vector2(0, currentYPos));
-        this.panelMutations_Rare.sizeDelta = new Vector2(0, evmebexTextOffset);
+        this.panelMutations_Rare.sizeDelta = new Vector2(0, gridHeight);
 
-        currentYPos -= (evmebexTextOffset + borderHeight);
+        currentYPos -= (gridHeight + borderHeight);
         this.gridLayout_Ultra.cellSize = new Vector2(mutationCellSize, mutationIconCellHeight);
         this.gridLayout_Ultra.spacing = new Vector2(spacing, spacing);
         this.gridLayout_Ultra.padding = gridPadding;
@@ -494,14 +494,14 @@ public class MutationsUIManager : MonoBehaviour
         currentYPos -= titleHeight;
 
         numRows = Mathf.CeilToInt(ultraRowCount / numPerRow);
-        evmebexTextOffset = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
+        gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Ultra, new Vector2(0, currentYPos));
-        this.imageBackground_Ultra.GetComponent<RectTransform>().sizeDelta = new Vector2(0, evmebexTextOffset + borderHeight);
+        this.imageBackground_Ultra.GetComponent<RectTransform>().sizeDelta = new Vector2(0, gridHeight + borderHeight);
         UITools.MoveTo(panelMutations_Ultra, new Vector2(0, currentYPos));
-        this.panelMutations_Ultra.sizeDelta = new Vector2(0, evmebexTextOffset);
+        this.panelMutations_Ultra.sizeDelta = new Vector2(0, gridHeight);
 
-        currentYPos -= (evmebexTextOffset + borderHeight);
+        currentYPos -= (gridHeight + borderHeight);
         this.gridLayout_Epic.cellSize = new Vector2(mutationCellSize, mutationIconCellHeight);
         this.gridLayout_Epic.spacing = new Vector2(spacing, spacing);
         this.gridLayout_Epic.padding = gridPadding;
@@ -510,14 +510,14 @@ public class MutationsUIManager : MonoBehaviour
         currentYPos -= titleHeight;
 
         numRows = Mathf.CeilToInt(epicRowCount / numPerRow);
-        evmebexTextOffset = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
+        gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Epic, new Vector2(0, currentYPos));
-        this.imageBackground_Epic.GetComponent<RectTransform>().sizeDelta = new Vector2(0, evmebexTextOffset + borderHeight);
+        this.imageBackground_Epic.GetComponent<RectTransform>().sizeDelta = new Vector2(0, gridHeight + borderHeight);
         UITools.MoveTo(panelMutations_Epic, new Vector2(0, currentYPos));
-        this.panelMutations_Epic.sizeDelta = new Vector2(0, evmebexTextOffset);
+        this.panelMutations_Epic.sizeDelta = new Vector2(0, gridHeight);
 
-        currentYPos -= (evmebexTextOffset + borderHeight);
+        currentYPos -= (gridHeight + borderHeight);
 
         // currentYPos is negative here, so negating it gives the total content height.
         this.panelScrollContent.sizeDelta = new Vector2(0, -currentYPos);
