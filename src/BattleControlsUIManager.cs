@@ -271,7 +271,7 @@ public class BattleControlsUIManager : MonoBehaviour
 	{
 		_attackDisabled = true;
 		if (GameManager.instance.activeBeastClass != null) {
-			yield return new EpicUtils.WaitForRealSeconds(0.06f);
+			yield return new EpicUtils.WaitForRealSeconds(Beast.Attack_Delay);
 		}
 		_attackDisabled = false;
 	}

@@ -292,7 +292,7 @@ public class BeastsUIManager : MonoBehaviour {
         void ClickPlay(EpicButton btn) {
             // At 20 or more batteries the battery confirm comes first, and a saved battle is not
             // offered on this path. ClickPlayProceed runs only if the player confirms.
-            if (PlayerManager.instance.batteries >= 20) {
+            if (PlayerManager.instance.batteries >= PlayerManager.Max_Batteries) {
                 ConfirmUIManager.instance.OpenConfirm_PlayMaxBatteries(new ConfirmLayout_Default.ConfirmFunction(ClickPlayProceed));
             } else if (SaveManager.instance.DoesBattleSaveExist()) {
 				BattleSaveBlob blob = SaveManager.instance.LoadBattleBlob();
@@ -326,7 +326,7 @@ public class BeastsUIManager : MonoBehaviour {
         public void ClickBattleMutation(EpicButton btn) {
             // The wave number in the message is fixed text, not read from the beast data.
             if (!selectedBeastData.canEquipMutations) {
-                PopupUIManager.instance.CreateDisabledPopup("Reach wave " + 5 + " to equip Mutations", null, 4);
+                PopupUIManager.instance.CreateDisabledPopup("Reach wave " + BeastData.Wave_To_Unlock_Equip_Slots + " to equip Mutations", null, 4);
 				return;
 			}
 			MutationEquipUIManager.instance.Open(selectedBeastData.beastType, Mutation.Type.Battle);
@@ -334,7 +334,7 @@ public class BeastsUIManager : MonoBehaviour {
 		
         public void ClickBeastMutation(EpicButton btn) {
             if (!selectedBeastData.canEquipMutations) {
-                PopupUIManager.instance.CreateDisabledPopup("Reach wave " + 5 + " to equip Mutations", null, 4);
+                PopupUIManager.instance.CreateDisabledPopup("Reach wave " + BeastData.Wave_To_Unlock_Equip_Slots + " to equip Mutations", null, 4);
 				return;
 			}
 
@@ -349,7 +349,7 @@ public class BeastsUIManager : MonoBehaviour {
         }
 		public void ClickBeastSkin(EpicButton btn) {
             if (!selectedBeastData.canEquipMutations) {
-                PopupUIManager.instance.CreateDisabledPopup("Reach wave " + 5 + " to equip Mutations", null, 4);
+                PopupUIManager.instance.CreateDisabledPopup("Reach wave " + BeastData.Wave_To_Unlock_Equip_Slots + " to equip Mutations", null, 4);
 				return;
 			}
 
@@ -485,7 +485,7 @@ public class BeastsUIManager : MonoBehaviour {
 		
         void BuildBeastAvatars() {
 			foreach (GameObject prefab in BeastDataManager.instance.avatarPrefabList) {
-                GameObject avatarBtn = Instantiate(prefab) as GameObject;
+                GameObject avatarBtn = Instantiate(prefab);
 				
 				// Prefabs without an EpicButtonAvatar are still parented and listed but are never
 				// clickable, and UpdateAvatarLocks stops at them.

@@ -59,7 +59,7 @@ public class EnemyManager : MonoBehaviour
 	private List<EnemyType> _bossSpawnPool = new List<EnemyType>();
 	/// <summary>
 	/// Default boss reinforcements, used before any FinalBoss pool is built and again in
-	/// InitBossPool when difficulty equals 0.
+	/// InitBossPool when difficulty is Normal.
 	/// </summary>
 	private readonly List<EnemyType> Boss_Spawn_Pool_Normal = new List<EnemyType>{EnemyType.Heavy, EnemyType.Stutter, EnemyType.Monkakazi};
 
@@ -147,10 +147,10 @@ public class EnemyManager : MonoBehaviour
 
 	public bool IsEnemySpawnable(EnemyType enemyType)
 	{
-		// The 0 check excludes the first enum value, TutorialUL. MiniSpawn, BomberWeapon and Bomb
-		// are excluded here but get pools through other types in CreateEnemyPool.
+		// MiniSpawn, BomberWeapon and Bomb are excluded here but get pools through other types in
+		// CreateEnemyPool.
 		return enemyType != EnemyType.FinalBoss
-				&& enemyType != 0
+				&& enemyType != EnemyType.TutorialUL
 				&& enemyType != EnemyType.TutorialUR
 				&& enemyType != EnemyType.TutorialLR
 				&& enemyType != EnemyType.TutorialLL
@@ -314,7 +314,7 @@ public class EnemyManager : MonoBehaviour
 
 		_bossSpawnPool.Clear();
 
-		if (GameManager.instance.currentDifficulty == 0)
+		if (GameManager.instance.currentDifficulty == EpicConstants.Difficulty.Normal)
 		{
 			_bossSpawnPool.AddRange(Boss_Spawn_Pool_Normal);
 		}
