@@ -17,7 +17,7 @@ public class GizmoWormhole : Gizmo
     protected override void Awake()
     {
         base.Awake();
-        this._animator = base.gameObject.GetComponent<Animator>();
+        this._animator = gameObject.GetComponent<Animator>();
     }
 
     protected override void OnEnable()

@@ -544,26 +544,26 @@ public abstract class Mutation
             return 0;
         }
 
-        List<int> list;
+        List<int> itemsRequiredPerLevel;
         switch( _rarity )
         {
             case Rarity.Common:
-                list = Common_Items_Required;
+                itemsRequiredPerLevel = Common_Items_Required;
                 break;
             case Rarity.Rare:
-                list = Rare_Items_Required;
+                itemsRequiredPerLevel = Rare_Items_Required;
                 break;
             case Rarity.Ultra:
-                list = Ultra_Items_Required;
+                itemsRequiredPerLevel = Ultra_Items_Required;
                 break;
             case Rarity.Epic:
-                list = Epic_Items_Required;
+                itemsRequiredPerLevel = Epic_Items_Required;
                 break;
             default:
-                list = Common_Items_Required;
+                itemsRequiredPerLevel = Common_Items_Required;
                 break;
         }
-        return list[level];
+        return itemsRequiredPerLevel[level];
     }
 
     public static int GetMutationRarityValue( Rarity rarity )
@@ -732,15 +732,15 @@ public abstract class Mutation
     
     protected List<float> GetStaticValuesForDescription()
     {
-        List<float> list = new List<float>();
+        List<float> descValues = new List<float>();
         List<float> baseDescValues = GetBaseValuesStatic();
         List<float> levelDescValues = GetLevelValuesStatic();
         for( int i = 0; i < _behaviors.Count; i++ )
         {
             float currentValue = currentLevel > 1 ? levelDescValues[ i ] * ( currentLevel - 1 ) : 0;
-            list.Add( baseDescValues[ i ] + currentValue );
+            descValues.Add( baseDescValues[ i ] + currentValue );
         }
-        return list;
+        return descValues;
     }
 
     public bool HasBehavior( BehaviorType behavior )

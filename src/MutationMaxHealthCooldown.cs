@@ -51,7 +51,7 @@ public class MutationMaxHealthCooldown : Mutation
      {
         1,
         1,
-        1
+        Base_Cooldown
      };
    }
    protected override List<float> GetLevelValuesStatic()

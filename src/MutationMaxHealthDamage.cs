@@ -68,7 +68,7 @@ public class MutationMaxHealthDamage : Mutation
      return new List<float>
      {
          0,
-         3,
+         Level_Damage,
          0
      };
    }

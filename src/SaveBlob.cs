@@ -82,7 +82,7 @@ public class SaveBlob {
 		currentChallengeIds = new List<int>() { 0, 1, 2 };
 		challengesProgress = new List<int>() { 0, 0, 0 };
 		// Same starting value as the per-beast entries in DefaultDifficultyCompletion.
-		challengeDifficulties = new List<int>() { -10,  -10, -10 };
+		challengeDifficulties = new List<int>() { (int)EpicConstants.Difficulty.None, (int)EpicConstants.Difficulty.None, (int)EpicConstants.Difficulty.None };
 		challengeStars = 0;
 		challengeRank = 1;
 		newChallengeId = 2;
@@ -92,11 +92,11 @@ public class SaveBlob {
 
 		// Four current crate slots and five queued next-crate slots, all Empty. The crate
 		// mutation and count lists start empty, so their lengths do not match the tier lists.
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < PlayerManager.Teleporter_Slots + 1; i++) {
 			crateTiers.Add((int)Crate.Tier.Empty);
 		}
 
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < PlayerManager.Next_Crate_Slots; i++) {
 			nextCrateTiers.Add((int)Crate.Tier.Empty);
 		}
 
@@ -141,7 +141,7 @@ public class SaveBlob {
 	static Dictionary<int, int> DefaultDifficultyCompletion () {
 		Dictionary<int, int> dict = new Dictionary<int, int>();
 		foreach (BeastData beastData in BeastDataManager.instance.allBeastData.Values) {
-			dict.Add((int) beastData.beastType, -10);
+			dict.Add((int) beastData.beastType, (int)EpicConstants.Difficulty.None);
 		}
 		return dict;
 	}
