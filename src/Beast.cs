@@ -713,8 +713,8 @@ public abstract class Beast : MonoBehaviour
         {
             MapManager.Spawner spawner = MapManager.instance.GetRandomLaneSpawner();
             GameObject gizmoLightning = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.Lightning);
-            Vector2 mouseSpawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
-            MapManager.instance.ParentObjectToLoader(gizmoLightning, MapManager.MapLoader.Low, mouseSpawnPoint, Quaternion.identity);
+            Vector2 spawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
+            MapManager.instance.ParentObjectToLoader(gizmoLightning, MapManager.MapLoader.Low, spawnPoint, Quaternion.identity);
             gizmoLightning.PlaceAtDistanceFromBeast(EpicRandom.Range(5f, 9f), MapManager.instance.GetRandomLaneOffset(spawner));
         }
     }
@@ -730,8 +730,8 @@ public abstract class Beast : MonoBehaviour
         {
             GameObject gizmoMine = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.Mine);
             mines.Add(gizmoMine);
-            Vector2 mouseSpawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
-            MapManager.instance.ParentObjectToLoader(gizmoMine, mapLoader, mouseSpawnPoint, Quaternion.identity);
+            Vector2 spawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
+            MapManager.instance.ParentObjectToLoader(gizmoMine, mapLoader, spawnPoint, Quaternion.identity);
             gizmoMine.PlaceAtDistanceFromBeast(8, MapManager.instance.GetRandomLaneOffset(spawner));
             spawner = MapManager.instance.GetNextLaneSpawner(spawner);
         }
@@ -746,12 +746,12 @@ public abstract class Beast : MonoBehaviour
         {
             GameObject gizmoScuttlebug = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.Scuttlebug);
             scuttlebugs.Add(gizmoScuttlebug);
-            Vector2 mouseSpawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
-            MapManager.instance.ParentObjectToLoader(gizmoScuttlebug, mapLoader, mouseSpawnPoint, Quaternion.identity);
+            Vector2 spawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
+            MapManager.instance.ParentObjectToLoader(gizmoScuttlebug, mapLoader, spawnPoint, Quaternion.identity);
             gizmoScuttlebug.PlaceAtDistanceFromBeast(2.5f, new Vector2());
             gizmoScuttlebug.FaceAwayFromBeast(new Vector2());
             GizmoScuttlebug gizmoScuttlebugScript = gizmoScuttlebug.GetComponent<GizmoScuttlebug>();
-            gizmoScuttlebugScript.Init(GetTotalMutationValue(Mutation.BehaviorType.SpecialScuttlebugDamage), mouseSpawnPoint);
+            gizmoScuttlebugScript.Init(GetTotalMutationValue(Mutation.BehaviorType.SpecialScuttlebugDamage), spawnPoint);
             spawner = MapManager.instance.GetNextLaneSpawner(spawner);
         }
         return scuttlebugs;
@@ -814,11 +814,11 @@ public abstract class Beast : MonoBehaviour
         MapManager.Spawner spawner = MapManager.instance.GetRandomLaneSpawner();
         for (int i = 0; i < poolCount; i++)
         {
-            GameObject gizmoMine = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.WeaknessPool);
-            pools.Add(gizmoMine);
-            Vector2 mouseSpawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
-            MapManager.instance.ParentObjectToLoader(gizmoMine, mapLoader, mouseSpawnPoint, Quaternion.identity);
-            gizmoMine.PlaceAtDistanceFromBeast(7, new Vector2());
+            GameObject gizmoWeaknessPool = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.WeaknessPool);
+            pools.Add(gizmoWeaknessPool);
+            Vector2 spawnPoint = MapManager.instance.GetSpawnLocalPosition(spawner);
+            MapManager.instance.ParentObjectToLoader(gizmoWeaknessPool, mapLoader, spawnPoint, Quaternion.identity);
+            gizmoWeaknessPool.PlaceAtDistanceFromBeast(7, new Vector2());
             spawner = MapManager.instance.GetNextLaneSpawner(spawner);
         }
         return pools;
@@ -949,7 +949,7 @@ public abstract class Beast : MonoBehaviour
     {
         this.areBeastTimersStopped = true;
         this.comboCount = 0;
-        StartCoroutine(RotateDownRoutine(Rampage_Time_Limit));
+        StartCoroutine(RotateDownRoutine(0.3f));
     }
 
     public void DoLastEnemyKilledActions()

@@ -167,10 +167,10 @@ public class HealthBarUIManager : MonoBehaviour
 
         // Dynamically center
 
-        float widest = _heartWidth / 2;
+        float halfHeartWidth = _heartWidth / 2;
         // For example, 3 hearts 50 px wide give 75 - 25 = 50. The loader moves 50 px left, so the
         // middle heart sits where the first one started.
-        float offsetX = ((maxHealth * _heartWidth) / 2) - widest;
+        float offsetX = ((maxHealth * _heartWidth) / 2) - halfHeartWidth;
 
         UITools.MoveTo(heartLoader, new Vector2(-offsetX, 0.0f));
     }

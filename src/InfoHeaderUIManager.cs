@@ -82,13 +82,13 @@ public class InfoHeaderUIManager : MonoBehaviour
         {
             _initialized = true;
 
-            float sideToSide = UITools.GetRectTransformPixelSize(rectBattery).height;
+            float iconHeight = UITools.GetRectTransformPixelSize(rectBattery).height;
 
-            textBatteries.rectTransform.offsetMin = new Vector2(sideToSide * 1.1f, 0.0f);
+            textBatteries.rectTransform.offsetMin = new Vector2(iconHeight * 1.1f, 0.0f);
 
-            sideToSide = UITools.GetRectTransformPixelSize(rectBioBit).height;
+            iconHeight = UITools.GetRectTransformPixelSize(rectBioBit).height;
 
-            textCurrency.rectTransform.offsetMin = new Vector2(sideToSide * 1.1f, 0.0f);
+            textCurrency.rectTransform.offsetMin = new Vector2(iconHeight * 1.1f, 0.0f);
         }
 
         // Battle disables only the batteries button. Revive disables every button.

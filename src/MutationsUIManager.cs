@@ -365,10 +365,10 @@ public class MutationsUIManager : MonoBehaviour
          
         RectOffset gridPadding = new RectOffset(Mathf.FloorToInt(spacing), Mathf.FloorToInt(spacing), Mathf.FloorToInt(spacing), Mathf.FloorToInt(spacing));
 
-        int commonRowCount = 0;
-        int rareRowCount = 0;
-        int ultraRowCount = 0;
-        int epicRowCount = 0;
+        int commonIconCount = 0;
+        int rareIconCount = 0;
+        int ultraIconCount = 0;
+        int epicIconCount = 0;
 
         // The first draw creates one icon per mutation. Later draws reuse and reorder them.
         if (this._mutationList == null)
@@ -421,19 +421,19 @@ public class MutationsUIManager : MonoBehaviour
                 case Mutation.Rarity.Common:
                     rt.SetParent(this.panelMutations_Common.transform);
                     // These counters hold icon counts. Rows are derived from them further down.
-                    commonRowCount++;
+                    commonIconCount++;
                     break;
                 case Mutation.Rarity.Rare:
                     rt.SetParent(this.panelMutations_Rare.transform);
-                    rareRowCount++;
+                    rareIconCount++;
                     break;
                 case Mutation.Rarity.Ultra:
                     rt.SetParent(this.panelMutations_Ultra.transform);
-                    ultraRowCount++;
+                    ultraIconCount++;
                     break;
                 case Mutation.Rarity.Epic:
                     rt.SetParent(this.panelMutations_Epic.transform);
-                    epicRowCount++;
+                    epicIconCount++;
                     break;
             }
 
@@ -459,7 +459,7 @@ public class MutationsUIManager : MonoBehaviour
 
         // numPerRow is a float, so this is real division: 9 icons / 4 = 2.25, giving 3 rows. The
         // height is then 3*355.5 + 4*10 = 1106.5. Zero icons leave only one spacing.
-        numRows = Mathf.CeilToInt(commonRowCount / numPerRow);
+        numRows = Mathf.CeilToInt(commonIconCount / numPerRow);
         gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Common, new Vector2(0, currentYPos));
@@ -477,7 +477,7 @@ public class MutationsUIManager : MonoBehaviour
         this.panelTitle_Rare.sizeDelta = new Vector2(0, titleHeight);
         currentYPos -= titleHeight;
 
-        numRows = Mathf.CeilToInt(rareRowCount / numPerRow);
+        numRows = Mathf.CeilToInt(rareIconCount / numPerRow);
         gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Rare, new Vector2(0, currentYPos));
@@ -493,7 +493,7 @@ public class MutationsUIManager : MonoBehaviour
         this.panelTitle_Ultra.sizeDelta = new Vector2(0, titleHeight);
         currentYPos -= titleHeight;
 
-        numRows = Mathf.CeilToInt(ultraRowCount / numPerRow);
+        numRows = Mathf.CeilToInt(ultraIconCount / numPerRow);
         gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Ultra, new Vector2(0, currentYPos));
@@ -509,7 +509,7 @@ public class MutationsUIManager : MonoBehaviour
         this.panelTitle_Epic.sizeDelta = new Vector2(0, titleHeight);
         currentYPos -= titleHeight;
 
-        numRows = Mathf.CeilToInt(epicRowCount / numPerRow);
+        numRows = Mathf.CeilToInt(epicIconCount / numPerRow);
         gridHeight = (numRows * mutationIconCellHeight) + ((numRows + 1) * spacing);
 
         UITools.MoveTo(imageBackground_Epic, new Vector2(0, currentYPos));

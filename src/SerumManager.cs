@@ -59,14 +59,14 @@ public class SerumManager : MonoBehaviour {
         return serumDict;
     }
 
-    private void PrintMissingSerums(Dictionary<int, Serum> mutations) {
+    private void PrintMissingSerums(Dictionary<int, Serum> serums) {
         // Only warns; a missing id still throws later in GetSerumById.
         Array allIds = Enum.GetValues(typeof(Serum.SerumId));
         for (int i = 0; i < allIds.Length; ++i) {
             object key = allIds.GetValue(i);
             try {
                 // if missing, KeyNotFoundException
-                Serum temp = mutations[(int)key];
+                Serum temp = serums[(int)key];
             } catch (KeyNotFoundException) {
                 Debug.LogWarning("WARNING: Possible missing Serum definition for '" + (Serum.SerumId)(int)key + "'");
             }

@@ -408,7 +408,7 @@ public class SettingsUIManager : MonoBehaviour
 	{
 		// Only id and first_name are requested; the callback reads exactly these two keys.
 		var query = "/me?fields=id,first_name";
-		FB.API(query, Facebook.Unity.HttpMethod.GET, FacebookGetNameCallback);
+		FB.API(query, HttpMethod.GET, FacebookGetNameCallback);
 	}
 
 	void FacebookGetNameCallback(IGraphResult result)
